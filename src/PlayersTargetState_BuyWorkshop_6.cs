@@ -1,0 +1,53 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Goal that grants 400 experience once at least six workshops are constructed; PlayersLvl returns
+/// 17.
+/// </summary>
+[System.Serializable]
+public class PlayersTargetState_BuyWorkshop_6 : PlayersTargetStateLvl
+{
+	static System.Predicate<WorkshopState> isConstructedWorkshop = delegate(WorkshopState x) 
+	{
+		return x.isConstructed;
+	};
+
+	public PlayersTargetState_BuyWorkshop_6(string _itemId):base(_itemId)
+	{
+		type = PlayersTargetState.TargetType.BuyWorkshop_6;
+		profitType = PlayersTargetState.ProfitType.Exp;
+	}
+
+	public override int ProfitValue()
+	{
+		return 400;
+	}
+
+	public override int PlayersLvl()
+	{
+		return 17;
+	}
+
+	public override string ActivateTxt()
+	{
+		return string.Empty;
+	}
+
+	public override bool ShowMessageIfDoneInActivation()
+	{
+		return false;
+	}
+
+    public override bool ValidateDone()
+    {
+		// Counts only constructed workshops; it shares its completion text with the other workshop
+		// goals.
+		return Singleton.Instance.gameDataManager.workshopList.FindAll(isConstructedWorkshop).Count >= 6;
+    }
+
+    public override string CompleteTxt()
+    {
+		return LangManager.Translate("LBLY0365");
+    }
+}

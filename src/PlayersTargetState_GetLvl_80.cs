@@ -1,0 +1,47 @@
+using System;
+
+/// <summary>
+/// Level goal: offered from player level 70 and done at level 80, paying 1000 gold.
+/// </summary>
+[Serializable]
+public class PlayersTargetState_GetLvl_80 : PlayersTargetStateLvl
+{
+
+    public PlayersTargetState_GetLvl_80(string _itemId) : base(_itemId)
+    {
+        type = PlayersTargetState.TargetType.GetLvl_80;
+        profitType = ProfitType.Gold;
+    }
+
+    public override int ProfitValue()
+    {
+        return 1000;
+    }
+
+    public override int PlayersLvl()
+    {
+        return 70;
+    }
+
+    public override string ActivateTxt()
+    {
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// Done once the player's level reaches 80; any higher level also counts.
+    /// </summary>
+    public override bool ValidateDone()
+    {
+        return Singleton.Instance.gameDataManager.playerState.Lvl >= 80;
+    }
+
+    /// <summary>
+    /// Builds the text as "&lt;label&gt; +1000 &lt;currency label&gt;." from ProfitValue, so the
+    /// shown amount always matches the reward.
+    /// </summary>
+    public override string CompleteTxt()
+    {
+        return string.Format("{0} +{1} {2}.", LangManager.Translate("LBLY0378"), ProfitValue(), LangManager.Translate("LBLY0373"));
+    }
+}

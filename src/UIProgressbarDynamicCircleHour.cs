@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class UIProgressbarDynamicCircleHour : UIProgressbarDynamicCircle
+{
+	protected MachineState machineState;
+
+	public MachineState MachineState
+	{
+		get
+		{
+			return this.machineState;
+		}
+		set
+		{
+			this.machineState = value;
+		}
+	}
+
+	/// <summary>
+	/// Shows hours instead of percent: LifeTime/3600 is integer division, scaled by how far the
+	/// shown amount has moved toward the target; MachineState must be set before the first redraw.
+	/// </summary>
+	protected override string BuildPercentString(float _percentValue)
+	{
+		string result = string.Empty;
+		float num = _percentValue / 100f;
+		float num2 = (float)(this.machineState.LifeTime() / 3600);
+		int num3 = 0;
+		if (this.fillAmount != 0f)
+		{
+			num3 = Mathf.RoundToInt(num2 * num / this.fillAmount);
+		}
+		else
+		{
+			num3 = Mathf.RoundToInt(num2);
+		}
+		result = string.Format("{0}{1}", num3, LangManager.Translate("LBLY0447"));
+		return result;
+	}
+}

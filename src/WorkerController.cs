@@ -1,0 +1,6 @@
+/// <summary>
+/// Plain worker; all behaviour comes from ManController.
+/// </summary>
+public class WorkerController : ManController
+{
+}

@@ -189,7 +189,7 @@ public class BuyAll4AllOrder : BuyAll4Order
                 this.ValidateBuyItem(_matDescription, delegate
                 {
                     // Rub is used while the rub amount is valid; otherwise gold is used.
-                    Singleton.Currency _rubCurrency = this.rubAmountIsValid ? Singleton.Currency.Rub : Singleton.Currency.Gold;         
+                    Singleton.Currency _rubCurrency = this.rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
                     Singleton.Instance.materialManager.BuyMaterial(_matDescription, _rubCurrency, false);                    
                 });
             }

@@ -351,8 +351,8 @@ public class BuyAll4Order {
 				InfoActionDialogController.Instance().ShowDialog(LangManager.Translate("LBLY0451"), LangManager.Translate("LBLY0452"), string.Empty, delegate {
 					UIManager.CloseAllWindows();
 					Singleton.Instance.uiManager.ShowDefaultWindow(
-						(int)WindowTileIniterController.WindowTileIniterControllerState.Materials, 
-						(int)TileMenuDescription.TileMenuActionType.Materials
+						(int)WindowDefaultController.DefaultWindowType.Store, 
+						0
 					);
 				});
 			}else{
@@ -362,16 +362,16 @@ public class BuyAll4Order {
 					InfoActionDialogController.Instance().ShowDialog(LangManager.Translate("LBLY0454"), LangManager.Translate("LBLY0455"), string.Empty,  delegate {
 						UIManager.CloseAllWindows();
 						Singleton.Instance.uiManager.ShowDefaultWindow(
-							(int)WindowTileIniterController.WindowTileIniterControllerState.MachineRemoval
-							, (int)TileMenuDescription.TileMenuActionType.MachineRemoval
+							(int)WindowDefaultController.DefaultWindowType.Research
+							, 3
 							);
 					});
 				}else if(!ValidatePlace4Machines(orderDescription)){
 					InfoActionDialogController.Instance().ShowDialog(LangManager.Translate("LBLY0456"), LangManager.Translate("LBLY0457"), string.Empty,  delegate {
 						UIManager.CloseAllWindows();
 						Singleton.Instance.uiManager.ShowDefaultWindow(
-							(int)WindowTileIniterController.WindowTileIniterControllerState.RoomMap
-							, (int)TileMenuDescription.TileMenuActionType.RoomMap
+							(int)WindowDefaultController.DefaultWindowType.MachineList
+							, 0
 						);
 					});
 				}else{

@@ -228,9 +228,9 @@ public class EveryDayRewardState
   public void PayReward()
   {
     if (this.CurrentGoldReward > 0)
-      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.Gold, (long) this.CurrentGoldReward, 0L, true);
+      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.Gold, (long) this.CurrentGoldReward, 0, true);
     if (this.CurrentRubReward > 0)
-      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.RUB, (long) this.CurrentRubReward, 0L, true);
+      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.RUB, (long) this.CurrentRubReward, 0, true);
     // Both amounts are cleared even if one was zero, so a payout is never repeated.
     this.CurrentGoldReward = 0;
     this.CurrentRubReward = 0;

@@ -1027,7 +1027,7 @@ public class GameDataManager: AbstractDataSaveManager
                 {
                     BinaryFormatter bf = ConstructBinaryFormatter();
                     fs = File.Open(FullDataFileName(), FileMode.Open);
-                    Object data = bf.Deserialize(fs);
+                    object data = bf.Deserialize(fs);
                     if (haveBkp)
                     {
                         GameDataManager dataMain = (GameDataManager)data;
@@ -1563,7 +1563,7 @@ public class GameDataManager: AbstractDataSaveManager
             {
                 BinaryFormatter bf = ConstructBinaryFormatter();
                 fs = File.Open(FullDataFileNameDubleBkp(), FileMode.Open);
-                Object data = bf.Deserialize(fs);
+                object data = bf.Deserialize(fs);
                 if (data != null)
                 {
                     // Иницим поля

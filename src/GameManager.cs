@@ -492,8 +492,32 @@ public class GameManager : MonoBehaviour
         OrderActiveState.ClearAllBoxEvents(true);
     }
 
-    void Update(){
+    private float tickDelay = 0f;
 
+    /// <summary>Раз в секунду вызывает секундные обновления состояний игры</summary>
+    void Update(){
+        tickDelay += Time.deltaTime;
+        if (tickDelay < 1f || !Singleton.Instance.IsGameDataManagerNotNull())
+            return;
+        tickDelay = 0f;
+        Singleton.Instance.orderManager.UpdateStates();
+        Singleton.Instance.hrManager.UpdateStates();
+        Singleton.Instance.researchManager.UpdateStates();
+        WorkshopState.UpdateStates();
+        Singleton.Instance.machineManager.UpdateRepairedMachines();
+        Singleton.Instance.gameDataManager.factoryState.ProcessTimer();
+        Singleton.Instance.gameDataManager.factoryStatsManager.ProcessTimer();
+        Singleton.Instance.gameDataManager.CompareSpeedFactors();
+        Singleton.Instance.uiManager.UpdateStates();
+        AdvertManager.Instance.ProcessTimer();
+        DonateWindowController.Instance.ProcessTimer();
+        CloudSaveManager.Instance.ProcessSyncByInterval();
+        StockManager.Instance.Process();
+        FraudManager.Instance.ProcessSendServerLockMessage();
+        MainEngineerMessageWindowController.Instance.ProcessQueue();
+        SettingWindowController.Instance.DoTimer();
+        PromocodeWindowController.Instance.UpdateDelay();
+        GSManager.Instance.ProcessUserLoginRequest();
     }
 
     public void SaveGame(){

@@ -258,7 +258,7 @@ public class MachineDescription : ItemDescription {
 		{
 			// Rubles buy straight away. Other currencies go through BuyAction, which wraps the
 			// same DoBuy, so validation still runs after that step.
-			if (_currency == Singleton.Currency.Rub)
+			if (_currency == Singleton.Currency.RUB)
 			{
                 DoBuy(_shopTileIniter, _currency);
 			}

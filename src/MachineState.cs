@@ -841,7 +841,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
 					() => {
 						WindowMachineStateController.Instance().CloseWindow();
 						Singleton.Instance.uiManager.
-							ShowDefaultWindow((int)UIManager.DefaultWindow.Staff, (int)TabButtonsController.Tabs.Tab_1);
+							ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.EmployeeShop, 2);
 					});
 			} else {
 				
@@ -1526,7 +1526,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
 					MainEngineerMessageWindowController.Instance.CloseIfActive();
 					WindowMachineStateController.Instance().CloseWindow();
 					Singleton.Instance.uiManager.
-						ShowDefaultWindow((int)UIManager.DefaultWindow.Staff, (int)TabButtonsController.Tabs.Tab_1);
+						ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.EmployeeShop, 2);
 				});
 			return false;
 		}

@@ -338,7 +338,7 @@ public class MainEngineerMessageWindowController : WindowController
 	}
 
 	public void ShowMessage(PayableServiceItemDescription _payableServiceItemDescription, 
-		SceneObjectState _sceneObjectState, 
+		SceneObjectState _sceneObjectState = null, 
 		bool _visibleBuyButtons = true)
 	{
 		ShowMessage(_payableServiceItemDescription, payableServiceInfoPanel, _visibleBuyButtons, _sceneObjectState);

@@ -54,7 +54,7 @@ public class ManState : SceneObjectState, IUIWindowTile {
 	/// Repairers never track orders. Cancelling an unknown id still resets lastOrderId to the first
 	/// remaining order, or empty when none are left. Adding does not check for duplicates.
 	/// </summary>
-	public void SetLastOrderId(string _orderId, bool _isCancel) {
+	public void SetLastOrderId(string _orderId, bool _isCancel = false) {
 		if(manType == ManType.Repairer)
 			return;
 		if(_isCancel)
@@ -238,14 +238,14 @@ public class ManState : SceneObjectState, IUIWindowTile {
 	public bool IsMoveActionState(int _actionState) {return _actionState==(int)ActionStateMachine.ActionState.WalkRandom || _actionState==(int)ActionStateMachine.ActionState.Walk2Spot ||
 																								_actionState==(int)ActionStateMachine.ActionState.Walk2Workshop || _actionState==(int)ActionStateMachine.ActionState.WalkFromWorkshop;}
 
-	public bool Available4Order()
+	public bool Available4Order(bool _checkSelectMode = true)
 	{
 		// A worker is free only with no current order; an engineer is free while fewer than 3
 		// ordered machines are serviced.
 		bool result = manType == ManType.Worker && LastOrderId == string.Empty || manType == ManType.Engineer && CountServiceMachines(true) < 3;
 		// During order selection, a worker whose machine is already picked is not offered again,
-		// so one worker does not land in two orders.
-		if(result && manType == ManType.Worker && OrderSelectMode.Instance.IsRunned)
+		// so one worker does not land in two orders; _checkSelectMode false skips this check.
+		if(_checkSelectMode && result && manType == ManType.Worker && OrderSelectMode.Instance.IsRunned)
 		{ // если идет выбор станка для заказа, то повторный выбор попадает вдругой заказ(!!!), добавь-ка в условие станки привязанные к рабочему, а не только к заказу
 			MachineState machine = Singleton.Instance.workshopState.machinesInsideList.Find(x=> x.GetEmplState(manType) == this);
 			if(machine != null)

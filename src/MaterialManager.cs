@@ -147,7 +147,7 @@ public class MaterialManager {
     InfoActionDialogController.Instance().ShowDialog(LangManager.Translate("LBLY0451"), LangManager.Translate("LBLY0452"), string.Empty, delegate()
     {
      UIManager.CloseAllWindows();
-     Singleton.Instance.uiManager.ShowDefaultWindow(UIManager.InventorType.Material, 0);
+     Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Store, 0);
     });
     PlayersTargetHintManager.ShowHint(PlayersTargetHintManager.HintType.SaleMaterialToClearStore);
     return false;

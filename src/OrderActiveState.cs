@@ -348,7 +348,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 
 
 		// процент брака на фабрике
-		float _factoryDefectPercent = FactoryState.DefectPercent( CalcFactoryEmplsValueAvg(), showHint: true );
+		float _factoryDefectPercent = FactoryState.DefectPercent( CalcFactoryEmplsValueAvg(), _isPartOfOne: true );
 
 		// !!! учесть качество
 		if ( _factoryDefectPercent > 0f && OrderDescription.currencyType != OrderDescription.CurrencyType.None )

@@ -108,7 +108,7 @@ public class PlayerState
 		return _moneyValue; 
 	}
 
-	public void CommitBuyTrans( Singleton.Currency _currency, float _difference, int _expValue, bool _updateLog=true )
+	public void CommitBuyTrans( Singleton.Currency _currency, float _difference, int _expValue = 0, bool _updateLog=true )
 	{
 		SetDifMoneyValue( _currency, _difference );
 

@@ -47,6 +47,8 @@ public abstract class PlayersTargetState : SceneObjectState, IUIWindowTile
         [EnumDisplayTxt("LBLY0112")]NotActive = 1,   //Не активна
         [EnumDisplayTxt("LBLY0113")]Active = 2,      //активна
         [EnumDisplayTxt("LBLY0114")]Done = 3,        //Выполнена
+        ActiveNotShowed = 4,
+        ActiveInWindow = 5,
     }
 
     /// <summary>

@@ -319,7 +319,7 @@ public class ResearchDescription : ItemDescription
 	{
 		base.ShowInfo();
 		// Only the first active info panel is filled; inactive ones are skipped.
-		foreach (DefaultInfoPanelController _defaultInfoPanelController in FindObjectsOfType<DefaultInfoPanelController>())
+		foreach (DefaultInfoPanelController _defaultInfoPanelController in UnityEngine.Object.FindObjectsOfType<DefaultInfoPanelController>())
 		{
 			if(_defaultInfoPanelController.gameObject.activeSelf)
 			{

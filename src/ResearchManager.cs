@@ -18,7 +18,7 @@ public class ResearchManager
         // they are.
         foreach (var item in Singleton.Instance.researchItemRepository.itemList)
         {
-            FindOrCreateResearchState(item);
+            FindOrCreateResearchState((ResearchDescription)item);
         }
     }
 

@@ -446,7 +446,7 @@ public class UIManager : MonoBehaviour
 	/// The ruble amount is always shown; gold is added after the delimiter only when it is above
 	/// zero.
 	/// </summary>
-	public static string BuildProfitOrderTextMultiColor(OrderDescription _orderDescription, string _delimiter, bool _withCurrencySymbols = false)
+	public static string BuildProfitOrderTextMultiColor(OrderDescription _orderDescription, string _delimiter = "\n", bool _withCurrencySymbols = false)
 	{
 		string text = string.Format("<color=#98E261FF>{0}{1}</color>", Singleton.Int2Str(_orderDescription.Profit(Singleton.Currency.RUB)), (!_withCurrencySymbols) ? string.Empty : (" " + Singleton.Currency.RUB.ToDescription()));
 		int num = _orderDescription.Profit(Singleton.Currency.Gold);

@@ -214,8 +214,8 @@ public class WindowOrdersInfoController : WindowController {
 
 			productionTimeText.text = UIManager.Int2TimeStrWithNoDays (windowTime);
 			productionTimeActiveText.text = UIManager.Int2TimeStrWithNoDays (windowTime);
-			// Update later colours a non-WAIT status with redColorStatusText instead of Color.red.
-			orderStateText.color = orderActiveState.CurStatus == CurStatus.WAIT ? Color.white : Color.red; // $hardcoded
+			// Update later colours a non-Process status with redColorStatusText instead of Color.red.
+			orderStateText.color = orderActiveState.CurStatus == OrderActiveState.Status.Process ? Color.white : Color.red; // $hardcoded
 			orderStateText.text = orderActiveState.CurStatus.ToDescription ();
 
 			// If no workshop matches, workhopText keeps the previous order's text.
@@ -316,7 +316,7 @@ public class WindowOrdersInfoController : WindowController {
 
 		if (orderActiveState != null) {
 			productionTimeActiveText.text = orderActiveState.TimeLeftStr ();
-			orderStateText.color = orderActiveState.CurStatus == CurStatus.WAIT ? Color.white : redColorStatusText;
+			orderStateText.color = orderActiveState.CurStatus == OrderActiveState.Status.Process ? Color.white : redColorStatusText;
 			orderStateText.text = orderActiveState.CurStatus.ToDescription ();
 		}
 	}

@@ -86,7 +86,7 @@ public class WindowTileIniterEmplList : WindowTileIniter {
         ManState.WorkState _state = manState.GetWorkState4EmplListWindow ();
         // Dismissal is allowed when the employee is idle, owes salary, or is not a repairer. A
         // busy repairer is the only case that cannot be dismissed.
-        leaveButton.interactable = _state == ManState.WorkState.NONE 
+        leaveButton.interactable = _state == ManState.WorkState.Idle 
             || (_state == ManState.WorkState.NeedPaySalary 
             || manState.manType != ManState.ManType.Repairer);
     }

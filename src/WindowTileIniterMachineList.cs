@@ -212,7 +212,7 @@ public class WindowTileIniterMachineList : WindowTileIniter {
 
     /// <summary>
     /// If the machine is installed, switch to its workshop when needed, then show its state. If it
-    /// is in storage, close this window and open the machine list window instead.
+    /// is in storage, close this window and open the machine tab of the store window instead.
     /// </summary>
     public void ManageButtonOnClick() {
         if (workshopId != string.Empty) {
@@ -225,7 +225,7 @@ public class WindowTileIniterMachineList : WindowTileIniter {
             if (ParentWindowController) {
                 ParentWindowController.CloseWindow ();
             }
-            Singleton.Instance.uiManager.ShowDefaultWindow (WindowType.machine, WindowMachineState.stateList);
+            Singleton.Instance.uiManager.ShowDefaultWindow ((int)WindowDefaultController.DefaultWindowType.Store, 1);
         }
     }
 

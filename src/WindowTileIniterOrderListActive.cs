@@ -86,8 +86,8 @@ public class WindowTileIniterOrderListActive : WindowTileIniter
             // Sprites are swapped only when the status changes, not on every frame.
             if (lastStatus != orderActiveState.CurStatus)
             {
-                progressbarImageFull.sprite = orderActiveState.CurStatus == OrderActiveState.Status.Green ? progressFullGreenSprite : progressFullRedSprite;
-                progressbarImageBlank.sprite = orderActiveState.CurStatus == OrderActiveState.Status.Green ? progressBlankGreenSprite : progressBlankRedSprite;
+                progressbarImageFull.sprite = orderActiveState.CurStatus == OrderActiveState.Status.Process ? progressFullGreenSprite : progressFullRedSprite;
+                progressbarImageBlank.sprite = orderActiveState.CurStatus == OrderActiveState.Status.Process ? progressBlankGreenSprite : progressBlankRedSprite;
                 lastStatus = orderActiveState.CurStatus;
             }
 

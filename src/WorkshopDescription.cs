@@ -100,7 +100,7 @@ public class WorkshopDescription : ItemDescription
     public override void ShowInfo()
     {
         base.ShowInfo();
-        foreach (DefaultInfoPanelController _defaultInfoPanelController in FindObjectsOfType<DefaultInfoPanelController>())
+        foreach (DefaultInfoPanelController _defaultInfoPanelController in UnityEngine.Object.FindObjectsOfType<DefaultInfoPanelController>())
         {
             if(_defaultInfoPanelController.gameObject.activeSelf)
             {

@@ -1,0 +1,284 @@
+// The start: the game's two scenes, built in code as the Unity player loads them from the build.
+// "Preloader" holds PreloaderController, which loads "Main"; "Main" holds every component that the
+// code finds through Singleton, the Instance getters and Resources.FindObjectsOfTypeAll. Their
+// serialized fields are filled as the inspector would have them (Fill): a child object carrying
+// the component for a component field, a blank placeholder for an asset, and for a prefab field
+// an object under an inactive root carrying the components the code takes from its instances.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// Where the game's servers are: the game and time server (StockManager's addresses, ending in
+// '/') and the FTP host that receives a locked player's save.
+public class HostSettings
+{
+    public string ServerUrl = "http://127.0.0.1:9/";
+    public string FtpHost = "ftp://127.0.0.1:2121";
+    public string FtpUser = "factory";
+    public string FtpPassword = "factory";
+}
+
+public static class SceneBuilder
+{
+    public const string PreloaderScene = "Preloader";
+    public const string MainScene = "Main";
+
+    private const int MaxDepth = 4;
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+    // The main scene in start order: the catalogues before GameManager (it loads the game from
+    // them in its Start), the panels after it (they read the loaded game in theirs).
+    private static readonly Type[] Managers =
+    {
+        typeof(EmplRepositoryIniter), typeof(MachineRepositoryIniter), typeof(UIManager), typeof(GameManager),
+        typeof(StockManager), typeof(FraudManager), typeof(ThreadManager), typeof(SoundManager), typeof(PoolSetup),
+        typeof(PreloadIniter), typeof(AnalyticsController), typeof(CloudSaveManager), typeof(GSManager),
+        typeof(NewsManager), typeof(RatingManager), typeof(FTPController), typeof(IAPListenerHalper), typeof(WorkshopAnimator),
+    };
+
+    // On the canvas "CanvasMainButtons", shown.
+    private static readonly Type[] Panels =
+    {
+        typeof(InfoPanelController), typeof(MoneyPanelController), typeof(BotButtonsController),
+    };
+
+    // Each on its own object, hidden until shown: a window's object is its canvas (windowCanvas),
+    // as EnableOtherButtonCanvas takes any active WindowController for an open window.
+    private static readonly Type[] Windows =
+    {
+        typeof(FactoryPanelWindowController), typeof(ImproveFactoryServicesWindow), typeof(GoToWorkshopWindowController),
+        typeof(DonateWindowController), typeof(DonateHelpWindowController), typeof(StockWindowController),
+        typeof(FraudMessageWindow), typeof(FraudSceneLocker), typeof(ProfileSyncDialog), typeof(OkCancelGlobalDialogController),
+        typeof(InfoActionDialogController), typeof(NewLevelInfoController), typeof(MEMessageEveryDayRewardController),
+        typeof(PlayerStatusWindowController), typeof(WindowMachineStateController), typeof(WindowOrdersInfoController),
+        typeof(RatingNameEditWindow), typeof(NewsWindowController), typeof(SettingWindowController),
+        typeof(MainEngineerMessageWindowController), typeof(PromocodeWindowController), typeof(FeedbackController),
+        typeof(LoadScenePreloaderController), typeof(InfoCloudDialog), typeof(SaveDataPreloader),
+        typeof(DonateStoreResponsePreloader), typeof(ChangeLanguagePreloaderController),
+    };
+
+    // GameObject fields by name (a name ending in '_' stands for every field starting with it):
+    // whether the field holds a prefab, and the components the code takes from its object.
+    private static readonly Dictionary<string, KeyValuePair<bool, Type[]>> Parts = new Dictionary<string, KeyValuePair<bool, Type[]>>
+    {
+        { "Machine_", Prefab(typeof(SpriteRenderer), typeof(PolygonCollider2D), typeof(MachineController)) },
+        { "Worker_", Prefab(typeof(SpriteRenderer), typeof(Animator), typeof(WorkerController)) },
+        { "Engineer_", Prefab(typeof(SpriteRenderer), typeof(Animator), typeof(EngineerController)) },
+        { "Repairer_", Prefab(typeof(SpriteRenderer), typeof(Animator), typeof(RepairerController)) },
+        { "prefabDefaultWindow", Prefab(typeof(Canvas), typeof(WindowDefaultController)) },
+        { "prefabWindowContent", Prefab(typeof(WindowContentMEngineerTxtController)) },
+        { "prefabWindowContentScrollH", Prefab(typeof(WindowContentScrollHController)) },
+        { "prefabWindowContentScrollHLow", Prefab(typeof(WindowContentScrollHControllerLow)) },
+        { "prefabWindowContentScrollV", Prefab(typeof(WindowContentScrollVController)) },
+        { "prefabEmplInfoWindowTab", Prefab(typeof(WindowContentEmplInfoController)) },
+        { "prefabStatGraphWindowTabPhone", Prefab(typeof(WindowContentStatGraph)) },
+        { "prefabStatGraphWindowTabPad", Prefab(typeof(WindowContentStatGraph)) },
+        { "prefabEmplInfoContentPanel", Prefab(typeof(EmplInfoContentPanelController)) },
+        { "prefabWindowTileBuyItem", Prefab(typeof(Image), typeof(WindowTileIniterBuyItem)) },
+        { "prefabEnlargerWindowTile", Prefab(typeof(Image), typeof(WindowTileIniterBuyItem)) },
+        { "prefabWindowTileRecruitMan", Prefab(typeof(Image), typeof(WindowTileIniterRecruitMan)) },
+        { "prefabWindowTileStoreMaterial", Prefab(typeof(Image), typeof(WindowTileIniterStoreMaterial)) },
+        { "prefabWindowTileStoreMachine", Prefab(typeof(Image), typeof(WindowTileIniterStoreMachine)) },
+        { "prefabWindowTileOrderListAll", Prefab(typeof(Image), typeof(WindowTileIniterOrderListAll)) },
+        { "prefabWindowTileOrderListActive", Prefab(typeof(Image), typeof(WindowTileIniterOrderListActive)) },
+        { "prefabWindowTileOrderInfoItem", Prefab(typeof(Image), typeof(WindowTileIniterOrderInfoItem)) },
+        { "prefabWindowTileResearchDefault", Prefab(typeof(Image), typeof(WindowTileIniterResearch)) },
+        { "prefabWindowTileResearchPremium", Prefab(typeof(Image), typeof(WindowTileIniterResearch)) },
+        { "prefabWindowTileEmplList", Prefab(typeof(Image), typeof(WindowTileIniterEmplList)) },
+        { "prefabWindowTileWorkdhopGoTo", Prefab(typeof(Image), typeof(WindowTileIniterWorkshopGoTo)) },
+        { "prefabWindowTilePlayersTarget", Prefab(typeof(Image), typeof(WindowTileIniterPlayersTarget)) },
+        { "prefabWindowTilePlayerStatus", Prefab(typeof(Image), typeof(GrayscaleImage), typeof(WindowTileIniterPlayerStatus)) },
+        { "prefabWindowTileMachineList", Prefab(typeof(Image), typeof(WindowTileIniterMachineList)) },
+        { "prefabWindowTileNewLvlInfo", Prefab(typeof(Image), typeof(WindowTileIniterNewLvlInfo)) },
+        { "prefabWindowTileRatingLine", Prefab(typeof(Image), typeof(WindowTileIniterRatingLine)) },
+        { "prefabWindowTileImproveFactory", Prefab(typeof(Image), typeof(WindowTileIniterImproveFactory)) },
+        { "prefabSceneProgressBar", Prefab(typeof(SpriteRenderer), typeof(SceneProgressbar)) },
+        { "prefabMachineReward", Prefab(typeof(SpriteRenderer), typeof(Animator), typeof(RewardController)) },
+        { "prefabArrowRightUI", Prefab(typeof(UIArrowController)) },
+        { "prefabArrowLeftUI", Prefab(typeof(UIArrowController)) },
+        { "prefabArrowSmallDownUI", Prefab(typeof(UIArrowController)) },
+        { "prefabArrowTopUI", Prefab(typeof(UIArrowController)) },
+        { "tabButtonPrefab", Prefab(typeof(Image), typeof(Button), typeof(TabButtonIniter)) },
+        { "scrollView", Child(typeof(ScrollRect)) },
+        { "scrollBarGO", Child(typeof(Scrollbar)) },
+        { "backgroundTile", Child(typeof(SpriteRenderer)) },
+        { "machineSprite", Child(typeof(SpriteRenderer)) },
+        { "workDesk", Child(typeof(SpriteRenderer)) },
+        { "mainEngineerContent", Child(typeof(WindowContentMEngineerTxtController)) },
+        { "emplInfoContentPanel", Child(typeof(EmplInfoContentPanelController)) },
+    };
+
+    private static Transform s_PrefabRoot;
+    private static Dictionary<string, GameObject> s_Prefabs;
+
+    private static KeyValuePair<bool, Type[]> Prefab(params Type[] components)
+    {
+        return new KeyValuePair<bool, Type[]>(true, components);
+    }
+
+    private static KeyValuePair<bool, Type[]> Child(params Type[] components)
+    {
+        return new KeyValuePair<bool, Type[]>(false, components);
+    }
+
+    public static void Register(HostSettings settings)
+    {
+        SceneManager.RegisterScene(PreloaderScene, BuildPreloader);
+        SceneManager.RegisterScene(MainScene, () => BuildMain(settings));
+    }
+
+    private static void BuildPreloader()
+    {
+        BeginScene();
+        PreloaderController preloader = NewCanvas("Canvas").AddComponent<PreloaderController>();
+        preloader.sceneName = MainScene;
+        preloader.delayTime = 0.5f;
+        Fill(preloader, 0);
+    }
+
+    private static void BuildMain(HostSettings settings)
+    {
+        BeginScene();
+        List<Component> all = new List<Component>();
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        CamController cam = camera.AddComponent<CamController>();
+        GameObject canvas = NewCanvas(GameManager.CANVAS_MAINBUTTON_UINAME);
+        cam.canvasScalerMainButtons = canvas.AddComponent<CanvasScaler>();
+        all.Add(cam);
+        foreach (Type type in Managers)
+            all.Add(new GameObject(type.Name).AddComponent(type));
+        foreach (Type type in Panels)
+            all.Add(AddChild(canvas.transform, type.Name, type));
+        foreach (Type type in Windows)
+        {
+            GameObject window = NewCanvas(type.Name);
+            window.SetActive(false);
+            all.Add(window.AddComponent(type));
+        }
+
+        StockManager stock = (StockManager)all.Find(c => c is StockManager);
+        stock.ServerNameURL = settings.ServerUrl;
+        stock.TimeServerUrlMain = settings.ServerUrl;
+        stock.TimeServerUrlReserve = settings.ServerUrl;
+        FTPController ftp = (FTPController)all.Find(c => c is FTPController);
+        ftp.FTPHost = settings.FtpHost;
+        ftp.FTPUserName = settings.FtpUser;
+        ftp.FTPPassword = settings.FtpPassword;
+
+        // Prefabs come after the scene's objects, so FindObjectsOfTypeAll finds these first.
+        foreach (Component c in all)
+            Fill(c, 0);
+    }
+
+    private static void BeginScene()
+    {
+        GameObject root = new GameObject("Prefabs");
+        root.SetActive(false);
+        s_PrefabRoot = root.transform;
+        s_Prefabs = new Dictionary<string, GameObject>();
+    }
+
+    private static GameObject NewCanvas(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<Canvas>();
+        ((RectTransform)go.transform).sizeDelta = new Vector2(1080f, 1920f);
+        return go;
+    }
+
+    // A child object carrying the component. A control gets an Image and a "Text" child, as the
+    // editor's UI menu makes them.
+    private static Component AddChild(Transform parent, string name, Type type)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return AddParts(go, type);
+    }
+
+    private static Component AddParts(GameObject go, params Type[] types)
+    {
+        Component last = null;
+        foreach (Type type in types)
+        {
+            if (typeof(Selectable).IsAssignableFrom(type) && go.GetComponent<Image>() == null)
+                go.AddComponent<Image>();
+            if (type == typeof(Button))
+                AddChild(go.transform, WindowTileIniter.TEXT_UINAME, typeof(Text));
+            last = go.GetComponent(type) ?? go.AddComponent(type);
+        }
+        return last;
+    }
+
+    // Every empty serialized field of a game script, as the scene file would have it filled.
+    public static void Fill(Component c, int depth)
+    {
+        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+        {
+            foreach (FieldInfo field in t.GetFields(Fields))
+            {
+                if (field.IsNotSerialized || field.IsInitOnly || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+                    continue;
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) || (UnityEngine.Object)field.GetValue(c) != null)
+                    continue;
+                object value = Make(c, field.Name, field.FieldType, depth);
+                if (value != null)
+                    field.SetValue(c, value);
+            }
+        }
+    }
+
+    private static object Make(Component owner, string name, Type type, int depth)
+    {
+        // A window's own canvas; its camera for a camera script.
+        if (name == "windowCanvas" || type == typeof(Canvas) || type == typeof(Camera))
+            return type == typeof(GameObject) ? owner.gameObject : owner.GetComponent(type) ?? owner.gameObject.AddComponent(type);
+        if (type == typeof(GameObject))
+            return MakeObject(owner, name, depth);
+        if (typeof(Transform).IsAssignableFrom(type))
+            return AddChild(owner.transform, name, typeof(RectTransform));
+        // Links back to the window a content belongs to are set by the code.
+        if (type == typeof(WindowController))
+            return null;
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            if (type.IsAbstract || depth >= MaxDepth)
+                return null;
+            Component child = AddChild(owner.transform, name, type);
+            FillGame(child, depth + 1);
+            return child;
+        }
+        return Resources.Load(name, type);
+    }
+
+    // A prefab is made once per field name, under the inactive root.
+    private static GameObject MakeObject(Component owner, string name, int depth)
+    {
+        KeyValuePair<bool, Type[]> parts;
+        if (!Parts.TryGetValue(name, out parts) && !Parts.TryGetValue(name.Substring(0, name.IndexOf('_') + 1), out parts))
+            parts = Child();
+        GameObject go;
+        if (parts.Key && s_Prefabs.TryGetValue(name, out go))
+            return go;
+        if (depth >= MaxDepth)
+            return null;
+        go = new GameObject(name);
+        go.transform.SetParent(parts.Key ? s_PrefabRoot : owner.transform, false);
+        if (parts.Key)
+            s_Prefabs[name] = go;
+        AddParts(go, parts.Value);
+        foreach (Type type in parts.Value)
+            FillGame(go.GetComponent(type), depth + 1);
+        return go;
+    }
+
+    private static void FillGame(Component c, int depth)
+    {
+        if (c is MonoBehaviour && c.GetType().Namespace == null)
+            Fill(c, depth);
+    }
+}

@@ -518,6 +518,7 @@ public class GameManager : MonoBehaviour
         SettingWindowController.Instance.DoTimer();
         PromocodeWindowController.Instance.UpdateDelay();
         GSManager.Instance.ProcessUserLoginRequest();
+        Singleton.Instance.gameDataManager.lastUpdateTick = Singleton.CurrentDateTime;
     }
 
     public void SaveGame(){

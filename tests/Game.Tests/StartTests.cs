@@ -30,4 +30,19 @@ public class StartTests
             Application.logMessageReceived -= log;
         }
     }
+
+    [Fact]
+    public void TheTickDecaysTheFactoryByTheTimePassed()
+    {
+        TestGame.Start();
+        GameDataManager data = Singleton.Instance.gameDataManager;
+        data.isFactoryFameUnlocked = true;
+        TestGame.Frames(2, 1f);   // the first tick after start only arms the timer
+        double fame = data.factoryState.Fame;
+
+        data.lastUpdateTick = Singleton.CurrentDateTime.AddHours(-2);
+        TestGame.Frames(1, 1f);
+        Assert.Equal(fame - 2 * StockManager.Instance.FactoryFameDecrease, data.factoryState.Fame, 2);
+        Assert.True((Singleton.CurrentDateTime - data.lastUpdateTick).TotalSeconds < 5);
+    }
 }

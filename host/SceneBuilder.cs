@@ -8,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -42,7 +44,7 @@ public static class SceneBuilder
     // On the canvas "CanvasMainButtons", shown.
     private static readonly Type[] Panels =
     {
-        typeof(InfoPanelController), typeof(MoneyPanelController), typeof(BotButtonsController),
+        typeof(InfoPanelController), typeof(MoneyPanelController), typeof(BotButtonsController), typeof(SettingController),
     };
 
     // Each on its own object, hidden until shown: a window's object is its canvas (windowCanvas),
@@ -84,7 +86,7 @@ public static class SceneBuilder
         { "prefabWindowTileStoreMachine", Prefab(typeof(Image), typeof(WindowTileIniterStoreMachine)) },
         { "prefabWindowTileOrderListAll", Prefab(typeof(Image), typeof(WindowTileIniterOrderListAll)) },
         { "prefabWindowTileOrderListActive", Prefab(typeof(Image), typeof(WindowTileIniterOrderListActive)) },
-        { "prefabWindowTileOrderInfoItem", Prefab(typeof(Image), typeof(WindowTileIniterOrderInfoItem)) },
+        { "prefabWindowTileOrderInfoItem", Prefab(typeof(Image), typeof(Outline), typeof(WindowTileIniterOrderInfoItem)) },
         { "prefabWindowTileResearchDefault", Prefab(typeof(Image), typeof(WindowTileIniterResearch)) },
         { "prefabWindowTileResearchPremium", Prefab(typeof(Image), typeof(WindowTileIniterResearch)) },
         { "prefabWindowTileEmplList", Prefab(typeof(Image), typeof(WindowTileIniterEmplList)) },
@@ -109,6 +111,18 @@ public static class SceneBuilder
         { "workDesk", Child(typeof(SpriteRenderer)) },
         { "mainEngineerContent", Child(typeof(WindowContentMEngineerTxtController)) },
         { "emplInfoContentPanel", Child(typeof(EmplInfoContentPanelController)) },
+        { "performanceProgressBackground", Child(typeof(UIProgressbarDynamic)) },
+        { "reliabilityProgressBackground", Child(typeof(UIProgressbarDynamic)) },
+        { "depricationProgressBackground", Child(typeof(UIProgressbarDynamic)) },
+        { "durabilityProgressBackground", Child(typeof(UIProgressbarDynamicCircleHour)) },
+        { "machineImprovementPanel", Child(typeof(MEMessageMachineImprovementController)) },
+        { "payableServiceInfoPanel", Child(typeof(MEMessagePayableServiceController)) },
+        { "machineInfoPanel", Child(typeof(MEMessageMachineController)) },
+        { "playersTargetInfoPanel", Child(typeof(MEMessagePlayersTargetController)) },
+        { "machineScrollPlace", Child(typeof(WindowContentScrollHOrderInfoController)) },
+        { "emplScrollPlace", Child(typeof(WindowContentScrollHOrderInfoController)) },
+        { "materialScrollPlace", Child(typeof(WindowContentScrollHOrderInfoController)) },
+        { "mainSprite", Child(typeof(SpriteRenderer)) },
     };
 
     private static Transform s_PrefabRoot;
@@ -147,6 +161,7 @@ public static class SceneBuilder
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         CamController cam = camera.AddComponent<CamController>();
+        camera.AddComponent<CamControllerMouse>();
         GameObject canvas = NewCanvas(GameManager.CANVAS_MAINBUTTON_UINAME);
         cam.canvasScalerMainButtons = canvas.AddComponent<CanvasScaler>();
         all.Add(cam);
@@ -170,9 +185,83 @@ public static class SceneBuilder
         ftp.FTPUserName = settings.FtpUser;
         ftp.FTPPassword = settings.FtpPassword;
 
+        // The store's buttons as the scene wires them: the stock window's buy button, and the
+        // donate window's product buttons (each checks the store first).
+        StockWindowController stockWindow = (StockWindowController)all.Find(c => c is StockWindowController);
+        stockWindow.iapButton = AddStoreButton(stockWindow.transform, "iapButton", stockWindow.DonateCopmlete, stockWindow.DonateFailed);
+        stockWindow.buyButton = stockWindow.iapButton.GetComponent<Button>();
+        DonateWindowController donate = (DonateWindowController)all.Find(c => c is DonateWindowController);
+        foreach (string product in new[] { DonateManager.GOLD50, DonateManager.GOLD110, DonateManager.GOLD300, DonateManager.GOLD500,
+            DonateManager.GOLD1000, DonateManager.GOLD5000, DonateManager.RUB20000, DonateManager.RUB45000, DonateManager.RUB120000,
+            DonateManager.RUB200000, DonateManager.RUB400000, DonateManager.RUB2500000 })
+        {
+            IAPButton button = AddStoreButton(donate.transform, product, donate.DonateCopmlete, donate.DonateFailed);
+            button.productId = product;
+            button.GetComponent<Button>().onClick.AddListener(donate.ValidateStoreConnection);
+        }
+
         // Prefabs come after the scene's objects, so FindObjectsOfTypeAll finds these first.
         foreach (Component c in all)
             Fill(c, 0);
+
+        // The rewarded-ad buttons and the stock offer's button as the scene wires them.
+        donate.advertRubButton_400.onClick.AddListener(donate.ShowRubRewardedAdvert);
+        donate.advertGoldButton_1.onClick.AddListener(donate.ShowGoldRewardedAdvert);
+        MEMessageEveryDayRewardController daily = (MEMessageEveryDayRewardController)all.Find(c => c is MEMessageEveryDayRewardController);
+        daily.everyDayRewardAddButton.addButton.onClick.AddListener(daily.ShowAdvert);
+        stock.stockButton.onClick.AddListener(stockWindow.ShowStockWindow);
+
+        // The settings, feedback and profile-sync windows' controls as the scene wires them.
+        SettingWindowController setting = (SettingWindowController)all.Find(c => c is SettingWindowController);
+        setting.exitButton.onClick.AddListener(setting.QuitGame);
+        setting.userLoginButton.onClick.AddListener(setting.UserLogInButtonOnClick);
+        setting.syncCloudButton.onClick.AddListener(setting.SyncCloudRequest);
+        setting.autoSyncToggle.onValueChanged.AddListener(setting.AutoSyncButtonOnClick);
+        setting.backtrackToggle.onValueChanged.AddListener(setting.BackTrackButtonOnClick);
+        setting.otherSoundsToggle.onValueChanged.AddListener(setting.OtherSoundsButtonOnClick);
+        setting.tabButtonSetting.onClick.AddListener(setting.ClickTabButtonSetting);
+        setting.tabButtonProfile.onClick.AddListener(setting.ClickTabButtonProfile);
+        setting.tabButtonLanguage.onClick.AddListener(setting.ClickTabButtonLanguage);
+        SettingController settingButton = (SettingController)all.Find(c => c is SettingController);
+        AddParts(settingButton.gameObject, typeof(Button)).GetComponent<Button>().onClick.AddListener(settingButton.ShowSettings);
+        settingButton.backTrackButton.onClick.AddListener(settingButton.BackTrackButtonOnClick);
+        settingButton.otherSoundsButton.onClick.AddListener(settingButton.OtherSoundsButtonOnClick);
+        settingButton.startNewGameButton.onClick.AddListener(settingButton.StartNewGameButtonOnClick);
+        settingButton.quitButton.onClick.AddListener(settingButton.QuitGame);
+        foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.Russian, SystemLanguage.German,
+            SystemLanguage.Japanese, SystemLanguage.Korean, SystemLanguage.Italian })
+        {
+            SetLanguageButtonController languageButton = (SetLanguageButtonController)AddChild(setting.languageBackground.transform, language.ToString(), typeof(SetLanguageButtonController));
+            languageButton.language = language;
+            Fill(languageButton, 0);
+            AddParts(languageButton.gameObject, typeof(Button)).GetComponent<Button>().onClick.AddListener(languageButton.ButtonOnClick);
+        }
+        FeedbackController feedback = (FeedbackController)all.Find(c => c is FeedbackController);
+        Button[] stars = { feedback.starButton_1, feedback.starButton_2, feedback.starButton_3, feedback.starButton_4, feedback.starButton_5 };
+        for (int i = 0; i < stars.Length; i++)
+        {
+            int rate = i + 1;
+            stars[i].onClick.AddListener(() => feedback.PressStar(rate));
+        }
+        feedback.yesButton.onClick.AddListener(feedback.YesAction);
+        feedback.noButton.onClick.AddListener(feedback.NoAction);
+        ProfileSyncDialog sync = (ProfileSyncDialog)all.Find(c => c is ProfileSyncDialog);
+        sync.loadFromCloudButton.onClick.AddListener(sync.SyncFromCloud);
+        sync.loadToCloudButton.onClick.AddListener(sync.SyncToCloud);
+        sync.disableSyncButton_1.onClick.AddListener(sync.DisableSync);
+        sync.disableSyncButton_2.onClick.AddListener(sync.DisableSync);
+        sync.closeButton.onClick.AddListener(sync.TitleButtonCloseWindow);
+
+        // The factory panel's tiles each show their own direction; the main engineer window's
+        // content panels are hidden until a message shows one.
+        FactoryPanelWindowController factory = (FactoryPanelWindowController)all.Find(c => c is FactoryPanelWindowController);
+        factory.technologyDierectionTileController.direction = ImproveFactoryServiceDescription.FactoryDirection.Technology;
+        factory.emplDierectionTileController.direction = ImproveFactoryServiceDescription.FactoryDirection.Empls;
+        MainEngineerMessageWindowController engineer = (MainEngineerMessageWindowController)all.Find(c => c is MainEngineerMessageWindowController);
+        foreach (GameObject panel in new[] { engineer.machineInfoPanel, engineer.materialInfoPanel, engineer.researchInfoPanel, engineer.emplInfoPanel,
+            engineer.workshopInfoPanel, engineer.payableServiceInfoPanel, engineer.orderDoneInfoPanel, engineer.playersTargetInfoPanel,
+            engineer.onlyTxtContentPanel, engineer.machineImprovementPanel })
+            panel.SetActive(false);
     }
 
     private static void BeginScene()
@@ -214,6 +303,15 @@ public static class SceneBuilder
         return last;
     }
 
+    // A button with Unity IAP's IAPButton on it, its results going to the window's handlers.
+    private static IAPButton AddStoreButton(Transform parent, string name, UnityAction<Product> complete, UnityAction<Product, PurchaseFailureReason> failed)
+    {
+        IAPButton button = AddChild(parent, name, typeof(Button)).gameObject.AddComponent<IAPButton>();
+        button.onPurchaseComplete.AddListener(complete);
+        button.onPurchaseFailed.AddListener(failed);
+        return button;
+    }
+
     // Every empty serialized field of a game script, as the scene file would have it filled.
     public static void Fill(Component c, int depth)
     {
@@ -249,6 +347,11 @@ public static class SceneBuilder
             if (type.IsAbstract || depth >= MaxDepth)
                 return null;
             Component child = AddChild(owner.transform, name, type);
+            // A component field named in Parts: its object carries those components too.
+            KeyValuePair<bool, Type[]> parts;
+            if (Parts.TryGetValue(name, out parts))
+                foreach (Type extra in parts.Value)
+                    FillGame(AddParts(child.gameObject, extra), depth + 1);
             FillGame(child, depth + 1);
             return child;
         }
@@ -273,6 +376,9 @@ public static class SceneBuilder
         AddParts(go, parts.Value);
         foreach (Type type in parts.Value)
             FillGame(go.GetComponent(type), depth + 1);
+        // The message window's content panels start hidden: it shows only the current one.
+        if (owner is MainEngineerMessageWindowController && name.EndsWith("Panel"))
+            go.SetActive(false);
         return go;
     }
 

@@ -2,7 +2,9 @@
 // reset, the host's scenes registered, the preloader loaded and the player loop run until the main
 // scene has started.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,6 +14,25 @@ using Xunit;
 
 public static class TestGame
 {
+    // The game's and its plug-ins' static fields as a new process has them (the engine's own state
+    // is reset by EngineLoop.Reset).
+    private static readonly List<KeyValuePair<FieldInfo, object>> FirstStatics = new List<KeyValuePair<FieldInfo, object>>();
+
+    static TestGame()
+    {
+        foreach (Type type in typeof(Singleton).Assembly.GetTypes())
+        {
+            string ns = type.Namespace ?? "";
+            if (type.IsGenericTypeDefinition || ns == "UnityEngine" || ns == "UnityEngine.UI" || ns == "UnityEngine.Events"
+                || ns == "UnityEngine.EventSystems" || ns == "UnityEngine.SceneManagement" || ns == "UnityEngine.Networking")
+                continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    FirstStatics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+        }
+    }
+
     public static string NewDataFolder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -24,8 +45,9 @@ public static class TestGame
     {
         dataFolder = dataFolder ?? NewDataFolder();
         EngineLoop.Reset();
-        // A new process starts with no statics: the game's plain singletons go with the old scene.
-        typeof(Singleton).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // Each start is a new process: the game's statics go back to their first values.
+        foreach (KeyValuePair<FieldInfo, object> field in FirstStatics)
+            field.Key.SetValue(null, field.Value);
         Application.SetPersistentDataPath(dataFolder);
         SceneBuilder.Register(settings ?? new HostSettings());
         SceneManager.LoadSceneAsync(SceneBuilder.PreloaderScene);

@@ -188,9 +188,10 @@ public class BuyAll4AllOrder : BuyAll4Order
             {                
                 this.ValidateBuyItem(_matDescription, delegate
                 {
-                    // Rub is used while the rub amount is valid; otherwise gold is used.
+                    // Rub is used while the rub amount is valid; otherwise gold is used. One unit
+                    // per call, as validated.
                     Singleton.Currency _rubCurrency = this.rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
-                    Singleton.Instance.materialManager.BuyMaterial(_matDescription, _rubCurrency, false);                    
+                    Singleton.Instance.materialManager.BuyMaterial(_matDescription, _rubCurrency, false, 1f);                    
                 });
             }
 

@@ -380,9 +380,10 @@ public class BuyAll4Order {
 					foreach(MaterialDescription _materialDescription in orderDescription.materialList.Keys){
 						ValidateBuyItem(_materialDescription, delegate {
 							// The currency is read after this unit's validation has updated the
-							// flags, so it follows the same choice the check made.
+							// flags, so it follows the same choice the check made. One unit per
+							// call, as validated (not the material dialog's slider amount).
 							Singleton.Currency _currency = rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;
-							Singleton.Instance.materialManager.BuyMaterial(_materialDescription, _currency);
+							Singleton.Instance.materialManager.BuyMaterial(_materialDescription, _currency, false, 1f);
 						});
 					}
 					// Hiring uses the list built during the check pass rather than validating

@@ -515,6 +515,7 @@ public class GameManager : MonoBehaviour
         StockManager.Instance.Process();
         FraudManager.Instance.ProcessSendServerLockMessage();
         MainEngineerMessageWindowController.Instance.ProcessQueue();
+        MainEngineerMessageWindowController.Instance.ShowMessageFromQueue();
         SettingWindowController.Instance.DoTimer();
         PromocodeWindowController.Instance.UpdateDelay();
         GSManager.Instance.ProcessUserLoginRequest();

@@ -36,11 +36,17 @@ public class ResearchManager
     }
 
     /// <summary>
-    /// Returns false without charging or changing state when the player cannot afford the research.
+    /// Returns false without charging or changing state when the player cannot afford the research
+    /// or it is already running or done.
     /// </summary>
     public bool BuyResearch(ResearchDescription _researchDescription, Singleton.Currency _currency)
     {
         ResearchState researchState = FindOrCreateResearchState(_researchDescription);
+
+        // A research already running or done is not bought again (only gold finishes a running
+        // permanent one): SetStatus would refuse the change after the price had been charged.
+        if (!researchState.ValidateChangeStatus(researchState.CurrentStatus, _researchDescription.isTmp == false && _currency == Singleton.Currency.Gold ? ResearchState.Status.Finished : ResearchState.Status.Started))
+            return false;
 
         // Non-temporary research paid in gold completes at once; every other case starts a timed
         // run instead.
@@ -54,7 +60,7 @@ public class ResearchManager
             }
 
             Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(_currency, -_researchDescription.PriceGold(), _researchDescription.expUp, true);
-            researchState.SetStatus(ResearchState.Status.Finished);
+            researchState.SetStatus(ResearchState.Status.Finished, true);
         }
         else
         {
@@ -65,7 +71,7 @@ public class ResearchManager
                 return false;
             }
 
-            researchState.SetStatus(ResearchState.Status.Started);
+            researchState.SetStatus(ResearchState.Status.Started, true);
 
             Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(_currency, -_researchDescription.PriceValue(_currency), _researchDescription.expUp, true);
         }

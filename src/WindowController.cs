@@ -156,7 +156,8 @@ public class WindowController : MonoBehaviour
 
 		Singleton.Instance.camIsMoveble = this.camIsMoveble;
 		this.EnableOtherButtonCanvas (false);
-		this.currentWorkshopId = Singleton.Instance.workshopState.WorkshopId;
+		// No workshop is loaded yet while the save loads (a dialog shown then): nothing to return to.
+		this.currentWorkshopId = Singleton.Instance.workshopState != null ? Singleton.Instance.workshopState.WorkshopId : string.Empty;
 		windowCounter++;
 	}
 

@@ -121,6 +121,13 @@ public sealed class GameServerStandIn : IDisposable
         lock (sync) { bannedDevices.Remove(_deviceId); }
     }
 
+    /// <summary>What the server's operator does to ban a device, as a Lock request does: its
+    /// rating requests are answered as banned.</summary>
+    public void Ban(string _deviceId)
+    {
+        lock (sync) { bannedDevices.Add(_deviceId); }
+    }
+
     public void Dispose()
     {
         if (listener.IsListening)

@@ -9,7 +9,9 @@ if [ $# -ne 4 ]; then
     exit 2
 fi
 # Debian's package goes to the system Python, which may not be the first python3 on PATH.
+# A new machine has no package lists yet, so they are fetched first.
 if ! /usr/bin/python3 -c 'import pyftpdlib' 2>/dev/null; then
+    apt-get update
     apt-get install -y python3-pyftpdlib
 fi
 mkdir -p "$2"

@@ -247,12 +247,13 @@ namespace UnityEngine
     {
         private const string DeviceIdFile = "DeviceId.txt";
 
-        // Made once per save folder and kept in a file there.
+        // Made once per save folder and kept in a file in a folder of its own there (the game deletes
+        // the files at the top of its save folder on a new game).
         public static string deviceUniqueIdentifier
         {
             get
             {
-                string file = Path.Combine(Application.persistentDataPath, DeviceIdFile);
+                string file = Path.Combine(Application.persistentDataPath, "Engine", DeviceIdFile);
                 if (File.Exists(file))
                 {
                     string id = File.ReadAllText(file).Trim();
@@ -260,6 +261,7 @@ namespace UnityEngine
                         return id;
                 }
                 string newId = Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllText(file, newId);
                 return newId;
             }

@@ -1,7 +1,9 @@
 // Stand-in for the VoxelBusters Cross Platform Native Plugins (CloudServices): a local key-value store
-// kept in cloud_kv.json in Application.persistentDataPath (read lazily; a moved persistentDataPath moves
-// the file too). There is no other device, so a synchronisation always succeeds and nothing changes
-// the values from outside.
+// kept in Cloud/cloud_kv.json in Application.persistentDataPath (read lazily; a moved persistentDataPath
+// moves the file too; a folder of its own, as the game deletes the files at the top of its save folder
+// on a new game). There is no other device, so nothing changes the values from outside; a
+// synchronisation fails only when the file cannot be written.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -31,7 +33,7 @@ namespace VoxelBusters.NativePlugins
 
         private string FilePath
         {
-            get { return Path.Combine(Application.persistentDataPath, "cloud_kv.json"); }
+            get { return Path.Combine(Application.persistentDataPath, "Cloud", "cloud_kv.json"); }
         }
 
         private Dictionary<string, string> Values
@@ -48,11 +50,20 @@ namespace VoxelBusters.NativePlugins
             Load();
         }
 
-        // Writes the store to its file and reports the result at once.
+        // Writes the store to its file and reports the result at once (false: the file could not
+        // be written, the store is unreachable).
         public void Synchronise()
         {
-            Save();
-            if (KeyValueStoreDidSynchroniseEvent != null) KeyValueStoreDidSynchroniseEvent(true);
+            bool success = true;
+            try
+            {
+                Save();
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                success = false;
+            }
+            if (KeyValueStoreDidSynchroniseEvent != null) KeyValueStoreDidSynchroniseEvent(success);
         }
 
         public string GetString(string _key)

@@ -376,9 +376,6 @@ public static class SceneBuilder
         AddParts(go, parts.Value);
         foreach (Type type in parts.Value)
             FillGame(go.GetComponent(type), depth + 1);
-        // The message window's content panels start hidden: it shows only the current one.
-        if (owner is MainEngineerMessageWindowController && name.EndsWith("Panel"))
-            go.SetActive(false);
         return go;
     }
 

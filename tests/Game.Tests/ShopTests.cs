@@ -41,21 +41,30 @@ public class ShopTests : IDisposable
         return Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == itemId);
     }
 
-    private static MachineController LastMachine()
-    {
-        MachineState state = Singleton.Instance.workshopState.machinesInsideList.Last();
-        return GameObject.Find(state.SceneObjectId).GetComponent<MachineController>();
-    }
-
     // Shop, machine tile, RUB button, OK on the placement dialog.
-    private static MachineController BuyAndPlace(string type = "CT16k20")
+    private static MachineController BuyAndPlace()
     {
-        ShopTile(0, type).buyRUBButton.onClick.Invoke();
+        ShopTile(0, "CT16k20").buyRUBButton.onClick.Invoke();
         TestGame.Frames(2);
         OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
         TestGame.Frames(2);
         CloseMessage();
-        return LastMachine();
+        MachineState state = Singleton.Instance.workshopState.machinesInsideList.Last();
+        return GameObject.Find(state.SceneObjectId).GetComponent<MachineController>();
+    }
+
+    // A machine window button (wired in the scene to the window's method the test names).
+    private static void Press(Button button, Action click)
+    {
+        Assert.True(button.gameObject.activeInHierarchy && button.interactable);
+        click();
+        TestGame.Frames(1);
+    }
+
+    private static void TapAndPress(MachineController machine, Func<WindowMachineStateController, Button> button, Func<WindowMachineStateController, Action> click)
+    {
+        WindowMachineStateController window = Tap(machine);
+        Press(button(window), click(window));
     }
 
     private static WindowMachineStateController Tap(MachineController machine)
@@ -230,12 +239,12 @@ public class ShopTests : IDisposable
         window = Tap(machine);
         double rub = player.MoneyRUB;
         int exp = player.Experience;
-        Action[] improve = { window.AddPerformanceOnClick, window.AddReliabilityOnClick, window.AddDurabilityOnClick };
-        foreach (Action click in improve)
+        Button[] buttons = { window.addPerformanceButton, window.addReliabilityButton, window.addDurabilityButton };
+        Action[] clicks = { window.AddPerformanceOnClick, window.AddReliabilityOnClick, window.AddDurabilityOnClick };
+        for (int i = 0; i < 3; i++)
         {
-            Assert.True(window.addPerformanceButton.interactable);
-            click();
-            TestGame.Frames(2);
+            Press(buttons[i], clicks[i]);
+            TestGame.Frames(1);
             MEMessageMachineImprovementController message = Object.FindObjectsOfType<MEMessageMachineImprovementController>().Single();
             Assert.Equal("200", WindowTileIniter.GetTextButton(message.buyRUBButton));
             message.buyRUBButton.onClick.Invoke();
@@ -249,8 +258,7 @@ public class ShopTests : IDisposable
 
         // Move: drag and cancel puts it back; drag and OK keeps the new place.
         Vector2 start = state.curIsoPos;
-        window.MoveMachine();
-        TestGame.Frames(1);
+        Press(window.moveMachineButton, window.MoveMachine);
         Assert.False(window.gameObject.activeSelf);
         Drag(new Vector2(50f, 0f), 1);
         Assert.NotEqual(start, machine.IsoPos);
@@ -259,8 +267,7 @@ public class ShopTests : IDisposable
         Assert.Equal(start, state.curIsoPos);
         Assert.Equal(start, machine.IsoPos);
 
-        Tap(machine).MoveMachine();
-        TestGame.Frames(1);
+        TapAndPress(machine, w => w.moveMachineButton, w => w.MoveMachine);
         Drag(new Vector2(50f, 0f), 1);
         Vector2 moved = machine.IsoPos;
         Assert.NotEqual(start, moved);
@@ -272,8 +279,7 @@ public class ShopTests : IDisposable
 
         // A second machine dragged onto the first: the OK button is disabled.
         MachineController other = BuyAndPlace();
-        Tap(other).MoveMachine();
-        TestGame.Frames(1);
+        TapAndPress(other, w => w.moveMachineButton, w => w.MoveMachine);
         Vector2 otherStart = other.IsoPos;
         Drag(new Vector2(50f, 0f), 1);
         Assert.Equal(moved, other.IsoPos);
@@ -299,8 +305,7 @@ public class ShopTests : IDisposable
         float price = sold.MachineState.CalcSellPrice();
         Assert.Equal(2500f, price);
         double rub = player.MoneyRUB;
-        Tap(sold).SellMachine();
-        TestGame.Frames(1);
+        TapAndPress(sold, w => w.sellMachineButton, w => w.SellMachine);
         DialogYes();
         Assert.Equal(rub + price, player.MoneyRUB);
         Assert.Null(MachineManager.FindMachine(soldId));
@@ -309,8 +314,7 @@ public class ShopTests : IDisposable
 
         // To the store: the free cell now holds it and it leaves the workshop.
         string storedId = stored.MachineId;
-        Tap(stored).ToStoreMachine();
-        TestGame.Frames(1);
+        TapAndPress(stored, w => w.toStoreMachineButton, w => w.ToStoreMachine);
         DialogYes();
         MachineStoreCellState cell = Assert.Single(gdm.machineStoreList);
         Assert.Equal(storedId, cell.machineState.SceneObjectId);
@@ -319,8 +323,7 @@ public class ShopTests : IDisposable
 
         // The store is full: a dialog offers the store window, the machine stays in the workshop.
         WindowMachineStateController window = Tap(kept);
-        window.ToStoreMachine();
-        TestGame.Frames(1);
+        Press(window.toStoreMachineButton, window.ToStoreMachine);
         DialogYes();
         Assert.Equal("LBLY0592", Dialog().messageText.text);
         DialogYes();
@@ -380,14 +383,12 @@ public class ShopTests : IDisposable
         WindowMachineStateController window = Tap(machine);
         Assert.True(window.repairMachineButton.gameObject.activeSelf);
         Assert.False(window.sellMachineButton.interactable);
-        window.RepairMachine();
-        TestGame.Frames(1);
+        Press(window.repairMachineButton, window.RepairMachine);
         Assert.False(state.IsRepaired);
         HireRepairerFromDialog();
         ManState repairer = gdm.workersOutsideList.Single(m => m.manType == ManState.ManType.Repairer);
 
-        Tap(machine).RepairMachine();
-        TestGame.Frames(1);
+        TapAndPress(machine, w => w.repairMachineButton, w => w.RepairMachine);
         Assert.True(state.IsRepaired);
         Assert.Equal(repairer.SceneObjectId, state.repairerId);
         Assert.DoesNotContain(repairer, gdm.workersOutsideList);
@@ -420,8 +421,7 @@ public class ShopTests : IDisposable
         WindowMachineStateController window = Tap(forRub);
         Assert.True(window.overhaulMachineRUBButton.gameObject.activeSelf);
         Assert.False(window.sellMachineButton.gameObject.activeSelf);
-        window.OverhaulMachineRUB();
-        TestGame.Frames(2);
+        Press(window.overhaulMachineRUBButton, window.OverhaulMachineRUB);
         MEMessagePayableServiceController service = Object.FindObjectsOfType<MEMessagePayableServiceController>().Single();
         service.buyRUBButton.onClick.Invoke();
         TestGame.Frames(1);
@@ -429,8 +429,7 @@ public class ShopTests : IDisposable
         HireRepairerFromDialog();
         rub = player.MoneyRUB;
 
-        Tap(forRub).OverhaulMachineRUB();
-        TestGame.Frames(2);
+        TapAndPress(forRub, w => w.overhaulMachineRUBButton, w => w.OverhaulMachineRUB);
         service.buyRUBButton.onClick.Invoke();
         TestGame.Frames(1);
         Assert.Equal(rub - 4000, player.MoneyRUB);
@@ -443,8 +442,7 @@ public class ShopTests : IDisposable
 
         // Gold: overhauled at once.
         double gold = player.MoneyGold;
-        Tap(forGold).OverhaulMachine();
-        TestGame.Frames(2);
+        TapAndPress(forGold, w => w.overhaulMachineButton, w => w.OverhaulMachine);
         service.buyGoldButton.onClick.Invoke();
         TestGame.Frames(1);
         Assert.Equal(gold - 5, player.MoneyGold);
@@ -541,8 +539,7 @@ public class ShopTests : IDisposable
         CloseMessage();
         MachineController machine = BuyAndPlace();
         string id = machine.MachineId;
-        Tap(machine).ToStoreMachine();
-        TestGame.Frames(1);
+        TapAndPress(machine, w => w.toStoreMachineButton, w => w.ToStoreMachine);
         DialogYes();
 
         // Placed back from the store's machine tab: OK empties the cell.
@@ -559,8 +556,7 @@ public class ShopTests : IDisposable
 
         // Stored again and sold from the store for the sell price.
         machine = GameObject.Find(id).GetComponent<MachineController>();
-        Tap(machine).ToStoreMachine();
-        TestGame.Frames(1);
+        TapAndPress(machine, w => w.toStoreMachineButton, w => w.ToStoreMachine);
         DialogYes();
         double rub = player.MoneyRUB;
         float price = gdm.machineStoreList.Single().machineState.CalcSellPrice();

@@ -6,6 +6,7 @@
 // an object under an inactive root carrying the components the code takes from its instances.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -228,8 +229,7 @@ public static class SceneBuilder
         settingButton.otherSoundsButton.onClick.AddListener(settingButton.OtherSoundsButtonOnClick);
         settingButton.startNewGameButton.onClick.AddListener(settingButton.StartNewGameButtonOnClick);
         settingButton.quitButton.onClick.AddListener(settingButton.QuitGame);
-        foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.Russian, SystemLanguage.German,
-            SystemLanguage.Japanese, SystemLanguage.Korean, SystemLanguage.Italian })
+        foreach (SystemLanguage language in Enum.GetValues<SystemLanguage>().Where(LangManager.IsLanguageAvailable))
         {
             SetLanguageButtonController languageButton = (SetLanguageButtonController)AddChild(setting.languageBackground.transform, language.ToString(), typeof(SetLanguageButtonController));
             languageButton.language = language;

@@ -76,14 +76,7 @@ public class OrderSelectMode
         candidateMachines = _orderDescription.GetAvailableMachines();
         isRunned = true;
 
-        foreach (MachineState machineState in candidateMachines)
-        {
-            MachineController machineController = machineState.MachineController;
-            if (machineController)
-            {
-                machineController.SelectMode(true);
-            }
-        }
+        SetSelectMode(candidateMachines, true);
 
         PlayersTargetHintManager.ShowHint(PlayersTargetHintManager.HintType.SelectMachines4Order);
         // Коллайдеры станков остаются включенными, чтобы по ним можно было тапать
@@ -113,14 +106,7 @@ public class OrderSelectMode
 
         if (CountNeeded(_machineState.typeOfMachine) <= 0)
         {
-            foreach (MachineState machineState in candidateMachines.FindAll(x => x.typeOfMachine == _machineState.typeOfMachine && !MachineIsSelected(x)))
-            {
-                MachineController machineController = machineState.MachineController;
-                if (machineController)
-                {
-                    machineController.SelectMode(false);
-                }
-            }
+            SetSelectMode(candidateMachines.FindAll(x => x.typeOfMachine == _machineState.typeOfMachine && !MachineIsSelected(x)), false);
         }
 
         bool allSelected = true;
@@ -201,6 +187,19 @@ public class OrderSelectMode
         return true;
     }
 
+    // Включает или выключает мигание станков, у которых есть объект в цехе
+    protected static void SetSelectMode(List<MachineState> _machines, bool _enable)
+    {
+        foreach (MachineState machineState in _machines)
+        {
+            MachineController machineController = machineState.MachineController;
+            if (machineController)
+            {
+                machineController.SelectMode(_enable);
+            }
+        }
+    }
+
     // Сколько еще станков этого типа нужно заказу
     protected int CountNeeded(MachineDescription.TypeOfMachine _typeOfMachine)
     {
@@ -231,14 +230,7 @@ public class OrderSelectMode
     /// </summary>
     protected void Stop(bool _closeDialog)
     {
-        foreach (MachineState machineState in candidateMachines.FindAll(x => !MachineIsSelected(x)))
-        {
-            MachineController machineController = machineState.MachineController;
-            if (machineController)
-            {
-                machineController.SelectMode(false);
-            }
-        }
+        SetSelectMode(candidateMachines.FindAll(x => !MachineIsSelected(x)), false);
 
         candidateMachines = new List<MachineState>();
         selectedMachines = new List<MachineState>();

@@ -43,14 +43,16 @@ public class ResearchManager
     {
         ResearchState researchState = FindOrCreateResearchState(_researchDescription);
 
-        // A research already running or done is not bought again (only gold finishes a running
-        // permanent one): SetStatus would refuse the change after the price had been charged.
-        if (!researchState.ValidateChangeStatus(researchState.CurrentStatus, _researchDescription.isTmp == false && _currency == Singleton.Currency.Gold ? ResearchState.Status.Finished : ResearchState.Status.Started))
-            return false;
-
         // Non-temporary research paid in gold completes at once; every other case starts a timed
         // run instead.
-        if (_researchDescription.isTmp == false && _currency == Singleton.Currency.Gold)
+        bool finishNow = _researchDescription.isTmp == false && _currency == Singleton.Currency.Gold;
+
+        // A research already running or done is not bought again (only gold finishes a running
+        // permanent one): SetStatus would refuse the change after the price had been charged.
+        if (!researchState.ValidateChangeStatus(researchState.CurrentStatus, finishNow ? ResearchState.Status.Finished : ResearchState.Status.Started))
+            return false;
+
+        if (finishNow)
         {
             if (_researchDescription.PriceGold() > Singleton.Instance.gameDataManager.playerState.GetMoneyValue(Singleton.Currency.Gold))
             {

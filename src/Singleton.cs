@@ -31,20 +31,6 @@ public class Singleton
     /// </summary>
     public const int EXP_LVL_BASE = 100;
 
-    /// <summary>
-    /// Rubles per gold; the catalogues price one gold at 500 rubles (a 5000 ruble machine costs 10
-    /// gold).
-    /// </summary>
-    public const float CURRENCY_RATE = 500f;
-
-    public const float DEFAULT_Z_VALUE = 0f;
-
-    // Цены ячеек склада
-    public const float PRICE_STORE_MACHINE_RUB = 5000f;
-    public const float PRICE_STORE_MACHINE_GOLD = 10f;
-    public const float PRICE_STORE_MATERIAL_RUB = 2000f;
-    public const float PRICE_STORE_MATERIAL_GOLD = 4f;
-
     private static Singleton instance;
 
     // Флаги моментов игры для подсказок и обучения
@@ -95,12 +81,20 @@ public class Singleton
     public Dictionary<string, Sprite> itemIconSpriteList;
 
     public int[] expLvlValues;
-    public float currencyRate;
-    public float DefaultZValue;
-    public float priceStoreMachineRUB;
-    public float priceStoreMachineGold;
-    public float priceStoreMaterialRUB;
-    public float priceStoreMaterialGold;
+
+    /// <summary>
+    /// Rubles per gold; the catalogues price one gold at 500 rubles (a 5000 ruble machine costs 10
+    /// gold).
+    /// </summary>
+    public float currencyRate = 500f;
+
+    public float DefaultZValue = 0f;
+
+    // Цены ячеек склада
+    public float priceStoreMachineRUB = 5000f;
+    public float priceStoreMachineGold = 10f;
+    public float priceStoreMaterialRUB = 2000f;
+    public float priceStoreMaterialGold = 4f;
 
     //==========================
     public static Singleton Instance
@@ -136,13 +130,6 @@ public class Singleton
         {
             expLvlValues[i] = EXP_LVL_BASE * (i + 1) * (i + 2) / 2;
         }
-
-        currencyRate = CURRENCY_RATE;
-        DefaultZValue = DEFAULT_Z_VALUE;
-        priceStoreMachineRUB = PRICE_STORE_MACHINE_RUB;
-        priceStoreMachineGold = PRICE_STORE_MACHINE_GOLD;
-        priceStoreMaterialRUB = PRICE_STORE_MATERIAL_RUB;
-        priceStoreMaterialGold = PRICE_STORE_MATERIAL_GOLD;
 
         isInited = true;
     }

@@ -60,7 +60,7 @@ public class WorkshopItemRepository : ItemRepository
     {
         float priceRUB = PRICE_RUB_BASE * (1 << (Mathf.Max(_constructedCount, 1) - 1));
         defaultWorkshop.priceRUB = priceRUB;
-        defaultWorkshop.priceGold = Mathf.Ceil(priceRUB / Singleton.CURRENCY_RATE);
+        defaultWorkshop.priceGold = Mathf.Ceil(priceRUB / Singleton.Instance.currencyRate);
         // The premium workshop is sold for gold only.
         premiumWorkshop.priceRUB = 0f;
         premiumWorkshop.priceGold = Mathf.Ceil(defaultWorkshop.priceGold * PREMIUM_PRICE_FACTOR);

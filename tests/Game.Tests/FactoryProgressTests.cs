@@ -56,16 +56,6 @@ public class FactoryProgressTests : IDisposable
         TestGame.Frames(1);
     }
 
-    private static void BuyMachine(string id)
-    {
-        Singleton.Instance.uiManager.ShowDefaultWindow(0);
-        TestGame.Frames(2);
-        UnityEngine.Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == id).buyRUBButton.onClick.Invoke();
-        TestGame.Frames(2);
-        OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
-        TestGame.Frames(2);
-    }
-
     private static void Hire(string id, int tab)
     {
         Singleton.Instance.uiManager.ShowDefaultWindow(1, tab);
@@ -141,8 +131,8 @@ public class FactoryProgressTests : IDisposable
     {
         TestGame.Start();
         CloseMessages();
-        BuyMachine("CT16k20");
-        BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
         CloseMessages();
         List<MachineState> machines = Singleton.Instance.workshopState.machinesInsideList;
         Assert.Equal(2, machines.Count);
@@ -187,7 +177,7 @@ public class FactoryProgressTests : IDisposable
     {
         TestGame.Start();
         CloseMessages();
-        BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
         CloseMessages();
         MachineState machine = Singleton.Instance.workshopState.machinesInsideList[0];
         machine.SetBrokeValue(true);
@@ -315,11 +305,11 @@ public class FactoryProgressTests : IDisposable
         NewLevelInfoController.Instance.OkOnClick();
         CloseMessages();
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
-        BuyMachine("PSH7140");
+        TestGame.BuyMachine("PSH7140");
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
         int exp = Gdm.playerState.Experience;
         int machineExp = Singleton.Instance.machineItemRepository.Find("KSH1432").expUp;
-        BuyMachine("KSH1432");
+        TestGame.BuyMachine("KSH1432");
         Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
         Assert.Equal(exp + machineExp + 100, Gdm.playerState.Experience);
         Assert.True(Engineer.gameObject.activeSelf);
@@ -340,7 +330,7 @@ public class FactoryProgressTests : IDisposable
         TestGame.Frames(3, 1f);
         PlayersTargetState.ProcessAll();
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.EduFirstMachine));
-        BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
         Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.EduFirstMachine));
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.EduFirstEmpl));
         CloseMessages();
@@ -389,7 +379,7 @@ public class FactoryProgressTests : IDisposable
     {
         TestGame.Start();
         CloseMessages();
-        BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
         CloseMessages();
         MachineState machine = Singleton.Instance.workshopState.machinesInsideList[0];
         machine.SetBrokeValue(true);
@@ -448,7 +438,7 @@ public class FactoryProgressTests : IDisposable
         TestGame.Frames(1, 1f);
         CloseMessages();
         float price = Singleton.Instance.machineItemRepository.Find("CT16k20").priceRUB;
-        BuyMachine("CT16k20");
+        TestGame.BuyMachine("CT16k20");
         CloseMessages();
         Assert.Equal(price, Gdm.factoryStatsManager.SpendRub);
 

@@ -82,16 +82,8 @@ public class OrderTests
     // Lets _seconds of wall time pass for the order (its last tick moved back), then runs a tick.
     private static void Pass(OrderActiveState _order, float _seconds)
     {
-        FieldInfo lastTick = typeof(SceneObjectState).GetField("lastTickTime", BindingFlags.Instance | BindingFlags.NonPublic);
-        lastTick.SetValue(_order, ((DateTime)lastTick.GetValue(_order)).AddSeconds(-_seconds));
+        TestGame.Elapse(_order, _seconds);
         TestGame.Frames(1, 1f);
-    }
-
-    private static List<string> Errors()
-    {
-        List<string> errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text + "\n" + stack); };
-        return errors;
     }
 
     [Fact]
@@ -127,7 +119,6 @@ public class OrderTests
     [Fact]
     public void OrderIsTakenWithTheMachinesTapped()
     {
-        List<string> errors = Errors();
         TestGame.Start();
         OrderDescription order = Order("1");
         GetReady(order);
@@ -153,13 +144,12 @@ public class OrderTests
         Assert.Equal(MachineState.Status.Work, machine.CurStatus);
         Assert.Equal(0f, order.CountMaterialAvailable(order.materialList.Keys.Single()));
         Assert.False(order.Visible());
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
     public void TickCompletesTheOrderAndTheMachineHoldsItsProfit()
     {
-        List<string> errors = Errors();
         TestGame.Start();
         OrderDescription order = Order("1");
         GetReady(order);
@@ -189,7 +179,7 @@ public class OrderTests
         Controller(machine).OnClick();
         Assert.Equal(money + profit, Gdm.playerState.MoneyRUB);
         Assert.Equal(0f, machine.ProfitRub);
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
@@ -378,7 +368,6 @@ public class OrderTests
     [Fact]
     public void BuyAllGetsWhatTheOrderLacksAndTakesIt()
     {
-        List<string> errors = Errors();
         TestGame.Start();
         DoFirstOrder();
         Gdm.playerState.Lvl = 2;
@@ -400,7 +389,7 @@ public class OrderTests
         Assert.Equal(gold - PayableServiceItemDescription.GET_ALL_PROFIT_PRICE_GOLD, Gdm.playerState.MoneyGold);
         Assert.True(Gdm.playerState.MoneyRUB < rub - machine.priceRUB);
         Assert.False(window.gameObject.activeSelf);
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class ResearchWorkshopTests
         Assert.False(tile.buyRUBButton.gameObject.activeSelf);
         Assert.True(tile.buyGoldButton.gameObject.activeSelf);
 
-        Elapse(tile.ResearchState, 3600);
+        TestGame.Elapse(tile.ResearchState, 3600);
         Tick();
 
         Assert.Equal(ResearchState.Status.Finished, tile.ResearchState.CurrentStatus);
@@ -62,7 +62,7 @@ public class ResearchWorkshopTests
         // Half way through, finishing it costs 10 / 2 less half of that: 3 gold.
         WindowTileIniterResearch techno = OpenResearchTile(TechnoTab, ResearchDescription.ResearchType.StrongBearings);
         Click(techno.buyRUBButton);
-        Elapse(techno.ResearchState, 1800);
+        TestGame.Elapse(techno.ResearchState, 1800);
         Tick();
         Assert.Equal("3", WindowTileIniter.GetTextButton(techno.buyGoldButton));
         Click(techno.buyGoldButton);
@@ -75,50 +75,40 @@ public class ResearchWorkshopTests
     [Fact]
     public void ResearchIsRefusedBelowItsLevelWithoutMoneyAndWhileItsPremiumRuns()
     {
-        List<string> errors = new List<string>();
-        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-        Application.logMessageReceived += log;
-        try
-        {
-            TestGame.Start();
-            GameDataManager gdm = Singleton.Instance.gameDataManager;
+        TestGame.Start();
+        GameDataManager gdm = Singleton.Instance.gameDataManager;
 
-            // Level 1: the level-5 research is locked.
-            WindowTileIniterResearch techno = OpenResearchTile(TechnoTab, ResearchDescription.ResearchType.StrongBearings);
-            Assert.True(techno.lockIcon.gameObject.activeSelf);
-            Assert.False(techno.buyRUBButton.interactable || techno.buyGoldButton.interactable);
+        // Level 1: the level-5 research is locked.
+        WindowTileIniterResearch techno = OpenResearchTile(TechnoTab, ResearchDescription.ResearchType.StrongBearings);
+        Assert.True(techno.lockIcon.gameObject.activeSelf);
+        Assert.False(techno.buyRUBButton.interactable || techno.buyGoldButton.interactable);
 
-            // Not enough roubles: the add-money dialog, nothing charged or started.
-            gdm.playerState.Lvl = 5;
-            gdm.playerState.MoneyRUB = 1000;
-            TestGame.Frames(1);
-            Assert.True(techno.buyRUBButton.interactable);
-            techno.buyRUBButton.onClick.Invoke();
-            InfoActionDialogController dialog = InfoActionDialogController.Instance();
-            Assert.True(dialog.gameObject.activeSelf);
-            Assert.Equal(LangManager.Translate("LBLY0441"), dialog.messageText.text);
-            dialog.rightButton.onClick.Invoke();
-            Assert.Equal(1000, gdm.playerState.MoneyRUB);
-            Assert.Equal(ResearchState.Status.None, techno.ResearchState.CurrentStatus);
+        // Not enough roubles: the add-money dialog, nothing charged or started.
+        gdm.playerState.Lvl = 5;
+        gdm.playerState.MoneyRUB = 1000;
+        TestGame.Frames(1);
+        Assert.True(techno.buyRUBButton.interactable);
+        techno.buyRUBButton.onClick.Invoke();
+        InfoActionDialogController dialog = InfoActionDialogController.Instance();
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal(LangManager.Translate("LBLY0441"), dialog.messageText.text);
+        dialog.rightButton.onClick.Invoke();
+        Assert.Equal(1000, gdm.playerState.MoneyRUB);
+        Assert.Equal(ResearchState.Status.None, techno.ResearchState.CurrentStatus);
 
-            // A running premium offers its gold button again: buying it once more changes and
-            // charges nothing.
-            gdm.playerState.MoneyGold = 500;
-            WindowTileIniterResearch premium = OpenResearchTile(PremiumTab, ResearchDescription.ResearchType.PremiumWorker);
-            Click(premium.buyGoldButtonBig);
-            Assert.Equal(ResearchState.Status.Started, premium.ResearchState.CurrentStatus);
-            double gold = gdm.playerState.MoneyGold;
-            Assert.True(premium.buyGoldButton.gameObject.activeSelf && premium.buyGoldButton.interactable);
-            Click(premium.buyGoldButton);
-            Assert.Equal(gold, gdm.playerState.MoneyGold);
-            Assert.Equal(ResearchState.Status.Started, premium.ResearchState.CurrentStatus);
-            Assert.Equal(0.1f, gdm.productionResearchSpeedFactor, 4);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
+        // A running premium offers its gold button again: buying it once more changes and
+        // charges nothing.
+        gdm.playerState.MoneyGold = 500;
+        WindowTileIniterResearch premium = OpenResearchTile(PremiumTab, ResearchDescription.ResearchType.PremiumWorker);
+        Click(premium.buyGoldButtonBig);
+        Assert.Equal(ResearchState.Status.Started, premium.ResearchState.CurrentStatus);
+        double gold = gdm.playerState.MoneyGold;
+        Assert.True(premium.buyGoldButton.gameObject.activeSelf && premium.buyGoldButton.interactable);
+        Click(premium.buyGoldButton);
+        Assert.Equal(gold, gdm.playerState.MoneyGold);
+        Assert.Equal(ResearchState.Status.Started, premium.ResearchState.CurrentStatus);
+        Assert.Equal(0.1f, gdm.productionResearchSpeedFactor, 4);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
@@ -142,7 +132,7 @@ public class ResearchWorkshopTests
         Assert.Equal(0.25f, gdm.productionResearchSpeedFactor, 4);
 
         // After its day it stops, takes its speed back and can be bought again.
-        Elapse(premium.ResearchState, 86400);
+        TestGame.Elapse(premium.ResearchState, 86400);
         Tick();
         Assert.Equal(ResearchState.Status.None, premium.ResearchState.CurrentStatus);
         Assert.Equal(0f, gdm.productionResearchSpeedFactor, 4);
@@ -169,14 +159,14 @@ public class ResearchWorkshopTests
         TestGame.Start();
         GameDataManager gdm = Singleton.Instance.gameDataManager;
         gdm.playerState.Lvl = 6;
-        BuyMachine();
+        TestGame.BuyMachine("CT16k20");
         WorkshopState first = Singleton.Instance.workshopState;
         string firstMachine = first.machinesInsideList.Single().SceneObjectId;
 
         WorkshopState second = BuyWorkshop();
         Assert.False(second.isConstructed);
         Assert.Equal(6 * 3600, second.TotalTime);
-        Elapse(second, 6 * 3600);
+        TestGame.Elapse(second, 6 * 3600);
         Tick();
         Assert.True(second.isConstructed);
         Assert.Equal(200000f, Singleton.Instance.workshopItemRepository.itemList[0].priceRUB);
@@ -186,7 +176,7 @@ public class ResearchWorkshopTests
         Assert.Equal("2", gdm.curWorkshopId);
         Assert.Same(second, Singleton.Instance.workshopState);
         Assert.Null(GameObject.Find(firstMachine));
-        BuyMachine();
+        TestGame.BuyMachine("CT16k20");
         Hire();
         string secondMachine = second.machinesInsideList.Single().SceneObjectId;
         string secondWorker = second.workersInsideList.Single().SceneObjectId;
@@ -242,13 +232,6 @@ public class ResearchWorkshopTests
         Assert.Equal("2", gdm.curWorkshopId);
     }
 
-    // Time passes: the state's own last tick is moved back, as elapsed wall time would.
-    private static void Elapse(SceneObjectState state, double seconds)
-    {
-        FieldInfo field = typeof(SceneObjectState).GetField("lastTickTime", BindingFlags.Instance | BindingFlags.NonPublic);
-        field.SetValue(state, ((DateTime)field.GetValue(state)).AddSeconds(-seconds));
-    }
-
     private static void Tick()
     {
         TestGame.Frames(1, 1f);
@@ -295,18 +278,6 @@ public class ResearchWorkshopTests
     private static WindowTileIniterWorkshopGoTo GoToWorkshopTile(string workshopId)
     {
         return UnityEngine.Object.FindObjectsOfType<WindowTileIniterWorkshopGoTo>().First(t => ((WorkshopState)t.sceneObjectState).WorkshopId == workshopId);
-    }
-
-    private static void BuyMachine()
-    {
-        Singleton.Instance.uiManager.ShowDefaultWindow(0);
-        TestGame.Frames(2);
-        ClickTab(0);
-        WindowTileIniterBuyItem tile = UnityEngine.Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == "CT16k20");
-        tile.buyRUBButton.onClick.Invoke();
-        TestGame.Frames(2);
-        OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
-        TestGame.Frames(2);
     }
 
     private static void Hire()

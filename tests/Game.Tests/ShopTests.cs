@@ -11,20 +11,10 @@ using Object = UnityEngine.Object;
 
 public class ShopTests : IDisposable
 {
-    // The game's errors and exceptions logged while a test runs (the engine logs what Update throws).
-    private readonly List<string> errors = new List<string>();
-    private readonly Application.LogCallback log;
-
-    public ShopTests()
-    {
-        log = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text + "\n" + stack); };
-        Application.logMessageReceived += log;
-    }
-
+    // No error or exception logged while a test runs (the engine logs what Update throws).
     public void Dispose()
     {
-        Application.logMessageReceived -= log;
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     // The player closes the main engineer's message (the tutorial shows one at start and after steps).
@@ -44,10 +34,7 @@ public class ShopTests : IDisposable
     // Shop, machine tile, RUB button, OK on the placement dialog.
     private static MachineController BuyAndPlace()
     {
-        ShopTile(0, "CT16k20").buyRUBButton.onClick.Invoke();
-        TestGame.Frames(2);
-        OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
-        TestGame.Frames(2);
+        TestGame.BuyMachine("CT16k20");
         CloseMessage();
         MachineState state = Singleton.Instance.workshopState.machinesInsideList.Last();
         return GameObject.Find(state.SceneObjectId).GetComponent<MachineController>();
@@ -149,6 +136,7 @@ public class ShopTests : IDisposable
         Assert.NotNull(GameObject.Find(machine.SceneObjectId));
 
         EngineLoop.SendApplicationQuit();
+        Assert.Empty(TestGame.Errors);
         TestGame.Start(data);
         MachineState loaded = Assert.Single(Singleton.Instance.workshopState.machinesInsideList);
         Assert.Equal(machine.SceneObjectId, loaded.SceneObjectId);

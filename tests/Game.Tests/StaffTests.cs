@@ -6,19 +6,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class StaffTests : IDisposable
+public class StaffTests
 {
-    private Application.LogCallback log;
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= log;
-    }
-
     [Fact]
     public void HiringChargesTheAdvanceAndPutsTheHandOnAFreeMachine()
     {
-        List<string> errors = CatchErrors();
         TestGame.Start();
         GameDataManager gdm = Singleton.Instance.gameDataManager;
         BuyMachine("CT16k20");
@@ -36,7 +28,7 @@ public class StaffTests : IDisposable
         // A repairer waits outside until a machine breaks.
         Assert.Contains(repairer, gdm.workersOutsideList);
         Assert.Equal(string.Empty, machine.repairerId);
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
@@ -80,7 +72,6 @@ public class StaffTests : IDisposable
     [Fact]
     public void StaffListPaysASalaryLevelsUpAndFires()
     {
-        List<string> errors = CatchErrors();
         TestGame.Start();
         GameDataManager gdm = Singleton.Instance.gameDataManager;
         OrderActiveState order = StartOrder();
@@ -119,7 +110,7 @@ public class StaffTests : IDisposable
         Assert.DoesNotContain(order, gdm.orderActiveList);
         Assert.Equal(string.Empty, machine.workerId);
         Assert.Equal(string.Empty, machine.OrderId);
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
@@ -156,7 +147,6 @@ public class StaffTests : IDisposable
     [Fact]
     public void UnpaidSalaryStopsTheMachineAndPayingAllRestartsIt()
     {
-        List<string> errors = CatchErrors();
         TestGame.Start();
         GameDataManager gdm = Singleton.Instance.gameDataManager;
         OrderActiveState order = StartOrder();
@@ -196,7 +186,7 @@ public class StaffTests : IDisposable
         Assert.True(gdm.paySalaryAllIsDone);
         Assert.Equal(MachineState.Status.Work, machine.CurStatus);
         Assert.Equal(OrderActiveState.Status.Process, order.CurStatus);
-        Assert.Empty(errors);
+        Assert.Empty(TestGame.Errors);
     }
 
     [Fact]
@@ -227,27 +217,10 @@ public class StaffTests : IDisposable
         }
     }
 
-    private List<string> CatchErrors()
-    {
-        List<string> errors = new List<string>();
-        log = (text, stack, type) =>
-        {
-            if (type == LogType.Error || type == LogType.Exception)
-                errors.Add(text + "\n" + stack);
-        };
-        Application.logMessageReceived += log;
-        return errors;
-    }
-
     // The shop's machine tile, then OK on the placement dialog.
     private static void BuyMachine(string itemId)
     {
-        Singleton.Instance.uiManager.ShowDefaultWindow(0);
-        TestGame.Frames(3);
-        UnityEngine.Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == itemId).buyRUBButton.onClick.Invoke();
-        TestGame.Frames(3);
-        OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
-        TestGame.Frames(3);
+        TestGame.BuyMachine(itemId);
         MainEngineerMessageWindowController.Instance.CloseIfActive();
     }
 

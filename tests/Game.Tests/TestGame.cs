@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
@@ -18,8 +19,16 @@ public static class TestGame
     // is reset by EngineLoop.Reset).
     private static readonly List<KeyValuePair<FieldInfo, object>> FirstStatics = new List<KeyValuePair<FieldInfo, object>>();
 
+    /// <summary>The errors and exceptions the game has logged since the last start (the start's own included).</summary>
+    public static readonly List<string> Errors = new List<string>();
+
     static TestGame()
     {
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Error || type == LogType.Exception)
+                Errors.Add(text + "\n" + stack);
+        };
         foreach (Type type in typeof(Singleton).Assembly.GetTypes())
         {
             string ns = type.Namespace ?? "";
@@ -44,6 +53,7 @@ public static class TestGame
     public static string Start(string dataFolder = null, HostSettings settings = null)
     {
         dataFolder = dataFolder ?? NewDataFolder();
+        Errors.Clear();
         EngineLoop.Reset();
         // Each start is a new process: the game's statics go back to their first values.
         foreach (KeyValuePair<FieldInfo, object> field in FirstStatics)
@@ -56,6 +66,24 @@ public static class TestGame
         Frames(3);
         Assert.NotNull(Singleton.Instance.gameManager);
         return dataFolder;
+    }
+
+    /// <summary>The shop's machine tile bought for roubles, then OK on the placement dialog.</summary>
+    public static void BuyMachine(string itemId)
+    {
+        Singleton.Instance.uiManager.ShowDefaultWindow(0, 0);
+        Frames(2);
+        UnityEngine.Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == itemId).buyRUBButton.onClick.Invoke();
+        Frames(2);
+        OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
+        Frames(2);
+    }
+
+    /// <summary>Time passes for a state: its own last tick is moved back, as elapsed wall time would.</summary>
+    public static void Elapse(SceneObjectState state, double seconds)
+    {
+        FieldInfo field = typeof(SceneObjectState).GetField("lastTickTime", BindingFlags.Instance | BindingFlags.NonPublic);
+        field.SetValue(state, ((DateTime)field.GetValue(state)).AddSeconds(-seconds));
     }
 
     /// <summary>Runs n frames of dt seconds.</summary>

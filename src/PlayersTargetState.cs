@@ -1028,5 +1028,9 @@ public abstract class PlayersTargetState : SceneObjectState, IUIWindowTile
 
     public static void RefrashTargetsAlarmCircle()
     {
+        // The circle counts the active targets that the targets list shows; at zero it is hidden.
+        int activeCount = Singleton.Instance.gameDataManager.playersTargetList.FindAll(x => x.Status == TargetStatus.Active && x.Visible()).Count;
+        Singleton.Instance.uiManager.targetAlarmCircle.SetActive(activeCount > 0);
+        Singleton.Instance.uiManager.targetAlarmText.text = Singleton.Int2Str(activeCount);
     }
 }

@@ -288,10 +288,13 @@ public class FactoryProgressTests : IDisposable
     }
 
     [Fact]
-    public void TargetsListAndATargetDonePaysItsReward()
+    public void TargetsListItsBadgeAndATargetDonePaysItsReward()
     {
         TestGame.Start();
         CloseMessages();
+        // The targets badge counts the active targets that the list shows: the first order and level 2.
+        Assert.True(Singleton.Instance.uiManager.targetAlarmCircle.activeSelf);
+        Assert.Equal("2", Singleton.Instance.uiManager.targetAlarmText.text);
         Singleton.Instance.uiManager.ShowDefaultWindow(7, 1);
         TestGame.Frames(2);
         WindowTileIniterPlayersTarget[] tiles = UnityEngine.Object.FindObjectsOfType<WindowTileIniterPlayersTarget>();
@@ -305,12 +308,14 @@ public class FactoryProgressTests : IDisposable
         NewLevelInfoController.Instance.OkOnClick();
         CloseMessages();
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
+        int badge = int.Parse(Singleton.Instance.uiManager.targetAlarmText.text);
         TestGame.BuyMachine("PSH7140");
         Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
         int exp = Gdm.playerState.Experience;
         int machineExp = Singleton.Instance.machineItemRepository.Find("KSH1432").expUp;
         TestGame.BuyMachine("KSH1432");
         Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.BuyKSHAndPSHMachines));
+        Assert.Equal((badge - 1).ToString(), Singleton.Instance.uiManager.targetAlarmText.text);
         Assert.Equal(exp + machineExp + 100, Gdm.playerState.Experience);
         Assert.True(Engineer.gameObject.activeSelf);
     }

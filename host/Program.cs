@@ -1,7 +1,8 @@
 // The start: what the Unity player does for this game. Settings: --data DIR (or GAME_DATA_PATH)
 // the save folder; --seconds N how long to run (default 10); --server URL the game and time
 // server (default: the stand-in server started here on 127.0.0.1; --no-server leaves the
-// addresses on 127.0.0.1 with nothing listening). It builds the scenes, runs the player loop in
+// addresses on 127.0.0.1 with nothing listening); --settings FILE (or GAME_SETTINGS_FILE) the
+// remote settings, lines "Name=value" for StockManager's properties. It builds the scenes, runs the player loop in
 // real time until the time is up or the game quits, sends OnApplicationQuit (the game saves)
 // and prints the texts on screen.
 using System;
@@ -16,6 +17,7 @@ public static class Program
     public static int Main(string[] args)
     {
         HostSettings settings = new HostSettings();
+        settings.SettingsFile = Environment.GetEnvironmentVariable("GAME_SETTINGS_FILE");
         string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
         double seconds = 10;
         bool startServer = true;
@@ -27,8 +29,9 @@ public static class Program
                 case "--seconds": seconds = double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "--server": settings.ServerUrl = args[++i].TrimEnd('/') + "/"; startServer = false; break;
                 case "--no-server": startServer = false; break;
+                case "--settings": settings.SettingsFile = args[++i]; break;
                 default:
-                    Console.Error.WriteLine("usage: Host [--data DIR] [--seconds N] [--server URL | --no-server]");
+                    Console.Error.WriteLine("usage: Host [--data DIR] [--seconds N] [--server URL | --no-server] [--settings FILE]");
                     return 2;
             }
         }

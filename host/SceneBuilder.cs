@@ -6,6 +6,8 @@
 // an object under an inactive root carrying the components the code takes from its instances.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -15,9 +17,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Where the game's servers are: the game and time server (StockManager's addresses, ending in
-// '/') and the FTP host that receives a locked player's save.
+// '/') and the FTP host that receives a locked player's save; and the remote settings' file.
 public class HostSettings
 {
+    public string SettingsFile;
     public string ServerUrl = "http://127.0.0.1:9/";
     public string FtpHost = "ftp://127.0.0.1:2121";
     public string FtpUser = "factory";
@@ -181,6 +184,17 @@ public static class SceneBuilder
         stock.ServerNameURL = settings.ServerUrl;
         stock.TimeServerUrlMain = settings.ServerUrl;
         stock.TimeServerUrlReserve = settings.ServerUrl;
+        // The remote settings as they arrive before the first Start: each line "Name=value" sets
+        // StockManager's property of that name.
+        if (!string.IsNullOrEmpty(settings.SettingsFile))
+            foreach (string line in File.ReadAllLines(settings.SettingsFile).Where(l => l.Trim().Length > 0))
+            {
+                PropertyInfo property = typeof(StockManager).GetProperty(line.Split('=')[0].Trim());
+                if (property == null || !property.CanWrite || !line.Contains('='))
+                    Debug.LogWarning("Remote settings: unknown setting skipped: " + line);
+                else
+                    property.SetValue(stock, Convert.ChangeType(line.Substring(line.IndexOf('=') + 1).Trim(), property.PropertyType, CultureInfo.InvariantCulture));
+            }
         FTPController ftp = (FTPController)all.Find(c => c is FTPController);
         ftp.FTPHost = settings.FtpHost;
         ftp.FTPUserName = settings.FtpUser;

@@ -4,6 +4,7 @@
 // close button is its CloseWindow. Store results come only from TestCompletePurchase.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -339,6 +340,20 @@ public class RewardTests
         ConfigureStock(stock, id + "-2", DateTime.Now.AddHours(-2), DateTime.Now.AddHours(-1));
         TestGame.Frames(1, 1f);
         Assert.False(stock.stockButtonGO.activeSelf);
+    }
+
+    [Fact]
+    public void StockOfferFromTheHostsSettingsFileRunsFromTheStart()
+    {
+        string file = Path.Combine(TestGame.NewDataFolder(), "settings.txt");
+        File.WriteAllLines(file, new[] { "StockEnabled=true", "StockPlatformId=0", "StockGoldValue=100", "StockId=stock-" + Guid.NewGuid().ToString("N"),
+            "StockProductId=" + DonateManager.GOLD1000, "StockOldPriceProductId=" + DonateManager.GOLD5000, "Unknown=1",
+            "StockStartDateTime=" + DateTime.Now.AddHours(-1).ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture), "StockEndDateTime = "
+            + DateTime.Now.AddHours(1).ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture) });
+        TestGame.Start(null, new HostSettings { SettingsFile = file });
+        TestGame.Frames(1, 1f);
+        Assert.True(StockManager.Instance.stockButtonGO.activeSelf);
+        Assert.StartsWith("00:59:", StockManager.Instance.timeStateStockButton.text);
     }
 
     // Job 27.

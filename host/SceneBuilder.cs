@@ -27,7 +27,7 @@ public class HostSettings
     public string FtpPassword = "factory";
 }
 
-public static class SceneBuilder
+public static partial class SceneBuilder
 {
     public const string PreloaderScene = "Preloader";
     public const string MainScene = "Main";
@@ -276,6 +276,7 @@ public static class SceneBuilder
             engineer.workshopInfoPanel, engineer.payableServiceInfoPanel, engineer.orderDoneInfoPanel, engineer.playersTargetInfoPanel,
             engineer.onlyTxtContentPanel, engineer.machineImprovementPanel })
             panel.SetActive(false);
+        WireButtons(all, canvas);
     }
 
     private static void BeginScene()
@@ -317,10 +318,13 @@ public static class SceneBuilder
         return last;
     }
 
-    // A button with Unity IAP's IAPButton on it, its results going to the window's handlers.
+    // A button with Unity IAP's IAPButton on it, its title and price texts, its results going to the
+    // window's handlers.
     private static IAPButton AddStoreButton(Transform parent, string name, UnityAction<Product> complete, UnityAction<Product, PurchaseFailureReason> failed)
     {
         IAPButton button = AddChild(parent, name, typeof(Button)).gameObject.AddComponent<IAPButton>();
+        button.titleText = button.transform.Find(WindowTileIniter.TEXT_UINAME).GetComponent<Text>();
+        button.priceText = (Text)AddChild(button.transform, "priceText", typeof(Text));
         button.onPurchaseComplete.AddListener(complete);
         button.onPurchaseFailed.AddListener(failed);
         return button;

@@ -92,14 +92,14 @@ public class OrderTests
         TestGame.Start();
         Gdm.playerState.Lvl = 2;
         OrderDescription first = Order("1"), second = Order("2");
-        Singleton.Instance.uiManager.ShowDefaultWindow(3);
+        Singleton.Instance.uiManager.ordersButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         TestGame.Frames(2);
         Assert.False(Tile(first).orderToStopListButton.gameObject.activeSelf);
         Assert.False(Tile(first).orderToWhiteListButton.gameObject.activeSelf);
         Assert.True(Tile(second).orderToStopListButton.gameObject.activeSelf);
         Assert.False(Tile(second).orderToWhiteListButton.gameObject.activeSelf);
 
-        Tile(second).OrderToStopListOnClick();
+        Tile(second).orderToStopListButton.onClick.Invoke();
         TestGame.Frames(1);
         Assert.Contains(second.ItemId, Gdm.ordersStopList);
         Assert.DoesNotContain(second, Singleton.Instance.orderItemRepository.GetWhiteList());
@@ -109,7 +109,7 @@ public class OrderTests
         TestGame.Frames(2);
         Assert.False(Tile(second).orderToStopListButton.gameObject.activeSelf);
         Assert.True(Tile(second).orderToWhiteListButton.gameObject.activeSelf);
-        Tile(second).OrderToWhiteListOnClick();
+        Tile(second).orderToWhiteListButton.onClick.Invoke();
         TestGame.Frames(1);
         Assert.DoesNotContain(second.ItemId, Gdm.ordersStopList);
         Assert.Contains(second, Singleton.Instance.orderItemRepository.GetWhiteList());

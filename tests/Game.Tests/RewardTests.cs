@@ -240,6 +240,8 @@ public class RewardTests
         Assert.True(DonateWindowController.Instance.gameObject.activeSelf);
         IAPButton gold50 = StoreButton(DonateManager.GOLD50);
         Assert.True(gold50.TitlesIsInited);
+        Assert.NotEmpty(gold50.titleText.text);
+        Assert.NotEmpty(gold50.priceText.text);
 
         double gold = Gdm.playerState.MoneyGold;
         gold50.GetComponent<Button>().onClick.Invoke();

@@ -68,10 +68,10 @@ public static class TestGame
         return dataFolder;
     }
 
-    /// <summary>The shop's machine tile bought for roubles, then OK on the placement dialog.</summary>
+    /// <summary>The main menu's shop button, the shop's machine tile bought for roubles, then OK on the placement dialog.</summary>
     public static void BuyMachine(string itemId)
     {
-        Singleton.Instance.uiManager.ShowDefaultWindow(0, 0);
+        Singleton.Instance.uiManager.shopButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Frames(2);
         UnityEngine.Object.FindObjectsOfType<WindowTileIniterBuyItem>().First(t => t.itemDescription.ItemId == itemId).buyRUBButton.onClick.Invoke();
         Frames(2);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's UI system (UnityEngine.UI): a drop-down list; its value is the index of
-// the chosen option.
+// the chosen option; a change of it tells the listeners.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -18,6 +19,13 @@ namespace UnityEngine.UI
                 set { m_Text = value; }
             }
         }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        public DropdownEvent onValueChanged = new DropdownEvent();
 
         private List<OptionData> m_Options = new List<OptionData>();
         private int m_Value;
@@ -48,7 +56,10 @@ namespace UnityEngine.UI
 
         private void Set(int input)
         {
+            int old = m_Value;
             m_Value = System.Math.Max(0, System.Math.Min(m_Options.Count - 1, input));
+            if (m_Value != old)
+                onValueChanged.Invoke(m_Value);
         }
     }
 }

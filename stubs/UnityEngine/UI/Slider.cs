@@ -1,9 +1,19 @@
 // Stand-in for Unity's UI system (UnityEngine.UI): a slider whose value stays between its
-// minimum and maximum.
+// minimum and maximum; a change of its value tells the listeners.
+using System;
+using UnityEngine.Events;
+
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public SliderEvent onValueChanged = new SliderEvent();
+
         private float m_MinValue;
         private float m_MaxValue = 1f;
         private float m_Value;
@@ -28,7 +38,10 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
+            float old = m_Value;
             m_Value = System.Math.Max(m_MinValue, System.Math.Min(m_MaxValue, input));
+            if (m_Value != old)
+                onValueChanged.Invoke(m_Value);
         }
     }
 }

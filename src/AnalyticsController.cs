@@ -118,6 +118,7 @@ public class AnalyticsController : MonoBehaviour
 
 	public void LvlUpCustomEvent()
 	{
+		SendCustomEvent(LVL_UP_CUSTOM_EVENT_NAME, BuildDefaultEventData());
 	}
 
 	public void BuySpecOferEvent(ItemDescription _itemDescription)
@@ -150,10 +151,14 @@ public class AnalyticsController : MonoBehaviour
 	/// </summary>
 	public void BuyAll4OrderEvent()
 	{
+		SendCustomEvent(BUY_ALL_FOR_ORDER_EVENT_NAME, BuildDefaultEventData());
 	}
 
 	public void BuyMaterialEvent(string _buyFromParm)
 	{
+		Dictionary<string, object> eventData = new Dictionary<string, object>();
+		eventData.Add(BUY_MATERIAL_FROM_KEY_NAME, _buyFromParm);
+		SendCustomEvent(BUY_MATERIAL_EVENT_NAME, eventData);
 	}
 
 	/// <summary>
@@ -172,6 +177,7 @@ public class AnalyticsController : MonoBehaviour
 
 	public void StartNewGameEvent()
 	{
+		SendCustomEvent(START_NEW_GAME_EVENT_NAME, BuildDefaultEventData());
 	}
 
 	public void ShownRewardedAdvert(Singleton.Currency _currency)
@@ -201,26 +207,41 @@ public class AnalyticsController : MonoBehaviour
 	}
 
 	public void ClearAllBoxesGameEvent()
-	{}
+	{
+		SendCustomEvent("ClearAllBoxes", BuildDefaultEventData());
+	}
 
 	public void RepairAllMachinesGameEvent()
-	{}
+	{
+		SendCustomEvent("RepairAllMachines", BuildDefaultEventData());
+	}
 
 	public void FastRepairMachineGameEvent()
-	{}
+	{
+		SendCustomEvent("FastRepairMachine", BuildDefaultEventData());
+	}
 
 	public void OverhaulMachineGameEvent()
-	{}
+	{
+		SendCustomEvent("OverhaulMachine", BuildDefaultEventData());
+	}
 
 	public void DonateGameEvent(string _productId)
-	{}
+	{
+		Dictionary<string, object> eventData = new Dictionary<string, object>();
+		eventData.Add("ProductId", _productId);
+		SendCustomEvent("Donate", eventData);
+	}
 
 	public void FirstWindowIsClosedEvent()
 	{
+		SendCustomEvent("FirstWindowIsClosed", BuildDefaultEventData());
 	}
 
 	public void StockGameEvent()
-	{}
+	{
+		SendCustomEvent("Stock", BuildDefaultEventData());
+	}
 
 	public void BadOrderEvent(string _orderId, string _currency, int _amount)
 	{
@@ -242,6 +263,9 @@ public class AnalyticsController : MonoBehaviour
 
 	public void CurrentLanguage(string _language)
 	{
+		Dictionary<string, object> eventData = new Dictionary<string, object>();
+		eventData.Add("Language", _language);
+		SendCustomEvent("CurrentLanguage", eventData);
 	}
 
 	public void BadLanguageLabel(string _languageLabel)
@@ -279,10 +303,19 @@ public class AnalyticsController : MonoBehaviour
 	}
 
 	public void CalcBalanceStatsAnalytics(float _profitRub, float _spendRub, float _profitGold, float _spendGold)
-	{}
+	{
+		Dictionary<string, object> eventData = new Dictionary<string, object>();
+		eventData.Add("ProfitRub", _profitRub);
+		eventData.Add("SpendRub", _spendRub);
+		eventData.Add("ProfitGold", _profitGold);
+		eventData.Add("SpendGold", _spendGold);
+		SendCustomEvent("BalanceStats", eventData);
+	}
 
 	public void TakeAllOrdersEvent()
-	{}
+	{
+		SendCustomEvent("TakeAllOrders", BuildDefaultEventData());
+	}
 
 	protected void SendCustomEvent(string _eventName, Dictionary<string, object> _eventData)
 	{

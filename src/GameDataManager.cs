@@ -1522,7 +1522,17 @@ public class GameDataManager: AbstractDataSaveManager
     /// Сохраняет данные в файл дубле бекап.
     public void SaveDubleBkp()
     {
-        
+        try
+        {
+            Directory.CreateDirectory(FolderDubleBkp());
+            FileStream fs = File.Open(FullDataFileNameDubleBkp(), FileMode.Create, FileAccess.Write);
+            ConstructBinaryFormatter().Serialize(fs, this);
+            fs.Close();
+        }
+        catch
+        {
+            Debug.LogError("GameDataMaager.SaveDubleBkp() error");
+        }
     }
 
     /// <summary>

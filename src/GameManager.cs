@@ -516,6 +516,7 @@ public class GameManager : MonoBehaviour
         FraudManager.Instance.ProcessSendServerLockMessage();
         MainEngineerMessageWindowController.Instance.ProcessQueue();
         MainEngineerMessageWindowController.Instance.ShowMessageFromQueue();
+        InfoActionDialogController.Instance().ShowMessageFromQueue();
         SettingWindowController.Instance.DoTimer();
         PromocodeWindowController.Instance.UpdateDelay();
         GSManager.Instance.ProcessUserLoginRequest();

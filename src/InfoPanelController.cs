@@ -230,6 +230,8 @@ public class InfoPanelController : MonoBehaviour
 			{
 				foreach (var x in salaryLogErrorList.FindAll(x => true))
 				{
+					salaryLogErrorList.Remove(x);
+					SendSalaryLogError((DateTimeOffset)x[0], (DateTimeOffset)x[1], (DateTime)x[2], (DateTime)x[3]);
 				}
 			}
 			catch (Exception ex)
@@ -314,7 +316,7 @@ public class InfoPanelController : MonoBehaviour
 
 
 	/// <summary>
-	/// Retry loop running every 3 seconds: path errors first, then queued purchases, then messages.
+	/// Retry loop running every 3 seconds: path errors, salary logs, queued purchases, then messages.
 	/// Each entry is removed before it is resent, and an upload that fails again queues itself
 	/// back.
 	/// </summary>
@@ -323,6 +325,7 @@ public class InfoPanelController : MonoBehaviour
 		while (true)
 		{
 			ProcessPathErrorList();
+			ProcessSalaryLogError();
 			tmpSendList = new List<string>();
 			// Keys are copied first because sendList is changed while they are processed.
 			foreach (var x in sendList.Keys)

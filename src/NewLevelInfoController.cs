@@ -235,11 +235,11 @@ public class NewLevelInfoController : WindowController {
 	/// </summary>
 	public override void CloseWindow ()
 	{
+		base.CloseWindow ();
+
 		Singleton.Instance.gameDataManager.playerState.CommitBuyTrans (currentRewardCurrency, CurrentReward, 0, true);
 
 		PlayersTargetHintManager.ShowHint (PlayersTargetHintManager.HintType.ResearchesIsAivailable);
-
-		base.CloseWindow ();
 
 		// обновим подсказку невыполненных целей, если это необходимо
 		if (Singleton.Instance.gameDataManager != null && Singleton.Instance.gameDataManager.playerState.Lvl == 2) {

@@ -1028,7 +1028,7 @@ public class RatingManager : MonoBehaviour
 
             // The last argument here is true, while the periodic refresh passes false. The two
             // callers differ only in this flag.
-            FactoryPanelWindowController.RefreshRatings(efficientyRating, profitRubRating, profitGoldRating, true);
+            FactoryPanelWindowController.RefreshRatings(efficientyRating, profitGoldRating, profitRubRating, true);
 
             if (RatingNameEditWindow.Instance.showRatingWindowAfter)
             {
@@ -1238,7 +1238,7 @@ public class RatingManager : MonoBehaviour
 
         if (resultValues)
         {
-            FactoryPanelWindowController.RefreshRatings(efficientyRating, profitRubRating, profitGoldRating, false);
+            FactoryPanelWindowController.RefreshRatings(efficientyRating, profitGoldRating, profitRubRating, false);
 
             // The request time is stamped only when values were applied. After a failed or error
             // reply, the interval stays open and the next call sends again.

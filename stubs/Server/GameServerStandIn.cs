@@ -332,15 +332,13 @@ public sealed class GameServerStandIn : IDisposable
             player.ProfitRub = Number(_form, "ProfitRub");
             player.LevelTime = Number(_form, "LevelTime");
 
-            // Four '|' fields, the first three read as ints: the player's positions. The client
-            // passes them on to FactoryPanelWindowController.RefreshRatings, whose slots are
-            // (efficiency, profit gold, profit RUB), the same slots the tabs fill (methods 3, 5,
-            // 4), so they are sent in that order. The fourth field is not read; the level-time
-            // position is sent there (0 when not ranked).
+            // Four '|' fields, the first three read as ints: the player's positions in the order
+            // RatingManager parses them (efficiency, profit RUB, profit gold). The fourth field is
+            // not read; the level-time position is sent there (0 when not ranked).
             return string.Format("1@{0}|{1}|{2}|{3}",
                 Position(Ranking(x => x.Efficiency), player),
-                Position(Ranking(x => x.ProfitGold), player),
                 Position(Ranking(x => x.ProfitRub), player),
+                Position(Ranking(x => x.ProfitGold), player),
                 Position(LevelTimeRanking(), player));
         }
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using ChartAndGraph;
 using UnityEngine;
+using UnityEngine.Analytics;
 using UnityEngine.UI;
 using Xunit;
 
@@ -149,9 +150,11 @@ public class FactoryProgressTests : IDisposable
         Assert.True(bar.getAllProfitButton.interactable);
 
         double gold = Gdm.playerState.MoneyGold;
+        Analytics.SentEvents.Clear();
         bar.ClearAllBoxes();
         Assert.True(ServicePanel.buyGoldButtonBig.gameObject.activeSelf);
         ServicePanel.buyGoldButtonBig.onClick.Invoke();
+        Assert.Contains(Analytics.SentEvents, e => e.Key == "ClearAllBoxes");
         Assert.False(machines[0].BoxIsFull(MachineController.BoxType.Product));
         Assert.Equal(gold - 1, Gdm.playerState.MoneyGold);
         Assert.False(Engineer.gameObject.activeSelf);
@@ -221,8 +224,10 @@ public class FactoryProgressTests : IDisposable
         CloseMessages();
         PlayerState player = Gdm.playerState;
         double rub = player.MoneyRUB;
+        Analytics.SentEvents.Clear();
         player.CommitBuyTrans(Singleton.Currency.RUB, 0, player.GetExp4LvlUp() + 3);
         TestGame.Frames(1);
+        Assert.Contains(Analytics.SentEvents, e => e.Key == AnalyticsController.LVL_UP_CUSTOM_EVENT_NAME && (int)e.Value[AnalyticsController.PLAYER_LVL_KEY_NAME] == 2);
         NewLevelInfoController window = NewLevelInfoController.Instance;
         Assert.Equal(2, player.Lvl);
         Assert.Equal(3, player.Experience);
@@ -241,7 +246,15 @@ public class FactoryProgressTests : IDisposable
         player.CommitBuyTrans(Singleton.Currency.RUB, 0, over - player.Experience);
         Assert.Equal(3, player.Lvl);
         Assert.Equal(player.GetExp4LvlUp(3), player.Experience);
+        // Its reward takes the player on: the next level's window shows and pays as well.
+        rub = player.MoneyRUB;
         window.OkOnClick();
+        Assert.Equal(4, player.Lvl);
+        Assert.True(window.gameObject.activeSelf);
+        Assert.Equal("4", window.lvlText.text);
+        window.OkOnClick();
+        Assert.False(window.gameObject.activeSelf);
+        Assert.Equal(rub + 3000 + 4000, player.MoneyRUB);
         CloseMessages();
 
         // A level that unlocks items shows them in the big window; without a level target the

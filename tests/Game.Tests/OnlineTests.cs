@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
@@ -130,8 +131,10 @@ public class OnlineTests
             ClickTab(ratings, 4);
             Until(() => Visible("LBLC0036") && Visible("LBLC0142"));
 
-            // Bob registered second with the same values: second in each ranking.
+            // Bob registered second with the same values, then made RUB yesterday: first in the
+            // RUB ranking, second in the others.
             GameDataManager gdm = Singleton.Instance.gameDataManager;
+            typeof(FactoryStatsManager).GetField("profitRubYesterday", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gdm.factoryStatsManager, 1000d);
             gdm.lastGetPlayerRatingValuesRequest = DateTime.MinValue;
             ratings.CloseWindow();
             FactoryPanelWindowController.Instance.Show();
@@ -139,7 +142,7 @@ public class OnlineTests
             FactoryStatusController status = FactoryPanelWindowController.Instance.factoryStatusController;
             Assert.Equal("2", status.efficiencyRatingText.text);
             Assert.Equal("2", status.profitGoldRatingText.text);
-            Assert.Equal("2", status.profitRubRatingText.text);
+            Assert.Equal("1", status.profitRubRatingText.text);
             Assert.Equal("Bob", status.playerNameText.text);
         }
     }
@@ -331,6 +334,7 @@ public class OnlineTests
             server.IsDown = true;
             GameManager.SendException(new Exception("while down"), 7);
             InfoPanelController.Instance().SendPathError("old", "new", "while down", "_T1_");
+            InfoPanelController.Instance().SendSalaryLogError(DateTimeOffset.Now, DateTimeOffset.Now, DateTime.Today, DateTime.Today);
             DonateWindowController.Instance.ShowDonateWindow();
             IAPButton.IAPButtonStoreManager.TestCompletePurchase("gold.50", "tx-down-1");
             Wait(500);
@@ -338,7 +342,8 @@ public class OnlineTests
             server.IsDown = false;
             Until(() => server.Received("message.php").Any(m => Field(m, "Message") == "GameManager_ERROR_7 while down")
                 && server.Received("path_android.php").Any(m => Field(m, "ErrorCode") == "_T1_")
-                && server.Received("iap_android.php").Any(m => Field(m, "PurchId") == "tx-down-1"));
+                && server.Received("iap_android.php").Any(m => Field(m, "PurchId") == "tx-down-1")
+                && server.Received("salary_log.php").Count == 1);
         }
     }
 

@@ -272,7 +272,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void DamagedSaveLoadsFromTheBackupAndWithNoGoodCopyANewGameStarts()
+    public void DamagedSaveLoadsFromTheBackupThenTheDoubleBackupAndWithNoGoodCopyANewGameStarts()
     {
         string folder = TestGame.Start();
         GameDataManager data = Singleton.Instance.gameDataManager;
@@ -288,8 +288,17 @@ public class SaveTests
         Assert.Equal(55555, Singleton.Instance.gameDataManager.playerState.MoneyRUB);
         Assert.False(InfoActionDialogController.Instance().gameObject.activeSelf);
 
+        // Save and backup damaged: the double backup made on the last load is loaded.
         File.WriteAllText(main, "damaged");
         File.WriteAllText(backup, "damaged");
+        PlayerPrefs.SetString(AbstractDataSaveManager.PREFSKEY_GAMEDATA, "damaged");
+        TestGame.Start(folder);
+        Assert.Equal(55555, Singleton.Instance.gameDataManager.playerState.MoneyRUB);
+        Assert.False(InfoActionDialogController.Instance().gameObject.activeSelf);
+
+        File.WriteAllText(main, "damaged");
+        File.WriteAllText(backup, "damaged");
+        File.WriteAllText(data.FullDataFileNameDubleBkp(), "damaged");
         PlayerPrefs.SetString(AbstractDataSaveManager.PREFSKEY_GAMEDATA, "damaged");
         TestGame.Start(folder);
         Assert.NotEqual(55555, Singleton.Instance.gameDataManager.playerState.MoneyRUB);

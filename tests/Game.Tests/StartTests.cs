@@ -34,5 +34,14 @@ public class StartTests
         TestGame.Frames(1, 1f);
         Assert.Equal(fame - 2 * StockManager.Instance.FactoryFameDecrease, data.factoryState.Fame, 2);
         Assert.True((Singleton.CurrentDateTime - data.lastUpdateTick).TotalSeconds < 5);
+
+        // A message shown while the dialog is open waits for the tick after it is closed.
+        InfoActionDialogController dialog = InfoActionDialogController.Instance();
+        dialog.ShowMessage("first");
+        dialog.ShowMessage("second");
+        dialog.leftButton.onClick.Invoke();
+        TestGame.Frames(1, 1f);
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal("second", dialog.messageText.text);
     }
 }

@@ -8,35 +8,35 @@ using System;
 [Serializable]
 public class MachineEvent
 {
-    protected MachineState.Status machineStatus;
+	protected MachineState.Status machineStatus;
 
-    protected MachineState machineState;
+	protected MachineState machineState;
 
-    protected MachineEvent(MachineState.Status _machineStatus, MachineState _machineState)
-    {
-        machineStatus = _machineStatus;
-        machineState = _machineState;
-    }
+	protected MachineEvent(MachineState.Status _machineStatus, MachineState _machineState)
+	{
+		machineStatus = _machineStatus;
+		machineState = _machineState;
+	}
 
-    public static MachineEvent New(MachineState.Status _machineStatus, MachineState _machineState)
-    {
-        return new MachineEvent(_machineStatus, _machineState);
-    }
+	public static MachineEvent New(MachineState.Status _machineStatus, MachineState _machineState)
+	{
+		return new MachineEvent(_machineStatus, _machineState);
+	}
 
-    public MachineState.Status MachineStatus
-    {
-        get
-        {
-            return machineStatus;
-        }
-    }
+	public MachineState.Status MachineStatus
+	{
+		get
+		{
+			return machineStatus;
+		}
+	}
 
-    /// <summary>
-    /// Stops the machine with the event's status, the machine itself being the cause; AddStopReason
-    /// does what the status needs (breaks the machine, fills a box) and recalculates its status.
-    /// </summary>
-    public void DoEvent()
-    {
-        machineState.AddStopReason(MachineStopReason.New(machineState, machineStatus));
-    }
+	/// <summary>
+	/// Stops the machine with the event's status, the machine itself being the cause; AddStopReason
+	/// does what the status needs (breaks the machine, fills a box) and recalculates its status.
+	/// </summary>
+	public void DoEvent()
+	{
+		machineState.AddStopReason(MachineStopReason.New(machineState, machineStatus));
+	}
 }

@@ -7,28 +7,28 @@ using UnityEngine.Events;
 /// </summary>
 internal class ObjectPool<T> where T : new()
 {
-    private readonly Stack<T> keptStack = new Stack<T>();
-    private readonly UnityAction<T> actionOnGet;
-    private readonly UnityAction<T> actionOnRelease;
+	private readonly Stack<T> keptStack = new Stack<T>();
+	private readonly UnityAction<T> actionOnGet;
+	private readonly UnityAction<T> actionOnRelease;
 
-    public ObjectPool(UnityAction<T> _actionOnGet, UnityAction<T> _actionOnRelease)
-    {
-        actionOnGet = _actionOnGet;
-        actionOnRelease = _actionOnRelease;
-    }
+	public ObjectPool(UnityAction<T> _actionOnGet, UnityAction<T> _actionOnRelease)
+	{
+		actionOnGet = _actionOnGet;
+		actionOnRelease = _actionOnRelease;
+	}
 
-    public T Get()
-    {
-        T item = keptStack.Count > 0 ? keptStack.Pop() : new T();
-        if (actionOnGet != null)
-            actionOnGet(item);
-        return item;
-    }
+	public T Get()
+	{
+		T item = keptStack.Count > 0 ? keptStack.Pop() : new T();
+		if (actionOnGet != null)
+			actionOnGet(item);
+		return item;
+	}
 
-    public void Release(T _item)
-    {
-        if (actionOnRelease != null)
-            actionOnRelease(_item);
-        keptStack.Push(_item);
-    }
+	public void Release(T _item)
+	{
+		if (actionOnRelease != null)
+			actionOnRelease(_item);
+		keptStack.Push(_item);
+	}
 }

@@ -105,7 +105,6 @@ public static class SceneBuilder
         { "prefabArrowSmallDownUI", Prefab(typeof(UIArrowController)) },
         { "prefabArrowTopUI", Prefab(typeof(UIArrowController)) },
         { "tabButtonPrefab", Prefab(typeof(Image), typeof(Button), typeof(TabButtonIniter)) },
-        { "scrollView", Child(typeof(ScrollRect)) },
         { "scrollBarGO", Child(typeof(Scrollbar)) },
         { "backgroundTile", Child(typeof(SpriteRenderer)) },
         { "machineSprite", Child(typeof(SpriteRenderer)) },
@@ -335,6 +334,9 @@ public static class SceneBuilder
         // A window's own canvas; its camera for a camera script.
         if (name == "windowCanvas" || type == typeof(Canvas) || type == typeof(Camera))
             return type == typeof(GameObject) ? owner.gameObject : owner.GetComponent(type) ?? owner.gameObject.AddComponent(type);
+        // A scroll list's script sits on its scroll view, as the editor's Scroll View is built.
+        if (name == "scrollView")
+            return AddParts(owner.gameObject, typeof(ScrollRect)).gameObject;
         if (type == typeof(GameObject))
             return MakeObject(owner, name, depth);
         if (typeof(Transform).IsAssignableFrom(type))

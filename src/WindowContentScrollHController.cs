@@ -176,8 +176,8 @@ public class WindowContentScrollHController : WindowContentScrollController
         base.InitScrollView(_reinit);
 
         // The visibility is set to one mode then another; the order is kept as is.
-        scrollView.GetComponent<ScrollRect>().verticalScrollbarVisibility = ScrollRect.ScrollbarVisibility.AutoHideAndExpandViewport;
-        scrollView.GetComponent<ScrollRect>().verticalScrollbarVisibility = ScrollRect.ScrollbarVisibility.AutoHide;
+        gameObject.GetComponentInChildren<ScrollRect>().verticalScrollbarVisibility = ScrollRect.ScrollbarVisibility.AutoHideAndExpandViewport;
+        gameObject.GetComponentInChildren<ScrollRect>().verticalScrollbarVisibility = ScrollRect.ScrollbarVisibility.AutoHide;
         InitGoButtons();
     }
 

@@ -107,7 +107,8 @@ namespace UnityEngine
             return null;
         }
 
-        // Depth first over this object and its descendants; only active objects are searched.
+        // Depth first over this object and its descendants; the object itself is always searched,
+        // its descendants only when active, as Unity does.
         public T GetComponentInChildren<T>()
         {
             T[] found = GetComponentsInChildren<T>();
@@ -117,13 +118,13 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             List<T> result = new List<T>();
-            CollectInChildren(this, result);
+            CollectInChildren(this, result, true);
             return result.ToArray();
         }
 
-        private static void CollectInChildren<T>(GameObject go, List<T> result)
+        private static void CollectInChildren<T>(GameObject go, List<T> result, bool self = false)
         {
-            if (!go.activeInHierarchy)
+            if (!go.activeInHierarchy && !self)
                 return;
             foreach (Component c in go.m_EngineComponents)
             {

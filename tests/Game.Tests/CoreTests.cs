@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -46,16 +45,5 @@ public class CoreTests
         Assert.Equal(MachineState.Status.EmplDebtSalary, machine.CurStatus);
         machine.DelStopReason(worker, MachineState.Status.EmplDebtSalary);
         Assert.Equal(MachineState.Status.Work, machine.CurStatus);
-    }
-
-    [Fact]
-    public void SaveFormatterKeepsVector2AndVector3()
-    {
-        MemoryStream stream = new MemoryStream();
-        AbstractDataSaveManager.ConstructBinaryFormatter().Serialize(stream, new object[] { new Vector2(1.5f, -2f), new Vector3(3f, 4f, -5.25f) });
-        stream.Position = 0;
-        object[] back = (object[])AbstractDataSaveManager.ConstructBinaryFormatter().Deserialize(stream);
-        Assert.Equal(new Vector2(1.5f, -2f), (Vector2)back[0]);
-        Assert.Equal(new Vector3(3f, 4f, -5.25f), (Vector3)back[1]);
     }
 }

@@ -52,29 +52,13 @@ public class RewardTests
 
     // Job 23.
     [Fact]
-    public void EveryDayRewardShowsNextDayAndPaysOnClose()
+    public void EveryDayRewardClimbsTheLadderOfConsecutiveDays()
     {
         TestGame.Start();
         EveryDayRewardState reward = Gdm.everyDayRewardState;
         MEMessageEveryDayRewardController window = MEMessageEveryDayRewardController.Instance;
         Assert.Equal(EveryDayRewardState.RewardLvl.FirstVisit, reward.CurrentRewardLvl);
         Assert.False(window.gameObject.activeSelf);
-
-        double rub = Gdm.playerState.MoneyRUB;
-        NextDay();
-        Assert.True(window.gameObject.activeSelf);
-        Assert.Equal(EveryDayRewardState.RewardLvl.Lvl_1, reward.CurrentRewardLvl);
-        Assert.Equal(rub, Gdm.playerState.MoneyRUB);
-        window.CloseWindow();
-        Assert.Equal(rub + 500, Gdm.playerState.MoneyRUB);
-    }
-
-    [Fact]
-    public void EveryDayRewardClimbsTheLadderOfConsecutiveDays()
-    {
-        TestGame.Start();
-        EveryDayRewardState reward = Gdm.everyDayRewardState;
-        MEMessageEveryDayRewardController window = MEMessageEveryDayRewardController.Instance;
         var ladder = new[]
         {
             Tuple.Create(1, EveryDayRewardState.RewardLvl.Lvl_1, Singleton.Currency.RUB, 500),
@@ -92,6 +76,7 @@ public class RewardTests
             NextDay(day.Item1);
             Assert.True(window.gameObject.activeSelf);
             Assert.Equal(day.Item2, reward.CurrentRewardLvl);
+            Assert.Equal(money, Gdm.playerState.GetMoneyValue(day.Item3));   // paid on close
             window.CloseWindow();
             Assert.Equal(money + day.Item4, Gdm.playerState.GetMoneyValue(day.Item3));
         }
@@ -357,8 +342,12 @@ public class RewardTests
         for (int i = 0; i < machine.specOfferMaxCount; i++)
         {
             tile.button.onClick.Invoke();
-            MainEngineerMessageWindowController.Instance.machineInfoPanel.GetComponent<MEMessageMachineController>().buyGoldButton.onClick.Invoke();
+            MainEngineerMessageWindowController.Instance.machineInfoPanel.GetComponent<MEMessageMachineController>().buyGoldButtonBig.onClick.Invoke();
             InfoActionDialogController.Instance().leftButton.onClick.Invoke();
+            // The second machine spawns on the first: the player drags it to a free place.
+            if (i > 0)
+                TestGame.Drag(new Vector2(50f, 0f), 2);
+            Assert.True(OkCancelGlobalDialogController.Instance().okButton.interactable);
             OkCancelGlobalDialogController.Instance().okButton.onClick.Invoke();
             TestGame.Frames(1);
         }

@@ -61,16 +61,6 @@ public class ShopTests : IDisposable
         return WindowMachineStateController.Instance();
     }
 
-    // Drags the machine in move mode with one finger, as the player does.
-    private static void Drag(Vector2 delta, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            Input.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = delta, position = new Vector2(540f, 960f) });
-            TestGame.Frames(1);
-        }
-    }
-
     private static InfoActionDialogController Dialog()
     {
         return InfoActionDialogController.Instance();
@@ -248,7 +238,7 @@ public class ShopTests : IDisposable
         Vector2 start = state.curIsoPos;
         Press(window.moveMachineButton, window.MoveMachine);
         Assert.False(window.gameObject.activeSelf);
-        Drag(new Vector2(50f, 0f), 1);
+        TestGame.Drag(new Vector2(50f, 0f), 1);
         Assert.NotEqual(start, machine.IsoPos);
         OkCancelGlobalDialogController.Instance().cancelButton.onClick.Invoke();
         TestGame.Frames(1);
@@ -256,7 +246,7 @@ public class ShopTests : IDisposable
         Assert.Equal(start, machine.IsoPos);
 
         TapAndPress(machine, w => w.moveMachineButton, w => w.MoveMachine);
-        Drag(new Vector2(50f, 0f), 1);
+        TestGame.Drag(new Vector2(50f, 0f), 1);
         Vector2 moved = machine.IsoPos;
         Assert.NotEqual(start, moved);
         Assert.True(OkCancelGlobalDialogController.Instance().okButton.interactable);
@@ -269,7 +259,7 @@ public class ShopTests : IDisposable
         MachineController other = BuyAndPlace();
         TapAndPress(other, w => w.moveMachineButton, w => w.MoveMachine);
         Vector2 otherStart = other.IsoPos;
-        Drag(new Vector2(50f, 0f), 1);
+        TestGame.Drag(new Vector2(50f, 0f), 1);
         Assert.Equal(moved, other.IsoPos);
         Assert.False(OkCancelGlobalDialogController.Instance().okButton.interactable);
         OkCancelGlobalDialogController.Instance().cancelButton.onClick.Invoke();
@@ -431,7 +421,8 @@ public class ShopTests : IDisposable
         // Gold: overhauled at once.
         double gold = player.MoneyGold;
         TapAndPress(forGold, w => w.overhaulMachineButton, w => w.OverhaulMachine);
-        service.buyGoldButton.onClick.Invoke();
+        Assert.True(service.buyGoldButtonBig.gameObject.activeInHierarchy);   // gold only: the big button shows
+        service.buyGoldButtonBig.onClick.Invoke();
         TestGame.Frames(1);
         Assert.Equal(gold - 5, player.MoneyGold);
         Assert.False(forGold.MachineState.IsFullDegradation);

@@ -79,6 +79,16 @@ public static class TestGame
         Frames(2);
     }
 
+    /// <summary>Drags the machine in move mode with one finger, as the player does.</summary>
+    public static void Drag(Vector2 delta, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Input.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = delta, position = new Vector2(540f, 960f) });
+            Frames(1);
+        }
+    }
+
     /// <summary>Time passes for a state: its own last tick is moved back, as elapsed wall time would.</summary>
     public static void Elapse(SceneObjectState state, double seconds)
     {

@@ -40,18 +40,17 @@ public class ShopTests : IDisposable
         return GameObject.Find(state.SceneObjectId).GetComponent<MachineController>();
     }
 
-    // A machine window button (wired in the scene to the window's method the test names).
-    private static void Press(Button button, Action click)
+    // A machine window button, as the player presses it.
+    private static void Press(Button button)
     {
         Assert.True(button.gameObject.activeInHierarchy && button.interactable);
-        click();
+        button.onClick.Invoke();
         TestGame.Frames(1);
     }
 
-    private static void TapAndPress(MachineController machine, Func<WindowMachineStateController, Button> button, Func<WindowMachineStateController, Action> click)
+    private static void TapAndPress(MachineController machine, Func<WindowMachineStateController, Button> button)
     {
-        WindowMachineStateController window = Tap(machine);
-        Press(button(window), click(window));
+        Press(button(Tap(machine)));
     }
 
     private static WindowMachineStateController Tap(MachineController machine)
@@ -202,7 +201,7 @@ public class ShopTests : IDisposable
         Singleton.Instance.uiManager.ShowDefaultWindow(8);
         TestGame.Frames(2);
         WindowTileIniterMachineList listTile = Object.FindObjectsOfType<WindowTileIniterMachineList>().Single();
-        listTile.ManageButtonOnClick();
+        listTile.manageButton.onClick.Invoke();
         TestGame.Frames(2);
         WindowMachineStateController window = WindowMachineStateController.Instance();
         Assert.True(window.gameObject.activeSelf);
@@ -218,10 +217,9 @@ public class ShopTests : IDisposable
         double rub = player.MoneyRUB;
         int exp = player.Experience;
         Button[] buttons = { window.addPerformanceButton, window.addReliabilityButton, window.addDurabilityButton };
-        Action[] clicks = { window.AddPerformanceOnClick, window.AddReliabilityOnClick, window.AddDurabilityOnClick };
         for (int i = 0; i < 3; i++)
         {
-            Press(buttons[i], clicks[i]);
+            Press(buttons[i]);
             TestGame.Frames(1);
             MEMessageMachineImprovementController message = Object.FindObjectsOfType<MEMessageMachineImprovementController>().Single();
             Assert.Equal("200", WindowTileIniter.GetTextButton(message.buyRUBButton));
@@ -236,7 +234,7 @@ public class ShopTests : IDisposable
 
         // Move: drag and cancel puts it back; drag and OK keeps the new place.
         Vector2 start = state.curIsoPos;
-        Press(window.moveMachineButton, window.MoveMachine);
+        Press(window.moveMachineButton);
         Assert.False(window.gameObject.activeSelf);
         TestGame.Drag(new Vector2(50f, 0f), 1);
         Assert.NotEqual(start, machine.IsoPos);
@@ -245,7 +243,7 @@ public class ShopTests : IDisposable
         Assert.Equal(start, state.curIsoPos);
         Assert.Equal(start, machine.IsoPos);
 
-        TapAndPress(machine, w => w.moveMachineButton, w => w.MoveMachine);
+        TapAndPress(machine, w => w.moveMachineButton);
         TestGame.Drag(new Vector2(50f, 0f), 1);
         Vector2 moved = machine.IsoPos;
         Assert.NotEqual(start, moved);
@@ -257,7 +255,7 @@ public class ShopTests : IDisposable
 
         // A second machine dragged onto the first: the OK button is disabled.
         MachineController other = BuyAndPlace();
-        TapAndPress(other, w => w.moveMachineButton, w => w.MoveMachine);
+        TapAndPress(other, w => w.moveMachineButton);
         Vector2 otherStart = other.IsoPos;
         TestGame.Drag(new Vector2(50f, 0f), 1);
         Assert.Equal(moved, other.IsoPos);
@@ -283,7 +281,7 @@ public class ShopTests : IDisposable
         float price = sold.MachineState.CalcSellPrice();
         Assert.Equal(2500f, price);
         double rub = player.MoneyRUB;
-        TapAndPress(sold, w => w.sellMachineButton, w => w.SellMachine);
+        TapAndPress(sold, w => w.sellMachineButton);
         DialogYes();
         Assert.Equal(rub + price, player.MoneyRUB);
         Assert.Null(MachineManager.FindMachine(soldId));
@@ -292,7 +290,7 @@ public class ShopTests : IDisposable
 
         // To the store: the free cell now holds it and it leaves the workshop.
         string storedId = stored.MachineId;
-        TapAndPress(stored, w => w.toStoreMachineButton, w => w.ToStoreMachine);
+        TapAndPress(stored, w => w.toStoreMachineButton);
         DialogYes();
         MachineStoreCellState cell = Assert.Single(gdm.machineStoreList);
         Assert.Equal(storedId, cell.machineState.SceneObjectId);
@@ -301,7 +299,7 @@ public class ShopTests : IDisposable
 
         // The store is full: a dialog offers the store window, the machine stays in the workshop.
         WindowMachineStateController window = Tap(kept);
-        Press(window.toStoreMachineButton, window.ToStoreMachine);
+        Press(window.toStoreMachineButton);
         DialogYes();
         Assert.Equal("LBLY0592", Dialog().messageText.text);
         DialogYes();
@@ -339,9 +337,9 @@ public class ShopTests : IDisposable
         WindowMachineStateController window = Tap(machine);
         Assert.True(window.gameObject.activeSelf);
         Assert.Equal(rub + 1200, player.MoneyRUB);
-        window.ClearMachineBox((int)MachineController.BoxType.Trash);
+        window.boxTrashPercentTextOutline.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(exp + 4, player.Experience);
-        window.ClearMachineBox((int)MachineController.BoxType.Product);
+        window.boxProductPercentTextOutline.GetComponent<Button>().onClick.Invoke();
         Assert.False(state.BoxIsFull(MachineController.BoxType.Product));
         Assert.Equal(0f, state.BoxProductValuePercent());
         Assert.Equal(exp + 4 + MachineState.EXP_CLEAR_BOX, player.Experience);
@@ -361,12 +359,12 @@ public class ShopTests : IDisposable
         WindowMachineStateController window = Tap(machine);
         Assert.True(window.repairMachineButton.gameObject.activeSelf);
         Assert.False(window.sellMachineButton.interactable);
-        Press(window.repairMachineButton, window.RepairMachine);
+        Press(window.repairMachineButton);
         Assert.False(state.IsRepaired);
         HireRepairerFromDialog();
         ManState repairer = gdm.workersOutsideList.Single(m => m.manType == ManState.ManType.Repairer);
 
-        TapAndPress(machine, w => w.repairMachineButton, w => w.RepairMachine);
+        TapAndPress(machine, w => w.repairMachineButton);
         Assert.True(state.IsRepaired);
         Assert.Equal(repairer.SceneObjectId, state.repairerId);
         Assert.DoesNotContain(repairer, gdm.workersOutsideList);
@@ -399,7 +397,7 @@ public class ShopTests : IDisposable
         WindowMachineStateController window = Tap(forRub);
         Assert.True(window.overhaulMachineRUBButton.gameObject.activeSelf);
         Assert.False(window.sellMachineButton.gameObject.activeSelf);
-        Press(window.overhaulMachineRUBButton, window.OverhaulMachineRUB);
+        Press(window.overhaulMachineRUBButton);
         MEMessagePayableServiceController service = Object.FindObjectsOfType<MEMessagePayableServiceController>().Single();
         service.buyRUBButton.onClick.Invoke();
         TestGame.Frames(1);
@@ -407,7 +405,7 @@ public class ShopTests : IDisposable
         HireRepairerFromDialog();
         rub = player.MoneyRUB;
 
-        TapAndPress(forRub, w => w.overhaulMachineRUBButton, w => w.OverhaulMachineRUB);
+        TapAndPress(forRub, w => w.overhaulMachineRUBButton);
         service.buyRUBButton.onClick.Invoke();
         TestGame.Frames(1);
         Assert.Equal(rub - 4000, player.MoneyRUB);
@@ -420,7 +418,7 @@ public class ShopTests : IDisposable
 
         // Gold: overhauled at once.
         double gold = player.MoneyGold;
-        TapAndPress(forGold, w => w.overhaulMachineButton, w => w.OverhaulMachine);
+        TapAndPress(forGold, w => w.overhaulMachineButton);
         Assert.True(service.buyGoldButtonBig.gameObject.activeInHierarchy);   // gold only: the big button shows
         service.buyGoldButtonBig.onClick.Invoke();
         TestGame.Frames(1);
@@ -518,7 +516,7 @@ public class ShopTests : IDisposable
         CloseMessage();
         MachineController machine = BuyAndPlace();
         string id = machine.MachineId;
-        TapAndPress(machine, w => w.toStoreMachineButton, w => w.ToStoreMachine);
+        TapAndPress(machine, w => w.toStoreMachineButton);
         DialogYes();
 
         // Placed back from the store's machine tab: OK empties the cell.
@@ -535,7 +533,7 @@ public class ShopTests : IDisposable
 
         // Stored again and sold from the store for the sell price.
         machine = GameObject.Find(id).GetComponent<MachineController>();
-        TapAndPress(machine, w => w.toStoreMachineButton, w => w.ToStoreMachine);
+        TapAndPress(machine, w => w.toStoreMachineButton);
         DialogYes();
         double rub = player.MoneyRUB;
         float price = gdm.machineStoreList.Single().machineState.CalcSellPrice();

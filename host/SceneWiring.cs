@@ -39,7 +39,8 @@ public static partial class SceneBuilder
         OnClick(AddButton(info.workshopNameText.gameObject), ui.ShowDefaultWindow, (int)WindowDefaultController.DefaultWindowType.WorkshopGoToList);
         OnClick(AddButton(info.playerStatusText.gameObject), info.ShowPlayerStatusWindow);
         MoneyPanelController money = Find<MoneyPanelController>(all);
-        OnClick(AddButton(money.gameObject), Find<DonateWindowController>(all).ShowDonateWindow);
+        DonateWindowController donate = Find<DonateWindowController>(all);
+        OnClick(AddButton(money.gameObject), donate.ShowDonateWindow);
         BotButtonsController bot = Find<BotButtonsController>(all);
         OnClick(bot.payAllSalaryButton, bot.PayAllSalary);
         OnClick(bot.repaireAllMachinesButton, bot.RepairAllMachines);
@@ -136,7 +137,7 @@ public static partial class SceneBuilder
         OnClick(NewButton(locker.gameObject, "exitButton"), locker.ExitApplicationOnClick);
         OnClick(NewButton(locker.gameObject, "supportButton"), locker.SupportOnClick);
         OnClick(NewButton(help.gameObject, "emailButton"), help.EmailButtonOnClick);
-        OnClick(NewButton(Find<DonateWindowController>(all).gameObject, "supportButton"), Find<DonateWindowController>(all).SupportInfoDialog);
+        OnClick(NewButton(donate.gameObject, "supportButton"), donate.SupportInfoDialog);
         ChangeLanguagePreloaderController languagePreloader = Find<ChangeLanguagePreloaderController>(all);
         OnClick(AddButton(languagePreloader.gameObject), languagePreloader.HideIfActive);
 

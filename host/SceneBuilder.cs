@@ -188,11 +188,12 @@ public static partial class SceneBuilder
         if (!string.IsNullOrEmpty(settings.SettingsFile))
             foreach (string line in File.ReadAllLines(settings.SettingsFile).Where(l => l.Trim().Length > 0))
             {
-                PropertyInfo property = typeof(StockManager).GetProperty(line.Split('=')[0].Trim());
-                if (property == null || !property.CanWrite || !line.Contains('='))
+                int equals = line.IndexOf('=');
+                PropertyInfo property = equals < 0 ? null : typeof(StockManager).GetProperty(line.Substring(0, equals).Trim());
+                if (property == null || !property.CanWrite)
                     Debug.LogWarning("Remote settings: unknown setting skipped: " + line);
                 else
-                    property.SetValue(stock, Convert.ChangeType(line.Substring(line.IndexOf('=') + 1).Trim(), property.PropertyType, CultureInfo.InvariantCulture));
+                    property.SetValue(stock, Convert.ChangeType(line.Substring(equals + 1).Trim(), property.PropertyType, CultureInfo.InvariantCulture));
             }
         FTPController ftp = (FTPController)all.Find(c => c is FTPController);
         ftp.FTPHost = settings.FtpHost;

@@ -280,8 +280,13 @@ public class RewardTests
         stock.StockId = id;
         stock.StockProductId = DonateManager.GOLD1000;
         stock.StockOldPriceProductId = DonateManager.GOLD5000;
-        stock.StockStartDateTime = start.ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
-        stock.StockEndDateTime = end.ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
+        stock.StockStartDateTime = StockDate(start);
+        stock.StockEndDateTime = StockDate(end);
+    }
+
+    private static string StockDate(DateTime time)
+    {
+        return time.ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     [Fact]
@@ -335,8 +340,7 @@ public class RewardTests
         string file = Path.Combine(TestGame.NewDataFolder(), "settings.txt");
         File.WriteAllLines(file, new[] { "StockEnabled=true", "StockPlatformId=0", "StockGoldValue=100", "StockId=stock-" + Guid.NewGuid().ToString("N"),
             "StockProductId=" + DonateManager.GOLD1000, "StockOldPriceProductId=" + DonateManager.GOLD5000, "Unknown=1",
-            "StockStartDateTime=" + DateTime.Now.AddHours(-1).ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture), "StockEndDateTime = "
-            + DateTime.Now.AddHours(1).ToString(StockManager.DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture) });
+            "StockStartDateTime=" + StockDate(DateTime.Now.AddHours(-1)), "StockEndDateTime = " + StockDate(DateTime.Now.AddHours(1)) });
         TestGame.Start(null, new HostSettings { SettingsFile = file });
         TestGame.Frames(1, 1f);
         Assert.True(StockManager.Instance.stockButtonGO.activeSelf);

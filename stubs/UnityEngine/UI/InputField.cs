@@ -21,10 +21,11 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set
             {
-                if (m_Text == (value ?? ""))
+                value = value ?? "";
+                if (m_Text == value)
                     return;
-                m_Text = value ?? "";
-                onValueChanged.Invoke(m_Text);
+                m_Text = value;
+                onValueChanged.Invoke(value);
             }
         }
     }

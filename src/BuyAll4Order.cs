@@ -382,7 +382,7 @@ public class BuyAll4Order {
 							// The currency is read after this unit's validation has updated the
 							// flags, so it follows the same choice the check made. One unit per
 							// call, as validated (not the material dialog's slider amount).
-							Singleton.Currency _currency = rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;
+							Singleton.Currency _currency = rubAmountIsValid && _materialDescription.priceRUB>0 ? Singleton.Currency.RUB : Singleton.Currency.Gold;
 							Singleton.Instance.materialManager.BuyMaterial(_materialDescription, _currency, false, 1f);
 						});
 					}

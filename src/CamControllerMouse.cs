@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CamControllerMouse : MonoBehaviour {
 
-    public const float SLIDE_SPEED = 7.0f;
+    public const float SLIDE_SPEED = 1.0f;
 
     public Vector3 mousePos;
     public Vector3 inmousePos;
@@ -18,12 +18,13 @@ public class CamControllerMouse : MonoBehaviour {
 	
     void Update() {
         if (Singleton.Instance.camIsMoveble) {
-            mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition).normalized;
+            mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition) - (Camera.main.transform.position - startPos);
             if (Input.GetMouseButtonDown (0)) {
                 newX = 0;
                 newY = 0;
-                inmousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition).normalized;
+                inmousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
                 startPos = Camera.main.transform.position;
+                mousePos = inmousePos;
             }
             if (Input.GetMouseButtonUp (0)) {
                 inmousePos = new Vector3 (0, 0, 0);

@@ -53,6 +53,9 @@ public class ColorBlink : MonoBehaviour {
 
     protected int commonDirection = -1;
 
+    protected float stepRemainder = 0.0f;
+    protected int curStep = 0;
+
     protected Image image = null;
     protected SpriteRenderer spriteRender = null;
 
@@ -132,7 +135,7 @@ public class ColorBlink : MonoBehaviour {
 
     protected int CalcNewColorValue(int _oldColorValue, int _direction) {
         int result = _oldColorValue;
-        result = result + (int)(Time.deltaTime * blinkSpeed * _direction);
+        result = result + curStep * _direction;
         return result;
     }
 
@@ -159,6 +162,9 @@ public class ColorBlink : MonoBehaviour {
 
     protected virtual void Update () {
         if (enable) {
+            stepRemainder += Time.deltaTime * blinkSpeed;
+            curStep = (int)stepRemainder;
+            stepRemainder -= curStep;
             if ((redIsBlink) && (redDirection == commonDirection) && (timeOutCur <= 0.0f)) {
                 redCurValue = CalcNewColorValue (redCurValue, redDirection);
                 if (redCurValue >= redMaxValue) {

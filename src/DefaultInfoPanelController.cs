@@ -23,6 +23,8 @@ public class DefaultInfoPanelController : MonoBehaviour
         }
         else
         {
+            HideItemInfoPanels();
+            contentDefault.SetActive(true);
             infoText.text = _itemDescription.ExtendedDescription();
         }
     }

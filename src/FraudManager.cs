@@ -46,6 +46,8 @@ public class FraudManager : MonoBehaviour
     protected double responseCounterMain;
     protected double responseCounterReserve;
     protected int sendLockMessaveCounter;
+    private Coroutine mainRequestCoroutine;
+    private Coroutine reserveRequestCoroutine;
     #endregion
 
     #region Fields
@@ -88,7 +90,7 @@ public class FraudManager : MonoBehaviour
     {
         if (StockManager.Instance.UseFraundManagerV2 && !isMainRequestRunned && !isServerDateTimeInited)
         {
-            StartCoroutine(GetCurrentServerTimeMain());
+            mainRequestCoroutine = StartCoroutine(GetCurrentServerTimeMain());
         }
     }
 
@@ -96,7 +98,7 @@ public class FraudManager : MonoBehaviour
     {
         if (StockManager.Instance.UseFraundManagerV2 && !isReserveRequestRunned && !isServerDateTimeInited)
         {
-            StartCoroutine(GetCurrentServerTimeReserve());
+            reserveRequestCoroutine = StartCoroutine(GetCurrentServerTimeReserve());
         }
     }
 
@@ -106,7 +108,7 @@ public class FraudManager : MonoBehaviour
         {
             if (isMainRequestRunned)
             {
-                StopCoroutine(GetCurrentServerTimeMain());
+                if (mainRequestCoroutine != null) StopCoroutine(mainRequestCoroutine);
                 isMainRequestRunned = false;
             }
         }
@@ -122,7 +124,7 @@ public class FraudManager : MonoBehaviour
         {
             if (isReserveRequestRunned)
             {
-                StopCoroutine(GetCurrentServerTimeReserve());
+                if (reserveRequestCoroutine != null) StopCoroutine(reserveRequestCoroutine);
                 isReserveRequestRunned = false;
             }
         }

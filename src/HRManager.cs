@@ -245,6 +245,7 @@ public class HRManager
 			
 			foreach(int count in machinesOfLvlList.Values)
 			{
+				int carried = 0;
 				if (freeDiff > 0)
 				{
 					int diff = count % ENGINEER_MACHINE_SERVICE;
@@ -254,11 +255,12 @@ public class HRManager
 						if (diff >= freeDiff)
 						{
 							_needEngineersOfLvl-=1;
+							carried = freeDiff;
 						}
 					}
 				}
 				_needEngineersOfLvl += Mathf.CeilToInt((float)count/ENGINEER_MACHINE_SERVICE);			
-				freeDiff = count % ENGINEER_MACHINE_SERVICE;
+				freeDiff = (carried + count % ENGINEER_MACHINE_SERVICE) % ENGINEER_MACHINE_SERVICE;
 			}
 			
 			result += _needEngineersOfLvl;

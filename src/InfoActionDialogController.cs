@@ -349,7 +349,7 @@ public class InfoActionDialogController : WindowController {
 		// below or ignored.
 		if (!this.gameObject.activeSelf) {
 			
-			Button[] buttons = this.gameObject.GetComponentsInChildren<Button>();
+			Button[] buttons = this.gameObject.GetComponentsInChildren<Button>(true);
             for (int i = 0; i < buttons.Length; ++i) {
                 buttons[i].interactable = true;               
 			}

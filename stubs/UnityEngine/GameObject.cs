@@ -117,14 +117,20 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        // With includeInactive, inactive descendants are searched too.
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
             List<T> result = new List<T>();
-            CollectInChildren(this, result, true);
+            CollectInChildren(this, result, includeInactive, true);
             return result.ToArray();
         }
 
-        private static void CollectInChildren<T>(GameObject go, List<T> result, bool self = false)
+        private static void CollectInChildren<T>(GameObject go, List<T> result, bool includeInactive, bool self = false)
         {
-            if (!go.activeInHierarchy && !self)
+            if (!go.activeInHierarchy && !self && !includeInactive)
                 return;
             foreach (Component c in go.m_EngineComponents)
             {
@@ -132,7 +138,7 @@ namespace UnityEngine
                     result.Add(t);
             }
             foreach (Transform child in go.m_Transform.m_EngineChildren.ToArray())
-                CollectInChildren(child.gameObject, result);
+                CollectInChildren(child.gameObject, result, includeInactive);
         }
 
         // This object first, then its parents; only active objects are searched.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Shared base for the item catalogues; subclasses name their resource file and turn each split
@@ -59,9 +60,9 @@ public class ItemRepository
 	//-------------------------------------------------------------
 	public float FloatValue(string _value)
 	{
-		// float.Parse follows the current culture, so "1.5" can fail where the decimal separator
-		// is a comma.
-		return float.Parse(_value.Replace("\"",string.Empty));
+		// Parsed with the invariant culture, so "1.5" reads the same whatever the device's
+		// decimal separator is.
+		return float.Parse(_value.Replace("\"",string.Empty), CultureInfo.InvariantCulture);
 	}
 	//-------------------------------------------------------------
 	public int IntValue(string _value)

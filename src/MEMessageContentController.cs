@@ -77,7 +77,9 @@ public class MEMessageContentController : MonoBehaviour
 			}
 			RectTransform rectTransform = (RectTransform)_image.transform;
 			// For example, a 64x32 sprite with _sizeFactor 1.5 gives a 96x48 rect.
-			rectTransform.sizeDelta = new Vector2 (sprite.rect.width * _sizeFactor, sprite.rect.height * _sizeFactor);
+			if (sprite != null) {
+				rectTransform.sizeDelta = new Vector2 (sprite.rect.width * _sizeFactor, sprite.rect.height * _sizeFactor);
+			}
 		} else {
 			ImageDefaultSize imgDSize = _image.gameObject.GetComponent<ImageDefaultSize> ();
 			if (imgDSize) {

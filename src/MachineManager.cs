@@ -13,8 +13,8 @@ public class MachineManager {
  /// inside.
  /// </summary>
  public void FindEmpls4FreeMachines() {
-  // With nobody waiting outside there is nothing to assign, so the loop is skipped entirely.
-  if (Singleton.Instance.gameDataManager.workersOutsideList.Count <= 0) {
+  // With nobody outside and nobody inside there is nothing to assign, so the loop is skipped entirely.
+  if (Singleton.Instance.gameDataManager.workersOutsideList.Count <= 0 && Singleton.Instance.workshopState.workersInsideList.Count <= 0) {
     return;
    }
   foreach (MachineState m in Singleton.Instance.workshopState.machinesInsideList) {

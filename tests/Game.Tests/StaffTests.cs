@@ -66,7 +66,25 @@ public class StaffTests
 
         ManState second = Hire("Engineer0", 1);
         Assert.Equal(1, second.maintainedMachineCount);
-        Assert.Equal(second.SceneObjectId, machines.Single(m => m.engineerId != first.SceneObjectId).engineerId);
+        MachineState fourth = machines.Single(m => m.engineerId != first.SceneObjectId);
+        Assert.Equal(second.SceneObjectId, fourth.engineerId);
+
+        // With the second fired and nobody outside, selling one of the first's machines puts him
+        // on the fourth as well.
+        Singleton.Instance.uiManager.ShowDefaultWindow(5, 1);
+        TestGame.Frames(3);
+        UnityEngine.Object.FindObjectsOfType<WindowTileIniterEmplList>().Single(t => t.sceneObjectState == second).leaveButton.onClick.Invoke();
+        Confirm("LBLY0660");
+        UIManager.CloseAllWindows();
+        Assert.Equal(string.Empty, fourth.engineerId);
+        GameObject.Find(machines.First(m => m.engineerId == first.SceneObjectId).SceneObjectId).GetComponent<MachineController>().OnClick();
+        TestGame.Frames(2);
+        WindowMachineStateController.Instance().sellMachineButton.onClick.Invoke();
+        TestGame.Frames(1);
+        InfoActionDialogController.Instance().leftButton.onClick.Invoke();
+        TestGame.Frames(2);
+        Assert.Equal(first.SceneObjectId, fourth.engineerId);
+        Assert.Equal(3, first.maintainedMachineCount);
     }
 
     [Fact]

@@ -51,9 +51,9 @@ public class MoneyPanelController : MonoBehaviour
 
 	public void InitDefault()
 	{
-		// RUB starts at the current balance, so it does not count up on load.
+		// Both start at the current balances, so they do not count up on load.
 		rubValue                = Singleton.Instance.gameDataManager.playerState.MoneyRUB;
-		goldValue               = 66666666;
+		goldValue               = Singleton.Instance.gameDataManager.playerState.MoneyGold;
 		UpdateTextControls();
 	}
 

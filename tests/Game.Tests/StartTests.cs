@@ -10,6 +10,7 @@ public class StartTests
         PlayerState player = Singleton.Instance.gameDataManager.playerState;
         Assert.Equal(1, player.Lvl);
         Assert.Equal("1", Singleton.Instance.gameDataManager.curWorkshopId);
+        Assert.Equal(Singleton.Double2StrInt(player.MoneyGold), MoneyPanelController.Instance.goldValueText.text);
         Assert.Empty(TestGame.Errors);
         player.MoneyRUB += 12345;
         double money = player.MoneyRUB;

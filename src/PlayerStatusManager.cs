@@ -257,8 +257,8 @@ public class PlayerStatusManager
 
     public bool StatusIsOpen(StatusType _status)
     {
-        // This is true for the current rank and every later one.
-        return _status >= CurrentStatus;
+        // This is true for the current rank and every earlier one.
+        return _status <= CurrentStatus;
     }
 
     public void BuildStatusList()

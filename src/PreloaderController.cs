@@ -139,6 +139,11 @@ public class PreloaderController : MonoBehaviour
         {
             if (async.progress < 0.9f) // если процесс загрузки ещё не дошёл до конца (90%)
             {
+                pourcentage = async.progress / 0.9f * 100f; // текущий процент загрузки
+                if (loadingBar != null)
+                {
+                    loadingBar.fillAmount = pourcentage / 100f; // обновляем полоску загрузки
+                }
                 textPourcentage.text = (int)pourcentage + "%"; // обновляем автоматически текст процента на обёртке
             }
             else

@@ -181,7 +181,7 @@ public class ResearchDescription : ItemDescription
 	public ResearchState GetPreResearchState()
 	{
 		// Returns null when no state with that type is in the list, which IsAvailable then
-		// dereferences.
+		// treats as not finished.
 		return Singleton.Instance.gameDataManager.researchList.Find(x => x.ResearchType == preResearchType);
 	}
 
@@ -200,7 +200,7 @@ public class ResearchDescription : ItemDescription
 
 		// Short-circuit order matters: the previous research is only looked up when a prerequisite
 		// is set.
-		_ret = _ret && (preResearchType == ResearchType.None || GetPreResearchState().CurrentStatus == ResearchState.Status.Finished);
+		_ret = _ret && (preResearchType == ResearchType.None || (GetPreResearchState() != null && GetPreResearchState().CurrentStatus == ResearchState.Status.Finished));
 
 		return _ret;
 	}

@@ -46,7 +46,9 @@ public class ScrollRectFix : MonoBehaviour
     {
         if (scrollRect && _scrollBar)
         {
-            float size = scrollRect.viewport.rect.width / scrollRect.content.rect.width;
+            float size = _scrollBar == verticalScrollbarCorrect
+                ? scrollRect.viewport.rect.height / scrollRect.content.rect.height
+                : scrollRect.viewport.rect.width / scrollRect.content.rect.width;
             if (_scrollBar.size != size)
             {
                 _scrollBar.size = size;

@@ -10,14 +10,13 @@ public class SpecOfferStateMachine : SpecOfferState
 	}
 
 	/// <summary>
-	/// Reads the cached field, not OfferItemDescription, so it is null after loading until that
-	/// property has been read once.
+	/// Reads OfferItemDescription, so the description is reloaded after loading.
 	/// </summary>
 	public MachineDescription offerMachineDescription
 	{
 		get
 		{
-			return (MachineDescription)offerItemDescription;
+			return (MachineDescription)OfferItemDescription;
 		}
 	}
 }

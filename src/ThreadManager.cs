@@ -34,7 +34,10 @@ public class ThreadManager : MonoBehaviour
 
     public void AddAction(UnityAction _action)
     {
-        actionList.Add(_action);
+        lock (actionList)
+        {
+            actionList.Add(_action);
+        }
     }
 
     protected void Start()
@@ -47,8 +50,13 @@ public class ThreadManager : MonoBehaviour
         if (actionList.Count > 0)
         {
             // Each action is isolated, so one that throws is logged and the rest still run. The
-            // list is cleared only after the whole pass.
-            foreach (var action in actionList)
+            // actions run are removed only after the whole pass; ones added meanwhile run next frame.
+            UnityAction[] actions;
+            lock (actionList)
+            {
+                actions = actionList.ToArray();
+            }
+            foreach (var action in actions)
             {
                 try
                 {
@@ -60,7 +68,10 @@ public class ThreadManager : MonoBehaviour
                 }
             }
 
-            actionList.Clear();
+            lock (actionList)
+            {
+                actionList.RemoveRange(0, actions.Length);
+            }
         }
     }
 }

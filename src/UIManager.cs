@@ -229,7 +229,7 @@ public class UIManager : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			Canvas canvas = array[i];
-			Button[] componentsInChildren = canvas.gameObject.GetComponentsInChildren<Button>();
+			Button[] componentsInChildren = canvas.gameObject.GetComponentsInChildren<Button>(true);
 			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
 				Button button = componentsInChildren[j];

@@ -188,9 +188,9 @@ public class BuyAll4AllOrder : BuyAll4Order
             {                
                 this.ValidateBuyItem(_matDescription, delegate
                 {
-                    // Rub is used while the rub amount is valid; otherwise gold is used. One unit
-                    // per call, as validated.
-                    Singleton.Currency _rubCurrency = this.rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
+                    // Rub is used while the rub amount is valid and the material has a rub price;
+                    // otherwise gold is used. One unit per call, as validated.
+                    Singleton.Currency _rubCurrency = this.rubAmountIsValid && _matDescription.priceRUB > 0 ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
                     Singleton.Instance.materialManager.BuyMaterial(_matDescription, _rubCurrency, false, 1f);                    
                 });
             }

@@ -32,18 +32,16 @@ public class ProduceItemRepository : ItemRepository
 			{
 			case 1:
 				// The file time is halved on load; a value of 60 becomes 30.
-				produceDescription.TimeOnCreate = float.Parse(_values[i].Replace("\"", string.Empty)) / 2f;
+				produceDescription.TimeOnCreate = FloatValue(_values[i]) / 2f;
 				break;
 			case 2:
-				// float.Parse uses the current culture, so a decimal separator that differs from
-				// the file's can fail or misread values.
-				produceDescription.weight = float.Parse(_values[i].Replace("\"", string.Empty));
+				produceDescription.weight = FloatValue(_values[i]);
 				break;
 			case 3:
-				produceDescription.trashWeight = float.Parse(_values[i].Replace("\"", string.Empty));
+				produceDescription.trashWeight = FloatValue(_values[i]);
 				break;
 			case 4:
-				produceDescription.expPerOne = float.Parse(_values[i].Replace("\"", string.Empty));
+				produceDescription.expPerOne = FloatValue(_values[i]);
 				break;
 			case 5:
 				produceDescription.description = _values[i].Replace("\"", string.Empty);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -242,7 +243,7 @@ public abstract class ContentDownloaderRating : ContentDownloader
         int.TryParse(_fields[1], out intValue);
         ratingItemDescription.ratingName = _fields[2];
         int.TryParse(_fields[3], out ratingItemDescription.ratingPlayerLvl);
-        double.TryParse(_fields[4], out ratingItemDescription.ratingValue);
+        double.TryParse(_fields[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ratingItemDescription.ratingValue);
         ratingItemDescription.country = (RatingManager.RatingCountry)intValue;
         return ratingItemDescription;
     }

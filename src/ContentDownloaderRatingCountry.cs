@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -37,7 +38,7 @@ public class ContentDownloaderRatingCountry : ContentDownloaderRating
         int.TryParse(_fields[1], out intValue);
         ratingItemDescription.country = (RatingManager.RatingCountry)intValue;
         ratingItemDescription.ratingName = ratingItemDescription.country.ToDescription();
-        double.TryParse(_fields[2], out ratingItemDescription.ratingValue);
+        double.TryParse(_fields[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ratingItemDescription.ratingValue);
         return ratingItemDescription;
     }
 }

@@ -135,7 +135,9 @@ public class WindowTileIniter : MonoBehaviour {
             if (sizeDeltaSaved == Vector3.zero) {
                 sizeDeltaSaved = _rectTransform.sizeDelta;
             }
-            _rectTransform.sizeDelta = new Vector2(_sprite.rect.width * _sizeFactor, _sprite.rect.height * _sizeFactor);
+            if (_sprite != null) {
+                _rectTransform.sizeDelta = new Vector2(_sprite.rect.width * _sizeFactor, _sprite.rect.height * _sizeFactor);
+            }
         } else {
             if (sizeDeltaSaved != Vector3.zero) {
                 _rectTransform.sizeDelta = sizeDeltaSaved;

@@ -1,4 +1,4 @@
-// Jobs 17 to 22: the factory panel and its improvements with decay, the paid services, level up
+// The factory panel and its improvements with decay, the paid services, level up
 // and the new-level window, the player status window, targets with the tutorial and hints, and the
 // statistics graph; each run from the start as the player runs it.
 using System;

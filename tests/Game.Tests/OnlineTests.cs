@@ -19,7 +19,7 @@ using Xunit;
 
 public class OnlineTests
 {
-    // ---- Job 29: promo code ----
+    // ---- promo code ----
 
     [Fact]
     public void PromoCodeCreditsGoldAndReportsIt()
@@ -101,7 +101,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 30: ratings ----
+    // ---- ratings ----
 
     [Fact]
     public void RatingsWindowShowsTheFiveRankingsAndTheFactoryPanelTheOwnPositions()
@@ -186,7 +186,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 31: rating name and country ----
+    // ---- rating name and country ----
 
     [Fact]
     public void RatingNameAndCountryChangeOncePerDayAndATakenNameIsRefused()
@@ -228,7 +228,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 32: news ----
+    // ---- news ----
 
     [Fact]
     public void NewsIsShownOnceWhenEnabledAndUnread()
@@ -287,7 +287,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 44: reports to the game server ----
+    // ---- reports to the game server ----
 
     [Fact]
     public void ErrorPathPurchaseAndSalaryReportsReachTheServer()
@@ -347,7 +347,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 45: the clock check ----
+    // ---- the clock check ----
 
     [Fact]
     public void ClockChangesWarnThenLockAndTheServerUnlocks()
@@ -450,7 +450,7 @@ public class OnlineTests
         }
     }
 
-    // ---- Job 46: the FTP upload of a locked player's save ----
+    // ---- the FTP upload of a locked player's save ----
 
     [Fact]
     public void LockedPlayersSaveIsUploadedByFtp()

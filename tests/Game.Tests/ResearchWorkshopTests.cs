@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11 and 12: research (normal, gold, premium) and workshops (buy, build, speed up, go and back).
+// Research (normal, gold, premium) and workshops (buy, build, speed up, go and back).
 public class ResearchWorkshopTests
 {
     private const int MachinesTab = 3, StoreTab = 2, TechnoTab = 0, PremiumTab = 4;

@@ -1,4 +1,4 @@
-// Jobs 23-28: the every-day reward, rewarded ads, the donate window and purchases, the stock offer,
+// The every-day reward, rewarded ads, the donate window and purchases, the stock offer,
 // special-offer machines and the free-coins target, each run from the start as a player would.
 // Buttons are clicked through their onClick (the host wires the inspector-wired ones); a window's
 // close button is its CloseWindow. Store results come only from TestCompletePurchase.
@@ -51,7 +51,7 @@ public class RewardTests
         return UnityEngine.Object.FindObjectsOfType<IAPButton>().Single(b => b.productId == productId);
     }
 
-    // Job 23.
+    // The every-day reward.
     [Fact]
     public void EveryDayRewardClimbsTheLadderOfConsecutiveDays()
     {
@@ -145,7 +145,7 @@ public class RewardTests
         Assert.True(condition());
     }
 
-    // Job 24.
+    // Rewarded ads.
     [Fact]
     public void RewardedAdsPayRubAndGoldUpToTheDailyLimit()
     {
@@ -215,7 +215,7 @@ public class RewardTests
         }
     }
 
-    // Job 25.
+    // The donate window and purchases.
     [Fact]
     public void PurchaseIsUnpaidUntilTheStoreCompletesItAndCreditsOnce()
     {
@@ -269,7 +269,7 @@ public class RewardTests
         Assert.StartsWith("mailto:", Application.LastOpenedUrl);
     }
 
-    // Job 26.
+    // The stock offer.
     private static void ConfigureStock(StockManager stock, string id, DateTime start, DateTime end)
     {
         stock.StockEnabled = true;
@@ -347,7 +347,7 @@ public class RewardTests
         Assert.StartsWith("00:59:", StockManager.Instance.timeStateStockButton.text);
     }
 
-    // Job 27.
+    // Special-offer machines.
     [Fact]
     public void SpecialOfferMachineIsBoughtFromItsTileThenWaits()
     {
@@ -407,7 +407,7 @@ public class RewardTests
         }
     }
 
-    // Job 28.
+    // The free-coins target.
     [Fact]
     public void FreeCoinsTargetStartsADayAfterInstallAndIsDoneWhenDonateWindowOpens()
     {

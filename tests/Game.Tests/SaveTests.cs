@@ -1,4 +1,4 @@
-// Jobs 33 to 38: the feedback dialog, game-services sign-in and sign-out, cloud save and profile
+// The feedback dialog, game-services sign-in and sign-out, cloud save and profile
 // sync, local save and load, a new game, quit.
 using System;
 using System.IO;

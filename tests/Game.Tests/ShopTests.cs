@@ -1,5 +1,5 @@
-// Jobs 3 to 7 (issue 5): buy and place a machine, the machine window, profit and full boxes,
-// repair and overhaul, materials and the stores; each run from the start as a player does it.
+// Buying and placing a machine, the machine window, profit and full boxes, repair and overhaul,
+// materials and the stores; each run from the start as a player does it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -444,7 +444,7 @@ public class ShopTests : IDisposable
         Assert.Equal(8f, Dialog().slider.maxValue);
         DialogYes(5f);
         Assert.Equal(rub - 2000, player.MoneyRUB);
-        Assert.Equal(exp + (int)(rods.itemDescription.expUp * 5), player.Experience);
+        Assert.Equal(exp + rods.itemDescription.expUp * 5, player.Experience);
         MaterialStoreCellState cell = Assert.Single(gdm.materialStoreList);
         Assert.Equal(MaterialDescription.MaterialType.SteelRod, cell.materialType);
         Assert.Equal(5f, cell.qty);

@@ -1,4 +1,4 @@
-// Jobs 8 to 10: hiring staff, the staff list (pay a salary, level up, fire) and the daily salaries
+// Hiring staff, the staff list (pay a salary, level up, fire) and the daily salaries
 // (debt at the salary time, machines stopped by unpaid hands, paying all).
 using System;
 using System.Collections.Generic;

@@ -190,8 +190,8 @@ public class BuyAll4AllOrder : BuyAll4Order
                 {
                     // Rub is used while the rub amount is valid and the material has a rub price;
                     // otherwise gold is used. One unit per call, as validated.
-                    Singleton.Currency _rubCurrency = this.rubAmountIsValid && _matDescription.priceRUB > 0 ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
-                    Singleton.Instance.materialManager.BuyMaterial(_matDescription, _rubCurrency, false, 1f);                    
+                    Singleton.Currency _currency = this.rubAmountIsValid && _matDescription.priceRUB > 0 ? Singleton.Currency.RUB : Singleton.Currency.Gold;         
+                    Singleton.Instance.materialManager.BuyMaterial(_matDescription, _currency, false, 1f);                    
                 });
             }
 

@@ -23,7 +23,7 @@ public class MachineManager {
     try
     {           
         bool orderIsActive = false;
-        int needLvl = -1;
+        int needLvl = DEFAULT_NEED_EMPL_LVL;
         if (m.OrderId != string.Empty) {
             OrderDescription orderDescription = m.GetCurOrderDescription();
             if (orderDescription != null) {
@@ -126,7 +126,7 @@ public class MachineManager {
  /// Staffing rules: robots never get a worker. An employee's level must be at least the machine's
  /// level and at least _emplLvl (-1 means no extra limit).
  /// </summary>
- public void FindEmpls4Machine(MachineController _machineController, int _emplLvl = -1, bool _reattach = false) {
+ public void FindEmpls4Machine(MachineController _machineController, int _emplLvl = DEFAULT_NEED_EMPL_LVL, bool _reattach = false) {
   // Workers: outside people already in transit are preferred, then any outside worker. Only when
   // _reattach is set is a worker taken from inside, and that worker is freed from the current job
   // first.
@@ -156,7 +156,7 @@ public class MachineManager {
   }
   if (machineState.engineerId == string.Empty) {
    ManState manState2 = Singleton.Instance.workshopState.workersInsideList.Find((ManState x) => {
-    return x.manType == ManState.ManType.Engineer && x.lvl >= machineState.WorkersLvl && x.maintainedMachineCount < 3 && x.lvl >= _emplLvl;
+    return x.manType == ManState.ManType.Engineer && x.lvl >= machineState.WorkersLvl && x.maintainedMachineCount < HRManager.ENGINEER_MACHINE_SERVICE && x.lvl >= _emplLvl;
    });
    if (manState2 == null) {
     manState2 = Singleton.Instance.gameDataManager.workersOutsideList.Find((ManState x) => {
@@ -193,7 +193,7 @@ public class MachineManager {
   MachineState machineState = _machineController.MachineState;
   machineState.CalcMachineTiles();
   Singleton.Instance.workshopState.machinesInsideList.Add(machineState);
-  FindEmpls4Machine(_machineController, -1, false);
+  FindEmpls4Machine(_machineController, DEFAULT_NEED_EMPL_LVL, false);
   SoundManager.Instance().PlayMachineSetPos();
  }
  /// <summary>
@@ -430,7 +430,7 @@ public class MachineManager {
  /// Version of FindEmpls4Machine that works on states only, for use without a controller. It does
  /// not prefer in-transit staff, and it attaches using the given workshop.
  /// </summary>
- public void FindEmpls4MachineByStates(MachineState _machineState, WorkshopState _workshopState, int _emplLvl = -1, bool _reattach = false) {
+ public void FindEmpls4MachineByStates(MachineState _machineState, WorkshopState _workshopState, int _emplLvl = DEFAULT_NEED_EMPL_LVL, bool _reattach = false) {
   if (_machineState == null || _workshopState == null) {
    return;
   }
@@ -456,7 +456,7 @@ public class MachineManager {
   }
   if (_machineState.engineerId == string.Empty) {
    ManState manState2 = _workshopState.workersInsideList.Find((ManState x) => {
-    return x.manType == ManState.ManType.Engineer && x.lvl >= _machineState.WorkersLvl && x.maintainedMachineCount < 3 && x.lvl >= _emplLvl;
+    return x.manType == ManState.ManType.Engineer && x.lvl >= _machineState.WorkersLvl && x.maintainedMachineCount < HRManager.ENGINEER_MACHINE_SERVICE && x.lvl >= _emplLvl;
    });
    if (manState2 == null) {
     manState2 = Singleton.Instance.gameDataManager.workersOutsideList.Find((ManState x) => {

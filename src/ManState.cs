@@ -242,7 +242,7 @@ public class ManState : SceneObjectState, IUIWindowTile {
 	{
 		// A worker is free only with no current order; an engineer is free while fewer than 3
 		// ordered machines are serviced.
-		bool result = manType == ManType.Worker && LastOrderId == string.Empty || manType == ManType.Engineer && CountServiceMachines(true) < 3;
+		bool result = manType == ManType.Worker && LastOrderId == string.Empty || manType == ManType.Engineer && CountServiceMachines(true) < HRManager.ENGINEER_MACHINE_SERVICE;
 		// During order selection, a worker whose machine is already picked is not offered again,
 		// so one worker does not land in two orders; _checkSelectMode false skips this check.
 		if(_checkSelectMode && result && manType == ManType.Worker && OrderSelectMode.Instance.IsRunned)
@@ -271,7 +271,7 @@ public class ManState : SceneObjectState, IUIWindowTile {
 		{
     		// Если рабочий или инженер, то смотря на назначанные заказы, заказ.
     		// Если инженер имеет более а, то нельяз убить инженера
-    		if(manType == ManType.Worker && LastOrderId != string.Empty || manType == ManType.Engineer && CountServiceMachines(true) >= 3)
+    		if(manType == ManType.Worker && LastOrderId != string.Empty || manType == ManType.Engineer && CountServiceMachines(true) >= HRManager.ENGINEER_MACHINE_SERVICE)
     		{
     			Debug.LogError(string.Format("Сотрудник {0} не может быть освобожден от станка так как выполняет заказ {1}", SceneObjectId, LastOrderId));
     			return;
@@ -282,7 +282,7 @@ public class ManState : SceneObjectState, IUIWindowTile {
 		if(_isReattach && manType == ManType.Engineer)
 		{ // Если сотрудник был уволен, то переуст. машины на инженера
 			// Если инженер был назначен машинам, то берем их по одной и проверяем скажет. Снимаем машину до появления макс 3 машин на инженере. увольняем инженера в любом случае
-			if(maintainedMachineCount >= 3)
+			if(maintainedMachineCount >= HRManager.ENGINEER_MACHINE_SERVICE)
 			{
 				foreach(var attachedMachine in FindAttachedMachine().FindAll(x=> x.OrderId == string.Empty))
 				{
@@ -291,7 +291,7 @@ public class ManState : SceneObjectState, IUIWindowTile {
 					Singleton.Instance.hrManager.SetFreeEmplMachine(attachedMachine, manType);
 					// This check relies on SetFreeEmplMachine lowering maintainedMachineCount;
 					// otherwise every free machine would be released.
-					if(maintainedMachineCount < 3)
+					if(maintainedMachineCount < HRManager.ENGINEER_MACHINE_SERVICE)
 						break;
 				}
 			}

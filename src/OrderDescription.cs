@@ -116,7 +116,7 @@ public class OrderDescription : ItemDescription
 				{
 					// An engineer can service 3 machines, so in slot mode each engineer adds his
 					// free slots rather than counting as one person.
-					result += 3 - manState.CountServiceMachines (true);
+					result += HRManager.ENGINEER_MACHINE_SERVICE - manState.CountServiceMachines (true);
 				}
 			}
 			else
@@ -160,7 +160,7 @@ public class OrderDescription : ItemDescription
 		if (_byMachineService && _manType == ManState.ManType.Engineer)
 		{
 			// Example: 7 machine units need ceil(7/3) = 3 engineers.
-			result = Mathf.CeilToInt (((float)result) / 3);
+			result = Mathf.CeilToInt (((float)result) / HRManager.ENGINEER_MACHINE_SERVICE);
 		}
 
 		return result;
@@ -721,7 +721,7 @@ public class OrderDescription : ItemDescription
                     // Инженер может обслуживать до 3 машин, поэтому оплата за них пропорциональна
                     if (manDescription.ManType == ManState.ManType.Engineer)
                     {
-                        priceValue /= 3;
+                        priceValue /= HRManager.ENGINEER_MACHINE_SERVICE;
                         // Engineer pay is charged per serviced machine at a third of the salary,
                         // so 7 machine units cost 7/3 salaries instead of the manList count.
                         int machinesCount = 0;

@@ -925,11 +925,11 @@ public class GameDataManager: AbstractDataSaveManager
         {
             try
             {
-                String result2 = PlayerPrefs.GetString(PREFSKEY_GAMEDATA);
-                if (!StrIsNull(result2))
+                String prefsData = PlayerPrefs.GetString(PREFSKEY_GAMEDATA);
+                if (!StrIsNull(prefsData))
                 {
                     BinaryFormatter bf = ConstructBinaryFormatter();
-                    MemoryStream ms = new MemoryStream(Convert.FromBase64String(result2));
+                    MemoryStream ms = new MemoryStream(Convert.FromBase64String(prefsData));
                     object fromPrefs = bf.Deserialize(ms);
                     if (fromPrefs != null)
                     {
@@ -1334,7 +1334,7 @@ public class GameDataManager: AbstractDataSaveManager
         {
             // Версия 20. Столичная зарплата
 
-            lastSalaryPaymentDateTime = new DateTime(Singleton.CurrentDateTime.Year, Singleton.CurrentDateTime.Month, Singleton.CurrentDateTime.Day, 20,0,0);
+            lastSalaryPaymentDateTime = new DateTime(Singleton.CurrentDateTime.Year, Singleton.CurrentDateTime.Month, Singleton.CurrentDateTime.Day, HRManager.SALARY_TIME,0,0);
         }
 
         if (currentVersion < VERSION_21)

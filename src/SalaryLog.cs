@@ -29,22 +29,22 @@ public class SalaryLog
       SalaryLog salaryLog = new SalaryLog(_preLastSalaryPaymentDateTime);
       // The oldest entry is dropped before the check, so at most 15 entries are kept and the
       // comparison is with the newest remaining one.
-      if (Singleton.Instance.gameDataManager.SalaryLogList.Count >= 15)
+      if (Singleton.Instance.gameDataManager.SalaryLogList.Count >= MAX_LOG_LEN)
         Singleton.Instance.gameDataManager.SalaryLogList.RemoveAt(0);
       int count = Singleton.Instance.gameDataManager.SalaryLogList.Count;
       if (count > 0 && StockManager.Instance.SendSalaryLog)
       {
-        SalaryLog salaryLog1 = Singleton.Instance.gameDataManager.SalaryLogList[count - 1];
+        SalaryLog lastLog = Singleton.Instance.gameDataManager.SalaryLogList[count - 1];
         // Reports when the new payment time is equal to or earlier than the previous one. The
         // entry is still added.
-        if (salaryLog.nextLastSalaryPaymentDateTime <= salaryLog1.nextLastSalaryPaymentDateTime)
-          InfoPanelController.Instance().SendSalaryLogError(salaryLog.currentDateTime, salaryLog1.currentDateTime, salaryLog.nextLastSalaryPaymentDateTime, salaryLog1.nextLastSalaryPaymentDateTime);
+        if (salaryLog.nextLastSalaryPaymentDateTime <= lastLog.nextLastSalaryPaymentDateTime)
+          InfoPanelController.Instance().SendSalaryLogError(salaryLog.currentDateTime, lastLog.currentDateTime, salaryLog.nextLastSalaryPaymentDateTime, lastLog.nextLastSalaryPaymentDateTime);
       }
       Singleton.Instance.gameDataManager.SalaryLogList.Add(salaryLog);
     }
     catch (Exception ex)
     {
-      UnityEngine.Debug.LogError((object) string.Format("SalaryLog.SaveLog() | {0}", (object) ex.Message));
+      UnityEngine.Debug.LogError(string.Format("SalaryLog.SaveLog() | {0}", ex.Message));
     }
   }
 }

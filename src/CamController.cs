@@ -212,7 +212,7 @@ public class CamController : MonoBehaviour {
     public static float CalcScreenFactor() {
         float result = 1.0f;
         if (Screen.width != 0) {
-            result = 1136.0f/Screen.width;
+            result = (float)UIManager.DEFAULT_WIDTH/Screen.width;
         }
         return result;
     }

@@ -64,7 +64,7 @@ public abstract class ContentDownloader : MonoBehaviour
 
 		// Only a 200 reply with a non-empty body is parsed; everything else shows the error
 		// message.
-		if (!www.isError && www.responseCode == 200 && !string.IsNullOrEmpty(www.downloadHandler.text))
+		if (!www.isError && www.responseCode == RatingManager.IS_OK_PHP_RESPONSE && !string.IsNullOrEmpty(www.downloadHandler.text))
 		{
 			ProcessResponse(www.downloadHandler.text);
 		}

@@ -935,13 +935,13 @@ public class RatingManager : MonoBehaviour
             string[] parts = _response.Split(RESPONSE_SPLITTER);
             if (parts.Length > 1)
             {
-                string isOkResponse = parts[0];
+                string responseStatus = parts[0];
                 string valuesResponse = parts[1];
 
                 // Only the exact status "0" counts as an error. Any other status falls through to
                 // value parsing, so success is inferred from the payload shape, not from matching
                 // "1".
-                if (isOkResponse == PLAYER_NAME_CHANGE_RESPONSE_ERROR)
+                if (responseStatus == PLAYER_NAME_CHANGE_RESPONSE_ERROR)
                 {
                     if (parts.Length > 1)
                     {
@@ -1174,10 +1174,10 @@ public class RatingManager : MonoBehaviour
                 string[] parts = _response.Split(RESPONSE_SPLITTER);
                 if (parts.Length > 1)
                 {
-                    string isOkResponse = parts[0];
+                    string responseStatus = parts[0];
                     string valuesResponse = parts[1];
 
-                    if (isOkResponse == PLAYER_NAME_CHANGE_RESPONSE_ERROR)
+                    if (responseStatus == PLAYER_NAME_CHANGE_RESPONSE_ERROR)
                     {
                         // Only the banned and not-found codes are acted on. Any other error code
                         // leaves resultIsBanned false, so the ban flag is cleared below.

@@ -27,11 +27,11 @@ public class RepairerItemRepository : ItemRepository
 		ManDescription manDescription = new ManDescription(_repairer0, ManState.ManType.Repairer, 0);
 		manDescription.tileTxt = LangManager.Translate("LBLY0501");
 		manDescription.priceRUB = 300f;
-		manDescription.playerLvl = 0;
+		manDescription.playerLvl = PLAYER_LVL_REPAIRER_0;
 		manDescription.expUp = 1;
 		manDescription.efficiency = 0.7f;
 		manDescription.lvlUpExp = 5000f;
-		manDescription.repairSpeed = 1f;
+		manDescription.repairSpeed = ManDescription.REPAIR_SPEED_LVL_0;
 		itemList.Add(manDescription);
 		manDescription = new ManDescription(_repairer1, ManState.ManType.Repairer, 1);
 		manDescription.tileTxt = LangManager.Translate("LBLY0502");
@@ -41,7 +41,7 @@ public class RepairerItemRepository : ItemRepository
 		manDescription.expUp = 2;
 		manDescription.efficiency = 0.85f;
 		manDescription.lvlUpExp = 25000f;
-		manDescription.repairSpeed = 3f;
+		manDescription.repairSpeed = ManDescription.REPAIR_SPEED_LVL_1;
 		itemList.Add(manDescription);
 		manDescription = new ManDescription(_repairer2, ManState.ManType.Repairer, 2);
 		manDescription.tileTxt = LangManager.Translate("LBLY0503");
@@ -50,20 +50,20 @@ public class RepairerItemRepository : ItemRepository
 		manDescription.expUp = 3;
 		manDescription.efficiency = 1f;
 		manDescription.lvlUpExp = 150000f;
-		manDescription.repairSpeed = 6f;
+		manDescription.repairSpeed = ManDescription.REPAIR_SPEED_LVL_2;
 		itemList.Add(manDescription);
 		manDescription = new ManDescription(_repairer3, ManState.ManType.Repairer, 3);
 		manDescription.tileTxt = LangManager.Translate("LBLY0504");
 		// Grade 3 is priced in gold only and pays salary in gold; the others have a RUB price and
 		// the default salary currency.
 		manDescription.priceGold = 7f;
-		manDescription.playerLvl = 2;
+		manDescription.playerLvl = PLAYER_LVL_REPAIRER_3;
 		manDescription.expUp = 5;
 		manDescription.efficiency = 1.5f;
 		// Grade 3 needs less experience to level up than grade 2 (25000 against 150000).
 		manDescription.lvlUpExp = 25000f;
 		manDescription.salaryCurrency = Singleton.Currency.Gold;
-		manDescription.repairSpeed = 10f;
+		manDescription.repairSpeed = ManDescription.REPAIR_SPEED_LVL_3;
 		itemList.Add(manDescription);
 	}
 }

@@ -80,7 +80,7 @@ public class FactoryState
                 result = string.Format("{0} {1} {2} {3}", LangManager.Translate("LBLY0288"), Singleton.Instance.orderItemRepository.GetAvailableOrders().Count, LangManager.Translate("LBLY0289"), Singleton.Instance.orderItemRepository.GetOrders4Lvl().Count);
                 break;
             case ImproveFactoryServiceDescription.FactoryDirection.Technology:
-                result = string.Format("{0} {1} {2} {3}", LangManager.Translate("LBLY0290"), this.MaxMachineImproveLvl(), LangManager.Translate("LBLY0291"), 5);
+                result = string.Format("{0} {1} {2} {3}", LangManager.Translate("LBLY0290"), this.MaxMachineImproveLvl(), LangManager.Translate("LBLY0291"), MachineImprovementDescription.MAX_IMPROVE_LVL);
                 break;
             case ImproveFactoryServiceDescription.FactoryDirection.Empls:
                 result = string.Format("{0} {1}%", LangManager.Translate("LBLY0292"), Singleton.Float2StrInt(DefectPercent(this.empls)));

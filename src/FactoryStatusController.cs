@@ -92,10 +92,10 @@ public class FactoryStatusController : MonoBehaviour {
 		if (Singleton.Instance.IsGameDataManagerNotNull()) {
 			// Level mod 3 gives 1, 2 or 3 stars: remainder 1 shows one, 2 shows two, 0 shows
 			// three. Stars 4 to 10 are never touched here.
-			int countX6 = Singleton.Instance.gameDataManager.playerState.Lvl % 3;
+			int lvlMod3 = Singleton.Instance.gameDataManager.playerState.Lvl % 3;
 			star_1.gameObject.SetActive(true);
-			star_2.gameObject.SetActive((countX6 == 0) || (countX6 == 2));
-			star_3.gameObject.SetActive(countX6 == 0);
+			star_2.gameObject.SetActive((lvlMod3 == 0) || (lvlMod3 == 2));
+			star_3.gameObject.SetActive(lvlMod3 == 0);
 		}
 	}
 

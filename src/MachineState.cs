@@ -400,9 +400,9 @@ public class MachineState : SceneObjectState, IUIWindowTile
 					// Only the next waypoint is checked. If it lands on the footprint, the man is
 					// moved to one tile below the anchor before the path is recalculated.
 					if((Vector2)path[0] == unwTile) {
-						Vector2 retardedVector = 
+						Vector2 oneTileOffset = 
 							new Vector2(0, 1);
-						var newManPos = curIsoPos - retardedVector;
+						var newManPos = curIsoPos - oneTileOffset;
 						
 						_manState
 							.GetGameObject(false)

@@ -539,8 +539,8 @@ public class MachineController : IsoObject
 			else
 			{
 					ManState managerState = MachineState.GetEmplState(ManState.ManType.Worker);
-					// Both enums are cast to int because ManState stores actionState as an int.
-					if (managerState != null && (int)managerState.actionState == (int)ManController.ActionState.Work)
+					// The enum is cast to int because ManState stores actionState as an int.
+					if (managerState != null && managerState.actionState == (int)ManController.ActionState.Work)
 					{
 						animationId = 1;
 					}

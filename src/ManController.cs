@@ -259,7 +259,7 @@ public class ManController : IsoObject
 			}
 			else
 			{
-				ManState.actionState = (int)ManState.CalcCurrentActionState();
+				ManState.actionState = ManState.CalcCurrentActionState();
 			}
 			// Respawn and destroy happen only after the path is fully walked.
 			if(needRespawn)

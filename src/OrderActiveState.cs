@@ -691,7 +691,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 				// если заказ уже сделан для текущего состояния его можно не обновлять
 				if (eventSplit >= 0f && processedTime >= eventSplit)
 				{
-					processedTime = (float)eventSplit;
+					processedTime = eventSplit;
 				}
 			}
 			else
@@ -750,7 +750,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 				}
 
 
-				_deltaTime2 = (_deltaTime2 > 0f ? (float)_deltaTime2 : 0f);
+				_deltaTime2 = (_deltaTime2 > 0f ? _deltaTime2 : 0f);
 
 				var _emplWorkerState = _machineState.GetEmplState( ManState.ManType.Worker );
 
@@ -804,7 +804,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 
 
 				// Debt handling may return a negative interval; it is clamped to 0 again.
-				_deltaTime2 = (_deltaTime2 > 0f ? (float)_deltaTime2 : 0f);
+				_deltaTime2 = (_deltaTime2 > 0f ? _deltaTime2 : 0f);
 
 				if (_machineIsBusy && _deltaTime2 > 0f)
 				{
@@ -813,7 +813,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 
 				// Если заказ изготавливался в этом периоде - начисляем деградацию
 				_machineState.AddDegradationValue( MachineDegradation4Interval( _deltaTime2, _machineState ) );
-				_machineState.IncProcessedTime( (float)_deltaTime2 );
+				_machineState.IncProcessedTime( _deltaTime2 );
 
 				_machineState.CalcNewStatus( true, this );
 				

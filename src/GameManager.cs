@@ -163,7 +163,7 @@ public class GameManager : MonoBehaviour
             // names.
             _tmpGameObject = PoolManager.GetObject(_gameObject.name, _gameObject.transform.position);
         }else{
-            _tmpGameObject = Instantiate(_gameObject) as GameObject;
+            _tmpGameObject = Instantiate(_gameObject);
         }
 
         uiGOList.Add(_tmpGameObject);
@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
     public GameObject InstantiateSceneObject(GameObject _gameObject, SceneObjectState _sceneObjectState){
         GameObject _tmpGameObject = null;
 
-        _tmpGameObject = Instantiate(_gameObject) as GameObject;
+        _tmpGameObject = Instantiate(_gameObject);
         // The instance is renamed to its state id. This is what lets GameObject.Find in
         // ValidateObjectName detect a clash with this object.
         _tmpGameObject.name = _sceneObjectState.SceneObjectId;

@@ -42,7 +42,7 @@ public class NewsManager : MonoBehaviour
                     var objects = Resources.FindObjectsOfTypeAll<NewsManager>();
                     if (objects.Length > 0)
                     {
-                        instance = (NewsManager)objects[0];
+                        instance = objects[0];
                     }
                 }
             }

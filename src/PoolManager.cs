@@ -33,7 +33,7 @@ public static class PoolManager
 
         public PoolObject NewObject()
         {
-            GameObject go = UnityEngine.Object.Instantiate(prefab.gameObject) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(prefab.gameObject);
             go.name = prefab.gameObject.name;
             PoolObject poolObject = go.GetComponent<PoolObject>();
             poolObject.pool = this;

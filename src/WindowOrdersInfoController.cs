@@ -124,7 +124,7 @@ public class WindowOrdersInfoController : WindowController {
 		
 		// спецзаказы
 		if (orderDescription.isSpecOffer) {
-			var target = orderDescription.machineList.Keys.First () as MachineDescription;
+			var target = orderDescription.machineList.Keys.First ();
 			shouldActive = shouldActive && (Singleton.Instance.gameDataManager.specOfferManager.IsCurrentMachine (target) || orderDescription.MachinesIsAivailable ());
 		}
 

@@ -69,7 +69,7 @@ public class WindowTileIniterEmplList : WindowTileIniter {
     /// </summary>
     public void UpdateControls() {
         if (curLvl != manState.lvl) {
-            manDescription = (ManDescription)manState.ManDescription;
+            manDescription = manState.ManDescription;
             SetSpriteImage (emplIcon, manDescription.FullIconFileName (), 0.9f);
             lvlText.text = manDescription.TileTxt ();
             salaryText.text = manDescription.SalaryText ();

@@ -144,7 +144,7 @@ public class WindowTileIniterWorkshopGoTo : WindowTileIniter
 	{
 		MainEngineerMessageWindowController.Instance.ShowMessage( 
 			PayableServiceItemDescription.AccelerateConstructingWorkshopService(),
-			(SceneObjectState)workshopState, true
+			workshopState, true
 		);
 	}
 	

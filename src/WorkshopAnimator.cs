@@ -30,7 +30,7 @@ public class WorkshopAnimator : MonoBehaviour
 			// none exists, the error is logged and null is returned.
 			if( !instance )
 			{
-				var objs = Resources.FindObjectsOfTypeAll<WorkshopAnimator>() as WorkshopAnimator[];
+				var objs = Resources.FindObjectsOfTypeAll<WorkshopAnimator>();
 				if( objs.Length > 0)
 				{
 					instance = objs[0];

@@ -71,7 +71,7 @@ public class OrderCard
       {
         if (Singleton.Instance.IsGameDataManagerNotNull() && !AbstractDataSaveManager.StrIsNull(this.workshopId))
         {
-          this.curWorkshopState = Singleton.Instance.gameDataManager.workshopList.Find((Predicate<WorkshopState>) (x => x.WorkshopId == this.workshopId));
+          this.curWorkshopState = Singleton.Instance.gameDataManager.workshopList.Find(x => x.WorkshopId == this.workshopId);
           this.langChangeNumWorkshopState = LangManager.Instance.ChangeCounter;
         }
       }
@@ -94,29 +94,29 @@ public class OrderCard
       orderCard.workshopId = _orderActiveState.WorkshopId;
       // The card reflects only the latest run, so machines from an earlier run are not kept.
       orderCard.machineIdList.Clear();
-      using (List<MachineState>.Enumerator enumerator1 = _orderActiveState.MachineList.GetEnumerator())
+      using (List<MachineState>.Enumerator machineEnumerator = _orderActiveState.MachineList.GetEnumerator())
       {
-        while (enumerator1.MoveNext())
+        while (machineEnumerator.MoveNext())
         {
-          MachineState current1 = enumerator1.Current;
-          orderCard.machineIdList.Add(current1.SceneObjectId);
+          MachineState machineState = machineEnumerator.Current;
+          orderCard.machineIdList.Add(machineState.SceneObjectId);
           // A machine belongs to at most one card. Any other card that lists this machine is
           // dropped. FindAll returns a separate list, so removing from orderCardList inside the
           // loop is allowed.
-          foreach (OrderCard current2 in Singleton.Instance.gameDataManager.orderCardList.FindAll((Predicate<OrderCard>) (x =>
+          foreach (OrderCard otherCard in Singleton.Instance.gameDataManager.orderCardList.FindAll(x =>
           {
             if (x.orderId != orderCard.orderId)
-              return x.machineIdList.Contains(current1.SceneObjectId);
+              return x.machineIdList.Contains(machineState.SceneObjectId);
             return false;
-          })))
-            Singleton.Instance.gameDataManager.orderCardList.Remove(current2);
+          }))
+            Singleton.Instance.gameDataManager.orderCardList.Remove(otherCard);
         }
       }
       orderCard.InitStatus(true);
     }
     catch (Exception ex)
     {
-      Debug.LogError((object) string.Format("OrderCard.InitFromOrderActiveState() | {0}", (object) ex.Message));
+      Debug.LogError(string.Format("OrderCard.InitFromOrderActiveState() | {0}", ex.Message));
     }
   }
 
@@ -170,7 +170,7 @@ public class OrderCard
               this.status = OrderCard.OrderCardStatus.MachineIsBusy;
             else if (machineState.IsBroken || machineState.IsFullDegradation)
               this.status = OrderCard.OrderCardStatus.HasInvalidMachine;
-            else if (Singleton.Instance.gameDataManager.workshopList.Find((Predicate<WorkshopState>) (x => x.WorkshopId == this.workshopId)) == null || !Singleton.Instance.gameDataManager.workshopList.Find((Predicate<WorkshopState>) (x => x.WorkshopId == this.workshopId)).machinesInsideList.Exists((Predicate<MachineState>) (x => x.SceneObjectId == machineState.SceneObjectId)))
+            else if (Singleton.Instance.gameDataManager.workshopList.Find(x => x.WorkshopId == this.workshopId) == null || !Singleton.Instance.gameDataManager.workshopList.Find(x => x.WorkshopId == this.workshopId).machinesInsideList.Exists(x => x.SceneObjectId == machineState.SceneObjectId))
               this.status = OrderCard.OrderCardStatus.MachineWasMoved;
           }
           else
@@ -183,7 +183,7 @@ public class OrderCard
         {
           if (Singleton.Instance.gameDataManager.ordersStopList.Contains(this.orderId))
             this.status = OrderCard.OrderCardStatus.InStopList;
-          else if (Singleton.Instance.gameDataManager.orderActiveList.Exists((Predicate<OrderActiveState>) (x => x.OrderId == this.orderId)))
+          else if (Singleton.Instance.gameDataManager.orderActiveList.Exists(x => x.OrderId == this.orderId))
             this.status = OrderCard.OrderCardStatus.Active;
           else if (!this.IsFameEnough())
             this.status = OrderCard.OrderCardStatus.FactoryFameNotEnough;
@@ -198,13 +198,13 @@ public class OrderCard
     }
     catch (Exception ex)
     {
-      Debug.LogError((object) string.Format("OrderCard.InitStatus() | {0}", (object) ex.Message));
+      Debug.LogError(string.Format("OrderCard.InitStatus() | {0}", ex.Message));
     }
   }
 
   public static void RecalcReady()
   {
-    OrderCard.readyCounter = Singleton.Instance.gameDataManager.orderCardList.FindAll((Predicate<OrderCard>) (x => x.IsReady())).Count;
+    OrderCard.readyCounter = Singleton.Instance.gameDataManager.orderCardList.FindAll(x => x.IsReady()).Count;
   }
 
   public bool IsReady()
@@ -215,7 +215,7 @@ public class OrderCard
   public bool IsFameEnough()
   {
     if (Singleton.Instance.IsGameDataManagerNotNull() && this.OrderDescription != null)
-      return (double) this.OrderDescription.famePercent <= (double) Singleton.Instance.gameDataManager.factoryState.Fame;
+      return (double) this.OrderDescription.famePercent <= Singleton.Instance.gameDataManager.factoryState.Fame;
     return false;
   }
 
@@ -237,10 +237,10 @@ public class OrderCard
 
   public static OrderCard FindOrCreate(string _orderId)
   {
-    OrderCard orderCard = (OrderCard) null;
+    OrderCard orderCard = null;
     if (Singleton.Instance.IsGameDataManagerNotNull())
     {
-      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find((Predicate<OrderCard>) (x => x.orderId == _orderId));
+      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find(x => x.orderId == _orderId);
       if (orderCard == null)
       {
         OrderDescription orderDescription = Singleton.Instance.orderItemRepository.FindOrder(_orderId, false);
@@ -256,17 +256,17 @@ public class OrderCard
 
   public static OrderCard Find(string _orderId)
   {
-    OrderCard orderCard = (OrderCard) null;
+    OrderCard orderCard = null;
     if (Singleton.Instance.IsGameDataManagerNotNull())
-      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find((Predicate<OrderCard>) (x => x.orderId == _orderId));
+      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find(x => x.orderId == _orderId);
     return orderCard;
   }
 
   public static OrderCard FindByMachine(string _machineId)
   {
-    OrderCard orderCard = (OrderCard) null;
+    OrderCard orderCard = null;
     if (Singleton.Instance.IsGameDataManagerNotNull())
-      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find((Predicate<OrderCard>) (x => x.machineIdList.Contains(_machineId)));
+      orderCard = Singleton.Instance.gameDataManager.orderCardList.Find(x => x.machineIdList.Contains(_machineId));
     return orderCard;
   }
 
@@ -278,7 +278,7 @@ public class OrderCard
         return;
       // FindAll(x => true) gives a copy, because InitStatus may remove cards from orderCardList
       // during the loop.
-      foreach (OrderCard orderCard in Singleton.Instance.gameDataManager.orderCardList.FindAll((Predicate<OrderCard>) (x => true)))
+      foreach (OrderCard orderCard in Singleton.Instance.gameDataManager.orderCardList.FindAll(x => true))
         orderCard.InitStatus(false);
       OrderCard.RecalcReady();
     }
@@ -295,7 +295,7 @@ public class OrderCard
         return;
       // Only cards blocked by fame are rechecked, for example after fame changes. The copy lets
       // cards remove themselves.
-      foreach (OrderCard orderCard in Singleton.Instance.gameDataManager.orderCardList.FindAll((Predicate<OrderCard>) (x => x.status == OrderCard.OrderCardStatus.FactoryFameNotEnough)))
+      foreach (OrderCard orderCard in Singleton.Instance.gameDataManager.orderCardList.FindAll(x => x.status == OrderCard.OrderCardStatus.FactoryFameNotEnough))
         orderCard.InitStatus(false);
       OrderCard.RecalcReady();
     }

@@ -11,16 +11,16 @@ public class MaterialManager {
  public MaterialManager() {
  }
  public void BuyMaterialDialog(MaterialDescription _materialDescription, Singleton.Currency _currency) {
-  int num = 1;
+  int sliderValue = 1;
   // Total capacity is number of cells × 8, e.g. 5 cells → 40. With no cells it falls back to 20.
   int stotreCellCount = CountMaxStoreMaterialValue();
   // When opened from an order, the slider starts at the amount the order needs, capped by
   // capacity.
   if (MainEngineerMessageWindowController.Instance.MaterialPanelFromOrderInfoIsActive()) {
         // Need material for order
-        num = MainEngineerMessageWindowController.Instance.GetMaterialNeed4Order();
-        if (num > stotreCellCount) {
-          num = stotreCellCount;
+        sliderValue = MainEngineerMessageWindowController.Instance.GetMaterialNeed4Order();
+        if (sliderValue > stotreCellCount) {
+          sliderValue = stotreCellCount;
         }
     }  
   InfoActionDialogController.Instance().ShowDialog(string.Empty, LangManager.Translate("LBLY0307"), LangManager.Translate("LBLY0308"), delegate()
@@ -38,14 +38,14 @@ public class MaterialManager {
             AnalyticsController.Instance.BuyMaterialEvent("Shop");            
         }                     
     }         
-  }, null, true, "#FFFFFFFF", "#FFFFFFFF", LangManager.Translate("LBLY0478"), stotreCellCount, 1, num);
+  }, null, true, "#FFFFFFFF", "#FFFFFFFF", LangManager.Translate("LBLY0478"), stotreCellCount, 1, sliderValue);
  }
  public int CountMaxStoreMaterialValue() {
-  int num = Singleton.Instance.gameDataManager.materialStoreList.Count * 8;
-  if (num <= 0) {
-    num = 20;
+  int maxValue = Singleton.Instance.gameDataManager.materialStoreList.Count * MAX_QTY_TILE_STORE_MATERIAL;
+  if (maxValue <= 0) {
+    maxValue = 20;
   }
-  return num;
+  return maxValue;
  }
  /// <summary>
  /// Replaces one empty cell (type None) when there is one, so the list length stays the same. With
@@ -92,53 +92,53 @@ public class MaterialManager {
   if (_materialStoreList == null) {
     _materialStoreList = Singleton.Instance.gameDataManager.materialStoreList;
   }
-  float num = InfoActionDialogController.Instance().slider.value;
-  float num2 = _materialDescription.PriceValue(_currency) * num;
+  float qty = InfoActionDialogController.Instance().slider.value;
+  float cost = _materialDescription.PriceValue(_currency) * qty;
   if (_qty > 0f) {
-   num = _qty;
-   num2 = _materialDescription.PriceValue(_currency) * num;
+   qty = _qty;
+   cost = _materialDescription.PriceValue(_currency) * qty;
   }
-  float value = num;
-  if (!_onlyCheckStore && num2 > Singleton.Instance.gameDataManager.playerState.GetMoneyValue(_currency)) {
+  float value = qty;
+  if (!_onlyCheckStore && cost > Singleton.Instance.gameDataManager.playerState.GetMoneyValue(_currency)) {
    InfoActionDialogController.Instance().ShowDialogAddMoney(LangManager.Translate("LBLY0479"));
    return false;
   }
   // First tops up one partly filled cell of this type. When that cell cannot take everything, its
-  // free room is saved in num3 and added only after the rest is placed, so a failed buy leaves the
-  // cell unchanged.
+  // free room is saved in deferredRoom and added only after the rest is placed, so a failed buy
+  // leaves the cell unchanged.
   MaterialStoreCellState materialStoreCellState = _materialStoreList.Find((MaterialStoreCellState x) => {
-   return x.materialType == _materialDescription.materialType && x.qty < 8f;
+   return x.materialType == _materialDescription.materialType && x.qty < MAX_QTY_TILE_STORE_MATERIAL;
   });
-  float num3 = 0f;
+  float deferredRoom = 0f;
   if (materialStoreCellState != null) {
-   float num4 = 8f - materialStoreCellState.qty;
-   if (num4 >= num) {
-    materialStoreCellState.qty += num;
-    num = 0f;
+   float freeRoom = MAX_QTY_TILE_STORE_MATERIAL - materialStoreCellState.qty;
+   if (freeRoom >= qty) {
+    materialStoreCellState.qty += qty;
+    qty = 0f;
    } else {
-    num3 = num4;
-    num -= num3;
+    deferredRoom = freeRoom;
+    qty -= deferredRoom;
    }
   }
-  if (num > 0f) {
+  if (qty > 0f) {
    // The rest must fit in empty cells × 8. E.g. 19 units left needs 3 cells (8+8+3).
    if (_materialStoreList.FindAll((MaterialStoreCellState x) => {
     return x.materialType == MaterialDescription.MaterialType.None;
-   }).Count * 8 >= num) {
-    int num5 = 0;
-    while (num > 0f) {
+   }).Count * MAX_QTY_TILE_STORE_MATERIAL >= qty) {
+    int cellsAdded = 0;
+    while (qty > 0f) {
      MaterialStoreCellState materialStoreCellState2 = new MaterialStoreCellState(_materialDescription.materialType);
-     materialStoreCellState2.qty += ((num <= 8f) ? num : 8f);
+     materialStoreCellState2.qty += ((qty <= MAX_QTY_TILE_STORE_MATERIAL) ? qty : MAX_QTY_TILE_STORE_MATERIAL);
      this.AddMaterial2StoreList(materialStoreCellState2, _materialStoreList);
-     num -= materialStoreCellState2.qty;
-     num5++;
+     qty -= materialStoreCellState2.qty;
+     cellsAdded++;
      // Guard that limits the loop to about 1000 cells.
-     if (num5 > 1000) {
+     if (cellsAdded > 1000) {
       break;
      }
     }
-    if (num3 > 0f) {
-     materialStoreCellState.qty += num3;
+    if (deferredRoom > 0f) {
+     materialStoreCellState.qty += deferredRoom;
     }
    } else {
     if (_onlyCheckStore) {
@@ -155,8 +155,8 @@ public class MaterialManager {
   }
   // Money and experience are charged only once everything is placed. Experience is expUp ×
   // quantity, truncated.
-  if (num <= 0f && !_onlyCheckStore) {
-   Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(_currency, -num2, (int)(_materialDescription.expUp * value), true);
+  if (qty <= 0f && !_onlyCheckStore) {
+   Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(_currency, -cost, (int)(_materialDescription.expUp * value), true);
   }
   if (Singleton.Instance.gameDataManager.educationIsActive && PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.EduBuyMaterial)) {
     PlayersTargetState playersTargetState = PlayersTargetState.FindOrCreate(PlayersTargetState.TargetType.EduBuyMaterial);
@@ -171,7 +171,7 @@ public class MaterialManager {
  }
  protected List<MaterialStoreCellState> GetDuplicateList(MaterialStoreCellState _materialCell) {
   return (from x in Singleton.Instance.gameDataManager.materialStoreList.FindAll((MaterialStoreCellState x) => {
-   return x.materialType == _materialCell.materialType && x.qty < 8f && x.qty > 0f;
+   return x.materialType == _materialCell.materialType && x.qty < MAX_QTY_TILE_STORE_MATERIAL && x.qty > 0f;
   })
   select x).ToList<MaterialStoreCellState>();
  }
@@ -184,32 +184,32 @@ public class MaterialManager {
   try {
   for (int i = 0; i < Singleton.Instance.gameDataManager.materialStoreList.Count; i++) {
    MaterialStoreCellState materialStoreCellState = Singleton.Instance.gameDataManager.materialStoreList[i];
-   if (materialStoreCellState.qty > 0f && materialStoreCellState.qty < 8f) {
-    float num = 0f;
+   if (materialStoreCellState.qty > 0f && materialStoreCellState.qty < MAX_QTY_TILE_STORE_MATERIAL) {
+    float totalFreeRoom = 0f;
     using (List<MaterialStoreCellState>.Enumerator enumerator = GetDuplicateList(materialStoreCellState).GetEnumerator()) {
      while (enumerator.MoveNext()) {
       MaterialStoreCellState materialStoreCellState2 = enumerator.Current;
       if (materialStoreCellState != materialStoreCellState2) {
-       num += 8f - materialStoreCellState2.qty;
+       totalFreeRoom += MAX_QTY_TILE_STORE_MATERIAL - materialStoreCellState2.qty;
       }
      }
     }
-    if (num >= materialStoreCellState.qty) {
+    if (totalFreeRoom >= materialStoreCellState.qty) {
      using (List<MaterialStoreCellState>.Enumerator enumerator = GetDuplicateList(materialStoreCellState).GetEnumerator()) {
       while (enumerator.MoveNext()) {
        MaterialStoreCellState materialStoreCellState3 = enumerator.Current;
        if (materialStoreCellState != materialStoreCellState3) {
         // Free room is truncated to whole units, so fractional amounts may stay in the source
         // cell.
-        int num2 = 8 - (int)materialStoreCellState3.qty;
-        if (num2 >= materialStoreCellState.qty) {
+        int freeRoom = MAX_QTY_TILE_STORE_MATERIAL - (int)materialStoreCellState3.qty;
+        if (freeRoom >= materialStoreCellState.qty) {
          materialStoreCellState3.qty += materialStoreCellState.qty;
          materialStoreCellState.qty = 0f;
          materialStoreCellState.materialType = MaterialDescription.MaterialType.None;
          break;
         }
-        materialStoreCellState3.qty += (float)num2;
-        materialStoreCellState.qty -= (float)num2;
+        materialStoreCellState3.qty += (float)freeRoom;
+        materialStoreCellState.qty -= (float)freeRoom;
        }
       }
      }
@@ -230,21 +230,21 @@ public class MaterialManager {
         while (enumerator.MoveNext())
         {
             MaterialDescription md = enumerator.Current;
-            int num2 = _orderDescription.materialList[md];
+            int need = _orderDescription.materialList[md];
             foreach (MaterialStoreCellState materialStoreCellState in Singleton.Instance.gameDataManager.materialStoreList.FindAll((MaterialStoreCellState x) => {
                 return x.materialType == md.materialType;
             })) {
                 // The cell's quantity before subtraction, truncated, is what gets counted against
                 // the need. E.g. need 10 from cells 6 and 8 → cell 1 is emptied, 4 are taken from
                 // cell 2.
-                int num3 = (int)materialStoreCellState.qty;
-                materialStoreCellState.qty -= (float)num2;
+                int cellQty = (int)materialStoreCellState.qty;
+                materialStoreCellState.qty -= (float)need;
                 if (materialStoreCellState.qty <= 0f) {
                     materialStoreCellState.qty = 0f;
                     materialStoreCellState.materialType = MaterialDescription.MaterialType.None;
                 }
-                num2 -= num3;
-                if (num2 <= 0) {
+                need -= cellQty;
+                if (need <= 0) {
                     break;
                 }
             }

@@ -44,7 +44,7 @@ public class WindowTileIniterStoreMaterial : WindowTileIniter
 
 		if( sceneObjectState != null )
 		{
-			qtyText.text = String.Format( "{0}/{1}", currentMaterialStoreCellState.qty, 8 );
+			qtyText.text = String.Format( "{0}/{1}", currentMaterialStoreCellState.qty, MaterialManager.MAX_QTY_TILE_STORE_MATERIAL );
 		}
 	}
 

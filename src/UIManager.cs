@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using SeldavexStatic;
 
 public class UIManager : MonoBehaviour
 {
@@ -284,7 +285,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	public static bool IsBigScreen()
 	{
-		return (float)Screen.width / (float)Screen.height < 1.4f;
+		return (float)Screen.width / (float)Screen.height < BIG_SCREEN_RATIO;
 	}
 
 	/// <summary>
@@ -294,18 +295,18 @@ public class UIManager : MonoBehaviour
 	public static string Int2TimeStr(int _intTime)
 	{
 		string text = string.Empty;
-		int num = Mathf.CeilToInt((float)(_intTime / 86400));
-		if (num > 0)
+		int days = Mathf.CeilToInt((float)(_intTime / DateTimeUtils.SecInDay));
+		if (days > 0)
 		{
-			_intTime -= 86400 * num;
+			_intTime -= DateTimeUtils.SecInDay * days;
 		}
-		int num2 = (int)((float)_intTime / 3600f);
-		int num3 = (int)(((float)_intTime - (float)(num2 * 3600)) / 60f);
-		int num4 = _intTime % 60;
-		text = new TimeSpan(num2, num3, num4).ToString();
-		if (num > 0)
+		int hours = (int)((float)_intTime / 3600f);
+		int minutes = (int)(((float)_intTime - (float)(hours * 3600)) / 60f);
+		int seconds = _intTime % 60;
+		text = new TimeSpan(hours, minutes, seconds).ToString();
+		if (days > 0)
 		{
-			text = string.Format("{0}д. {1}", num, text);
+			text = string.Format("{0}д. {1}", days, text);
 		}
 		return text;
 	}
@@ -327,19 +328,19 @@ public class UIManager : MonoBehaviour
 	public static string Int2TimeStrWithNoDays(int _intTime)
 	{
 		string result = string.Empty;
-		int num = Mathf.CeilToInt((float)(_intTime / 86400));
-		if (num > 0)
+		int days = Mathf.CeilToInt((float)(_intTime / DateTimeUtils.SecInDay));
+		if (days > 0)
 		{
-			_intTime -= 86400 * num;
+			_intTime -= DateTimeUtils.SecInDay * days;
 		}
-		int num2 = (int)((float)_intTime / 3600f);
-		int num3 = (int)(((float)_intTime - (float)(num2 * 3600)) / 60f);
-		int num4 = _intTime % 60;
-		if (num > 0)
+		int hours = (int)((float)_intTime / 3600f);
+		int minutes = (int)(((float)_intTime - (float)(hours * 3600)) / 60f);
+		int seconds = _intTime % 60;
+		if (days > 0)
 		{
-			num2 += num * 24;
+			hours += days * 24;
 		}
-		result = string.Format("{0}:{1}:{2}", UIManager.TimePartStr(num2), UIManager.TimePartStr(num3), UIManager.TimePartStr(num4));
+		result = string.Format("{0}:{1}:{2}", UIManager.TimePartStr(hours), UIManager.TimePartStr(minutes), UIManager.TimePartStr(seconds));
 		return result;
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using SeldavexStatic;
 
 /// <summary>
 /// Schedules and cancels Android local notifications through a static Java class; ids come from a
@@ -59,7 +60,7 @@ class AndroidLocalNotification
 
             if (_repeat)
             {
-                SendRepeatingNotification(notifId, _delay, 86400, _title, _message, bgColor, _sound, _sound, true, string.Empty);
+                SendRepeatingNotification(notifId, _delay, DateTimeUtils.SecInDay, _title, _message, bgColor, _sound, _sound, true, string.Empty);
             }
             else
             {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using SeldavexStatic;
 
 /// <summary>
 /// Counted as a regular target, not a tutorial step, so it is not affected by the tutorial filter
@@ -42,13 +43,13 @@ public class PlayersTargetEduState_PremiumResearch : PlayersTargetEduState
 	public override string ActivateTxt()
 	{
 		// Fallback values used when no PremiumEngineer research is found or the lookup throws.
-		int tmpCount = 3;
-		int price = 15;
+		int days = 3;
+		int speedPercent = 15;
 		try
 		{
-			var prDescr = Singleton.Instance.researchItemRepository;
+			var researchRepository = Singleton.Instance.researchItemRepository;
 			ResearchDescription rDescr = null;
-			foreach (ItemDescription item in prDescr.itemList)
+			foreach (ItemDescription item in researchRepository.itemList)
 			{
 				// The cast throws if the repository holds another description type; the catch then
 				// keeps the fallbacks.
@@ -63,15 +64,15 @@ public class PlayersTargetEduState_PremiumResearch : PlayersTargetEduState
 			{
 				// Seconds to whole days, rounded down, e.g. 259200 gives 3; the factor 0.15 gives
 				// 15 percent.
-				tmpCount = (int)(rDescr.totalTime / (24 * 60 * 60)); //in days
-				price = (int)(rDescr.productionSpeedFactor * 100f); //in percent
+				days = (int)(rDescr.totalTime / DateTimeUtils.SecInDay); //in days
+				speedPercent = (int)(rDescr.productionSpeedFactor * 100f); //in percent
 			}
 		}
 		catch (Exception e)
 		{
 			Debug.LogError(string.Format("Error ActivateTxt() education premium research | {0}", e.Message));
 		}
-		var ret = string.Format(LangManager.Translate("LBLY0319"), price, tmpCount);
+		var ret = string.Format(LangManager.Translate("LBLY0319"), speedPercent, days);
 
 		return ret;
 	}

@@ -54,21 +54,21 @@ public class EveryDayRewardAddButton : MonoBehaviour
 
     private void Update()
     {
-        // The check runs about every 0.1 s; the literal is the float 0.1 widened to double.
-        if ((double) this.buttonStatusUpdateCounter >= 0.10000000149011612)
+        // The check runs about every BUTTON_STATUS_UPDATE_INTERVAL (0.1 s).
+        if (this.buttonStatusUpdateCounter >= BUTTON_STATUS_UPDATE_INTERVAL)
         {
             if (this.usePreloader)
             {
                 if (AdvertManager.Instance.AdvertIsReady())
                 {
                     if (!this.adButtonIsReady)
-                        this.animator.SetTrigger("RunReadyAni");
+                        this.animator.SetTrigger(TRIGGER_READY);
                 }
                 else if (this.adButtonIsReady)
-                    this.animator.SetTrigger("RunLoadAni");
+                    this.animator.SetTrigger(TRIGGER_LOAD);
             }
             else if (!this.adButtonIsReady)
-                this.animator.SetTrigger("RunReadyAni");
+                this.animator.SetTrigger(TRIGGER_READY);
             this.buttonStatusUpdateCounter = 0.0f;
         }
         else

@@ -75,37 +75,37 @@ public class EveryDayRewardState
   public int GetRewardPlayerLvlFactor()
   {
     int lvl = Singleton.Instance.gameDataManager.playerState.Lvl;
-    int num = 1;
-    if (lvl >= 10)
-      num += lvl / 10;
-    return num;
+    int factor = 1;
+    if (lvl >= LVL_INC_FACTOR)
+      factor += lvl / LVL_INC_FACTOR;
+    return factor;
   }
 
   public int GetRewardValueByLvl(EveryDayRewardState.RewardLvl _lvl)
   {
-    int num = 0;
+    int reward = 0;
     switch (_lvl)
     {
       case EveryDayRewardState.RewardLvl.Lvl_1:
-        num = 500;
+        reward = REWARD_VALUE_1;
         break;
       case EveryDayRewardState.RewardLvl.Lvl_2:
-        num = 1000;
+        reward = REWARD_VALUE_2;
         break;
       case EveryDayRewardState.RewardLvl.Lvl_3:
-        num = 3000;
+        reward = REWARD_VALUE_3;
         break;
       case EveryDayRewardState.RewardLvl.Lvl_4:
-        num = 5000;
+        reward = REWARD_VALUE_4;
         break;
       case EveryDayRewardState.RewardLvl.Lvl_5:
-        num = this.GetGoldRewardValueByPlayerLvl();
+        reward = this.GetGoldRewardValueByPlayerLvl();
         break;
     }
     // The gold reward of Lvl_5 scales by its own table, not by this factor.
     if (_lvl != EveryDayRewardState.RewardLvl.Lvl_5)
-      num *= this.GetRewardPlayerLvlFactor();
-    return num;
+      reward *= this.GetRewardPlayerLvlFactor();
+    return reward;
   }
 
   public int GetGoldRewardValueByPlayerLvl()
@@ -228,9 +228,9 @@ public class EveryDayRewardState
   public void PayReward()
   {
     if (this.CurrentGoldReward > 0)
-      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.Gold, (long) this.CurrentGoldReward, 0, true);
+      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.Gold, this.CurrentGoldReward, 0, true);
     if (this.CurrentRubReward > 0)
-      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.RUB, (long) this.CurrentRubReward, 0, true);
+      Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(Singleton.Currency.RUB, this.CurrentRubReward, 0, true);
     // Both amounts are cleared even if one was zero, so a payout is never repeated.
     this.CurrentGoldReward = 0;
     this.CurrentRubReward = 0;

@@ -86,40 +86,40 @@ public class DonateWindowController : WindowController
     {
         // The ad may be allowed by the daily limit but not yet loaded; in that case a loader is
         // shown and the day counter hidden.
-        bool flag1 = DonateWindowController.RewardedAdvertCanBeShown(_currency);
-        bool flag2 = AdvertManager.Instance.AdvertIsReady();
+        bool canBeShown = DonateWindowController.RewardedAdvertCanBeShown(_currency);
+        bool advertIsReady = AdvertManager.Instance.AdvertIsReady();
         // Interactable only if loaded, under the limit, and no show is already pending from a
         // button press.
-        bool flag3 = flag2 && flag1 && !this.adButtonPressedToShow;
-        bool flag4 = !flag2 && flag1;
-        bool flag5 = !flag4;
+        bool buttonInteractable = advertIsReady && canBeShown && !this.adButtonPressedToShow;
+        bool showLoader = !advertIsReady && canBeShown;
+        bool showDayCounter = !showLoader;
         if (_currency == Singleton.Currency.RUB)
         {
             // State is changed only when it differs, because this runs about once per second from
             // Update.
-            if (this.advertRubButton_400.interactable != flag3)
+            if (this.advertRubButton_400.interactable != buttonInteractable)
             {
-                UIManager.SetButtonInteractable(this.advertRubButton_400, flag3);
-                this.InitButtonInteractionIniter(this.advertRubButton_400, flag3);
-                this.buttonInterIniterAdvertRub.UpdateState(flag3);
+                UIManager.SetButtonInteractable(this.advertRubButton_400, buttonInteractable);
+                this.InitButtonInteractionIniter(this.advertRubButton_400, buttonInteractable);
+                this.buttonInterIniterAdvertRub.UpdateState(buttonInteractable);
             }
-            if (this.rewardedAdvertDayCounterRub.gameObject.activeSelf != flag5)
-                this.rewardedAdvertDayCounterRub.gameObject.SetActive(flag5);
-            if (this.advertLoaderRub.activeSelf != flag4)
-                this.advertLoaderRub.SetActive(flag4);
+            if (this.rewardedAdvertDayCounterRub.gameObject.activeSelf != showDayCounter)
+                this.rewardedAdvertDayCounterRub.gameObject.SetActive(showDayCounter);
+            if (this.advertLoaderRub.activeSelf != showLoader)
+                this.advertLoaderRub.SetActive(showLoader);
         }
         if (_currency == Singleton.Currency.Gold)
         {
-            if (this.advertGoldButton_1.interactable != flag3)
+            if (this.advertGoldButton_1.interactable != buttonInteractable)
             {
-                UIManager.SetButtonInteractable(this.advertGoldButton_1, flag3);
-                this.InitButtonInteractionIniter(this.advertGoldButton_1, flag3);
-                this.buttonInterIniterAdvertGold.UpdateState(flag3);
+                UIManager.SetButtonInteractable(this.advertGoldButton_1, buttonInteractable);
+                this.InitButtonInteractionIniter(this.advertGoldButton_1, buttonInteractable);
+                this.buttonInterIniterAdvertGold.UpdateState(buttonInteractable);
             }
-            if (this.rewardedAdvertDayCounterGold.gameObject.activeSelf != flag5)
-                this.rewardedAdvertDayCounterGold.gameObject.SetActive(flag5);
-            if (this.advertLoaderGold.activeSelf != flag4)
-                this.advertLoaderGold.SetActive(flag4);
+            if (this.rewardedAdvertDayCounterGold.gameObject.activeSelf != showDayCounter)
+                this.rewardedAdvertDayCounterGold.gameObject.SetActive(showDayCounter);
+            if (this.advertLoaderGold.activeSelf != showLoader)
+                this.advertLoaderGold.SetActive(showLoader);
         }
     }
 
@@ -139,7 +139,7 @@ public class DonateWindowController : WindowController
     {
         string _str = string.Empty;
         string str = _amountStr;
-        int num = 0;
+        int loopCounter = 0;
         try
         {
             while (str.Length > 0)
@@ -154,10 +154,10 @@ public class DonateWindowController : WindowController
                     _str = _str.Insert(0, str);
                     str = string.Empty;
                 }
-                ++num;
+                ++loopCounter;
                 // Limit against endless looping; once it is passed, the input string is returned
                 // unchanged.
-                if (num > 100)
+                if (loopCounter > 100)
                 {
                     _str = _amountStr;
                     break;
@@ -167,7 +167,7 @@ public class DonateWindowController : WindowController
         catch (Exception ex)
         {
             _str = _amountStr;
-            Debug.LogError((object) string.Format("DonateWindowController.AddAmountDelimiters() | {0}", (object) ex.Message));
+            Debug.LogError(string.Format("DonateWindowController.AddAmountDelimiters() | {0}", ex.Message));
         }
         return _str;
     }
@@ -184,12 +184,12 @@ public class DonateWindowController : WindowController
                 return;
             this.rewardedAdvertDayCounterRub.text = Singleton.Int2Str(DonateWindowController.RemainsToLookAdvertPerDay(Singleton.Currency.RUB));
             this.rewardedAdvertDayCounterGold.text = Singleton.Int2Str(DonateWindowController.RemainsToLookAdvertPerDay(Singleton.Currency.Gold));
-            this.rewardAdvertValueGoldText.text = string.Format("+{0}", (object) Singleton.Int2Str(DonateWindowController.GetRewardAdvert(Singleton.Currency.Gold)));
-            this.rewardAdvertValueRubText.text = string.Format("+{0}", (object) DonateWindowController.AddAmountDelimiters(Singleton.Int2Str(DonateWindowController.GetRewardAdvert(Singleton.Currency.RUB))));
+            this.rewardAdvertValueGoldText.text = string.Format("+{0}", Singleton.Int2Str(DonateWindowController.GetRewardAdvert(Singleton.Currency.Gold)));
+            this.rewardAdvertValueRubText.text = string.Format("+{0}", DonateWindowController.AddAmountDelimiters(Singleton.Int2Str(DonateWindowController.GetRewardAdvert(Singleton.Currency.RUB))));
         }
         catch
         {
-            Debug.LogError((object) "DonateWindowController.InitAdvertButtons() error");
+            Debug.LogError("DonateWindowController.InitAdvertButtons() error");
         }
     }
 
@@ -222,7 +222,7 @@ public class DonateWindowController : WindowController
             this.donateButtonTitlesInited = true;
         }
         // Refreshes the ad buttons about once per second (ADVERT_BUTTONS_UPDATE_DELEY).
-        if ((double) this.advertButtonsUpdateDeleyCounter > 1.0)
+        if (this.advertButtonsUpdateDeleyCounter > ADVERT_BUTTONS_UPDATE_DELEY)
         {
             this.InitAdvertButtons();
             this.advertButtonsUpdateDeleyCounter = 0.0f;
@@ -246,7 +246,7 @@ public class DonateWindowController : WindowController
 
     public static void ShowStoreNotRespondMessage()
     {
-        InfoActionDialogController.Instance().ShowMessage(string.Format("{0} {1}", (object) LangManager.Translate("LBLY0636"), (object) DonateManager.StoreName()));
+        InfoActionDialogController.Instance().ShowMessage(string.Format("{0} {1}", LangManager.Translate("LBLY0636"), DonateManager.StoreName()));
     }
 
     public void ShowGoldRewardedAdvert()
@@ -271,15 +271,15 @@ public class DonateWindowController : WindowController
         switch (_result)
         {
             case ShowResult.Finished:
-                Debug.Log((object) "The ad was successfully shown GOLD.");
+                Debug.Log("The ad was successfully shown GOLD.");
                 this.RewardAdvert(Singleton.Currency.Gold);
                 break;
             case ShowResult.Skipped:
-                Debug.LogWarning((object) "The ad was skipped before reaching the end GOLD.");
+                Debug.LogWarning("The ad was skipped before reaching the end GOLD.");
                 InfoActionDialogController.Instance().ShowMessage(LangManager.Translate("LBLY0637"));
                 break;
             case ShowResult.Failed:
-                Debug.LogError((object) "The ad failed to be shown GOLD.");
+                Debug.LogError("The ad failed to be shown GOLD.");
                 InfoActionDialogController.Instance().ShowMessage(LangManager.Translate("LBLY0448"));
                 break;
         }
@@ -304,15 +304,15 @@ public class DonateWindowController : WindowController
         switch (_result)
         {
             case ShowResult.Finished:
-                Debug.Log((object) "The ad was successfully shown RUB.");
+                Debug.Log("The ad was successfully shown RUB.");
                 this.RewardAdvert(Singleton.Currency.RUB);
                 break;
             case ShowResult.Skipped:
-                Debug.LogWarning((object) "The ad was skipped before reaching the end RUB.");
+                Debug.LogWarning("The ad was skipped before reaching the end RUB.");
                 InfoActionDialogController.Instance().ShowMessage(LangManager.Translate("LBLY0637"));
                 break;
             case ShowResult.Failed:
-                Debug.LogError((object) "The ad failed to be shown RUB.");
+                Debug.LogError("The ad failed to be shown RUB.");
                 InfoActionDialogController.Instance().ShowMessage(LangManager.Translate("LBLY0448"));
                 break;
         }
@@ -330,60 +330,60 @@ public class DonateWindowController : WindowController
             ++Singleton.Instance.gameDataManager.rewardedAdvertDayCounterRub;
         if (_currency == Singleton.Currency.Gold)
             ++Singleton.Instance.gameDataManager.rewardedAdvertDayCounterGold;
-        InfoActionDialogController.Instance().ShowMessage(string.Format(LangManager.Translate("LBLY0638"), (object) (_currency == Singleton.Currency.RUB ? LangManager.Translate("LBLY0639") : LangManager.Translate("LBLY0640")), (object) rewardAdvert, (object) (_currency == Singleton.Currency.RUB ? _currency.ToDescription() : LangManager.Translate("LBLY0641"))));
+        InfoActionDialogController.Instance().ShowMessage(string.Format(LangManager.Translate("LBLY0638"), (_currency == Singleton.Currency.RUB ? LangManager.Translate("LBLY0639") : LangManager.Translate("LBLY0640")), rewardAdvert, (_currency == Singleton.Currency.RUB ? _currency.ToDescription() : LangManager.Translate("LBLY0641"))));
         this.InitAdvertButtons();
     }
 
     public static bool RewardedAdvertCanBeShown(Singleton.Currency _currency)
     {
         // Without game data the ad is allowed.
-        bool flag = true;
+        bool canBeShown = true;
         if (Singleton.Instance.gameDataManager != null)
-            flag = DonateWindowController.GetCurrentAdvertPerDay(_currency) < DonateWindowController.GetMaxAdvertPerDay(_currency);
-        return flag;
+            canBeShown = DonateWindowController.GetCurrentAdvertPerDay(_currency) < DonateWindowController.GetMaxAdvertPerDay(_currency);
+        return canBeShown;
     }
 
     public static int GetCurrentAdvertPerDay(Singleton.Currency _currency)
     {
-        int num = 0;
+        int count = 0;
         if (_currency == Singleton.Currency.RUB)
-            num = Singleton.Instance.gameDataManager.rewardedAdvertDayCounterRub;
+            count = Singleton.Instance.gameDataManager.rewardedAdvertDayCounterRub;
         else if (_currency == Singleton.Currency.Gold)
-            num = Singleton.Instance.gameDataManager.rewardedAdvertDayCounterGold;
-        return num;
+            count = Singleton.Instance.gameDataManager.rewardedAdvertDayCounterGold;
+        return count;
     }
 
     public static int GetMaxAdvertPerDay(Singleton.Currency _currency)
     {
         // RUB has a fixed limit of 20 per day. The Gold limit grows with level: 5 up to level 9, 6
         // for 10-14, 7 for 15-19, 8 for 20-24, 9 for 25-29, 10 from 30.
-        int num = 20;
+        int maxPerDay = 20;
         if (_currency == Singleton.Currency.Gold)
         {
             int lvl = Singleton.Instance.gameDataManager.playerState.Lvl;
-            num = lvl > 9 ? (lvl > 14 ? (lvl > 19 ? (lvl > 24 ? (lvl > 29 ? 10 : 9) : 8) : 7) : 6) : 5;
+            maxPerDay = lvl > 9 ? (lvl > 14 ? (lvl > 19 ? (lvl > 24 ? (lvl > 29 ? 10 : 9) : 8) : 7) : 6) : 5;
         }
-        return num;
+        return maxPerDay;
     }
 
     public static int GetRewardAdvert(Singleton.Currency _currency)
     {
         // Gold always gives 1. RUB gives 250 up to level 9, 300 for 10-14, 400 for 15-19, 500 for
         // 20-24, 600 for 25-29, 1000 from 30.
-        int num = 1;
+        int reward = REWARD_VALUE_GOLD_ADVERT;
         if (_currency == Singleton.Currency.RUB)
         {
             int lvl = Singleton.Instance.gameDataManager.playerState.Lvl;
-            num = lvl > 9 ? (lvl > 14 ? (lvl > 19 ? (lvl > 24 ? (lvl > 29 ? 1000 : 600) : 500) : 400) : 300) : 250;
+            reward = lvl > 9 ? (lvl > 14 ? (lvl > 19 ? (lvl > 24 ? (lvl > 29 ? 1000 : 600) : 500) : 400) : 300) : 250;
         }
-        return num;
+        return reward;
     }
 
     public static int RemainsToLookAdvertPerDay(Singleton.Currency _currency)
     {
         // Can go below zero if the counter is above the limit.
-        int num = DonateWindowController.GetMaxAdvertPerDay(_currency) - DonateWindowController.GetCurrentAdvertPerDay(_currency);
-        return num;
+        int remains = DonateWindowController.GetMaxAdvertPerDay(_currency) - DonateWindowController.GetCurrentAdvertPerDay(_currency);
+        return remains;
     }
 
     public static void ResetRewardedAdvertDayCounter()
@@ -407,7 +407,7 @@ public class DonateWindowController : WindowController
     {
         if (this.adButtonPressedToShow)
         {
-            if ((double) this.pressedToShowDelayCoutner > (double) DonateWindowController.PRESSED_TO_SHOW_DELAYE_MAX)
+            if (this.pressedToShowDelayCoutner > DonateWindowController.PRESSED_TO_SHOW_DELAYE_MAX)
             {
                 this.pressedToShowDelayCoutner = 0.0f;
                 this.adButtonPressedToShow = false;

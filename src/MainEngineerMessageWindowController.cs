@@ -197,7 +197,7 @@ public class MainEngineerMessageWindowController : WindowController
 		string _headerText)
 	{
 		ShowMessage(_itemDescription, _contentPanel, _visibleBuyButtons, _sceneObjectState, _headerText, 
-			9, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
+			CANVAS_SORTING, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
 	}
 
 	protected void ShowMessage(ItemDescription _itemDescription, 
@@ -206,7 +206,7 @@ public class MainEngineerMessageWindowController : WindowController
 		SceneObjectState _sceneObjectState)
 	{
 		ShowMessage(_itemDescription, _contentPanel, _visibleBuyButtons, 
-			_sceneObjectState, LangManager.Translate("LBLY0347"), 9, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
+			_sceneObjectState, LangManager.Translate("LBLY0347"), CANVAS_SORTING, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
 	}
 
 	protected void ShowMessage(ItemDescription _itemDescription, 
@@ -214,13 +214,13 @@ public class MainEngineerMessageWindowController : WindowController
 		bool _visibleBuyButtons)
 	{
 		ShowMessage(_itemDescription, _contentPanel, _visibleBuyButtons, null, LangManager.Translate("LBLY0347"), 
-			9, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
+			CANVAS_SORTING, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
 	}
 
 	protected void ShowMessage(ItemDescription _itemDescription, GameObject _contentPanel)
 	{
 		ShowMessage(_itemDescription, _contentPanel, true, null, LangManager.Translate("LBLY0347"), 
-			9, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
+			CANVAS_SORTING, LangManager.Translate("LBLY0642"), 0, WindowButonType.Default);
 	}
 
 	/// <summary>
@@ -259,15 +259,15 @@ public class MainEngineerMessageWindowController : WindowController
 
 	public bool MaterialPanelIsActive()
 	{
-		bool _b = gameObject.activeSelf;
-		if(_b && currentContentPanel)
+		bool isActive = gameObject.activeSelf;
+		if(isActive && currentContentPanel)
 		{
 			MEMessageMaterialController mmc = currentContentPanel.GetComponent<MEMessageMaterialController>();
 			// True only when the window is open and the current panel has a material controller;
 			// when closed this returns false.
-			_b = (mmc != null);
+			isActive = (mmc != null);
 		}
-		return _b;
+		return isActive;
 	}
 
 	public bool MaterialPanelFromOrderInfoIsActive()
@@ -479,7 +479,7 @@ public class MainEngineerMessageWindowController : WindowController
 	{
 		onlyTxtContentText.text = _txt;
 		ShowMessage(null, onlyTxtContentPanel, false, null, 
-			LangManager.Translate("LBLY0648"), 9, LangManager.Translate("LBLY0642"), 0, WindowButonType.FactoryPane);
+			LangManager.Translate("LBLY0648"), CANVAS_SORTING, LangManager.Translate("LBLY0642"), 0, WindowButonType.FactoryPane);
 	}
 
 	protected void InitButtonsByType(WindowButonType _buttonType)

@@ -25,12 +25,10 @@ public class DonateHelpWindowController : WindowController
     {
         if (UIManager.IsBigScreen())
             return;
-        float num1 = 1.3f;
-        float num2 = 0.75f;
-        Vector3 vector3_1 = new Vector3(num1, num1, num1);
-        Vector3 vector3_2 = new Vector3(num2, num2, num2);
-        contentPlace.transform.localScale = vector3_1;
-        closeButton.transform.localScale = vector3_2;
+        float contentScale = MainEngineerMessageWindowController.SMALL_SCREEN_SCALE;
+        float closeButtonScale = MainEngineerMessageWindowController.CLOSE_BUTTON_SCALE;
+        contentPlace.transform.localScale = new Vector3(contentScale, contentScale, contentScale);
+        closeButton.transform.localScale = new Vector3(closeButtonScale, closeButtonScale, closeButtonScale);
     }
 
     public void EmailButtonOnClick()

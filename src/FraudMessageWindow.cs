@@ -30,12 +30,12 @@ public class FraudMessageWindow : WindowController {
 	/// </summary>
 	protected void SetScale() {
 		if (!UIManager.IsBigScreen()) {
-			float scaleKnopFak = 1.3f;
-			float scaleYesNoFak = 0.75f;
-			Vector3 knopfScale = new Vector3(scaleKnopFak, scaleKnopFak, scaleKnopFak);
-			Vector3 yesNoScale = new Vector3(scaleYesNoFak, scaleYesNoFak, scaleYesNoFak);
-			contentPlace.transform.localScale = knopfScale;
-			closeButton.transform.localScale = yesNoScale;
+			float contentFactor = MainEngineerMessageWindowController.SMALL_SCREEN_SCALE;
+			float closeButtonFactor = MainEngineerMessageWindowController.CLOSE_BUTTON_SCALE;
+			Vector3 contentScale = new Vector3(contentFactor, contentFactor, contentFactor);
+			Vector3 closeButtonScale = new Vector3(closeButtonFactor, closeButtonFactor, closeButtonFactor);
+			contentPlace.transform.localScale = contentScale;
+			closeButton.transform.localScale = closeButtonScale;
 		}
 	}
 

@@ -53,8 +53,8 @@ public class NewsWindowController : WindowController {
 	protected void SetScale () {
 		if (!UIManager.IsBigScreen ()) {
 			// менять размер только на телефонах
-			float smallScreenScale = 1.3f;
-			float closeButtonSmallScreenScale = 0.75f;
+			float smallScreenScale = MainEngineerMessageWindowController.SMALL_SCREEN_SCALE;
+			float closeButtonSmallScreenScale = MainEngineerMessageWindowController.CLOSE_BUTTON_SCALE;
 			
 			Vector3 smallScreenVector = new Vector3(smallScreenScale, smallScreenScale, smallScreenScale);
 			Vector3 closeButtonScale = new Vector3(closeButtonSmallScreenScale, closeButtonSmallScreenScale, closeButtonSmallScreenScale);

@@ -318,8 +318,8 @@ public class ProfileSyncDialog : WindowController
     {
         if (UIManager.IsBigScreen() == false) // если экран не слишком большой
         {
-            float defScale = 1.3f;
-            float closeScale = 0.75f;
+            float defScale = MainEngineerMessageWindowController.SMALL_SCREEN_SCALE;
+            float closeScale = MainEngineerMessageWindowController.CLOSE_BUTTON_SCALE;
 
             Vector3 scale = new Vector3(defScale, defScale, defScale);
             Vector3 closeBtnScale = new Vector3(closeScale, closeScale, closeScale);

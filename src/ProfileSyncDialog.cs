@@ -159,9 +159,9 @@ public class ProfileSyncDialog : WindowController
     protected void InitSyncTypeInfoPanel()
     {
         // верхнее сообщение
-        string message1 = string.Empty;
+        string topMessage = string.Empty;
         // второе сообщение
-        string message2 = string.Empty;
+        string loadFromCloudMessage = string.Empty;
 
         string currentDeviceInfoMessage = string.Format("{0} {1} | {2} {3} | {4}: {5} | {6}: {7}",
             LangManager.Translate("LBLY0552"),
@@ -181,19 +181,19 @@ public class ProfileSyncDialog : WindowController
             )
         {
             // из облака больше
-            message1 = LangManager.Translate("LBLY0554");
-            message2 = LangManager.Translate("LBLY0555");
+            topMessage = LangManager.Translate("LBLY0554");
+            loadFromCloudMessage = LangManager.Translate("LBLY0555");
         }
         else
         {
             // текущий на устройстве больше           
-            message1 = LangManager.Translate("LBLY0556");
-            message2 = LangManager.Translate("LBLY0557");
+            topMessage = LangManager.Translate("LBLY0556");
+            loadFromCloudMessage = LangManager.Translate("LBLY0557");
         }
 
-        syncTypeTopMessageText.text = message1;
+        syncTypeTopMessageText.text = topMessage;
         syncTypeSavedInfoText.text = currentDeviceInfoMessage;
-        syncTypeLoadFromCloudText.text = message2;
+        syncTypeLoadFromCloudText.text = loadFromCloudMessage;
     }
 
     /// <summary>

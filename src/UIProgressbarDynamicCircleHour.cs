@@ -23,18 +23,18 @@ public class UIProgressbarDynamicCircleHour : UIProgressbarDynamicCircle
 	protected override string BuildPercentString(float _percentValue)
 	{
 		string result = string.Empty;
-		float num = _percentValue / 100f;
-		float num2 = (float)(this.machineState.LifeTime() / 3600);
-		int num3 = 0;
+		float shownFraction = _percentValue / 100f;
+		float lifeTimeHours = (float)(this.machineState.LifeTime() / 3600);
+		int hours = 0;
 		if (this.fillAmount != 0f)
 		{
-			num3 = Mathf.RoundToInt(num2 * num / this.fillAmount);
+			hours = Mathf.RoundToInt(lifeTimeHours * shownFraction / this.fillAmount);
 		}
 		else
 		{
-			num3 = Mathf.RoundToInt(num2);
+			hours = Mathf.RoundToInt(lifeTimeHours);
 		}
-		result = string.Format("{0}{1}", num3, LangManager.Translate("LBLY0447"));
+		result = string.Format("{0}{1}", hours, LangManager.Translate("LBLY0447"));
 		return result;
 	}
 }

@@ -250,8 +250,8 @@ public class CloudSaveManager : MonoBehaviour
             if (!AbstractDataSaveManager.StrIsNull(gameDataStr))  //если в облако сохраняемые данные не пустые
             {
                 NPBinding.CloudServices.SetString(KEY_SAVE_GAMEDATETIME, Singleton.Instance.gameDataManager.GameDateTimeStr);
-                NPBinding.CloudServices.SetLong(KEY_SAVE_LVL, (long)Singleton.Instance.gameDataManager.playerState.Lvl);
-                NPBinding.CloudServices.SetLong(KEY_SAVE_EXP, (long)Singleton.Instance.gameDataManager.playerState.Experience);
+                NPBinding.CloudServices.SetLong(KEY_SAVE_LVL, Singleton.Instance.gameDataManager.playerState.Lvl);
+                NPBinding.CloudServices.SetLong(KEY_SAVE_EXP, Singleton.Instance.gameDataManager.playerState.Experience);
                 NPBinding.CloudServices.SetString(KEY_SAVE_DATETIME, SettingManager.DateTime2Str(Singleton.CurrentDateTime));
                 NPBinding.CloudServices.SetString(KEY_SAVE_GAMEDATA, gameDataStr);
                 SetPlayerPrefs();
@@ -472,7 +472,7 @@ public class CloudSaveManager : MonoBehaviour
             switch (_type)
             {
                 case PrefsDataType.intType:
-                    NPBinding.CloudServices.SetLong(_key, (long)PlayerPrefs.GetInt(_key));
+                    NPBinding.CloudServices.SetLong(_key, PlayerPrefs.GetInt(_key));
                     break;
 
                 case PrefsDataType.strType:

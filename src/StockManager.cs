@@ -852,8 +852,7 @@ public class StockManager : MonoBehaviour
     /// </summary>
     public string GetTimeStateStr()
     {
-        var endDateTime1 = new DateTime(endDateTime.Ticks);
-        var spendTime = (int)(endDateTime1 - Singleton.CurrentDateTime).TotalSeconds;
+        var spendTime = (int)(endDateTime - Singleton.CurrentDateTime).TotalSeconds;
         return UIManager.Int2TimeStrWithNoDays(spendTime);
     }
 

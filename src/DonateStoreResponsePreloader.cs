@@ -45,7 +45,7 @@ public class DonateStoreResponsePreloader : MonoBehaviour
     {
         // Counting only runs while the object is active, since Update is not called on inactive
         // objects.
-        if ((double) this.timeOutCounter > (double) this.timeOutConnect)
+        if (this.timeOutCounter > this.timeOutConnect)
         {
             DonateWindowController.ShowStoreNotRespondMessage();
             this.Hide();

@@ -84,7 +84,7 @@ public class FactoryDirectionTileController : MonoBehaviour
 
     protected void Update()
     {
-        if ((double) updateDelayCounter >= (double) updateDelay)
+        if (updateDelayCounter >= updateDelay)
         {
             InitView();
             updateDelayCounter = 0.0f;

@@ -11,7 +11,7 @@ public class SliderController : MonoBehaviour
     public void ValueChanged()
     {
         // Shows value over max, e.g. "3/10".
-        this.sliderText.text = string.Format("{0}/{1}", (object) this.slider.value, (object) this.slider.maxValue);
+        this.sliderText.text = string.Format("{0}/{1}", this.slider.value, this.slider.maxValue);
     }
 
     /// <summary>

@@ -568,11 +568,11 @@ public class CloudSaveManager : MonoBehaviour
             {
                 if (cloudIsSyncState)
                 {
-                    Disable(false, false);  //отключение без сохранения в облако
+                    Enable(false);  //подключение без сохранения в облако
                 }
                 else
                 {
-                    Enable(false);  //подключение без сохранения в облако
+                    Disable(false, false);  //отключение без сохранения в облако
                 }
 
                 SettingWindowController.Instance.InitSyncToggleView();  //обновляем панельку переключения синхронизации на тот случай если она была активирована

@@ -173,7 +173,10 @@ public class SaveTests
             Assert.True(dialog.syncTypeInfoPanel.activeSelf);
             Assert.Equal(LangManager.Translate("LBLY0554"), dialog.syncTypeTopMessageText.text);
 
+            // Meanwhile the first device turned its sync off, which it stores in the cloud.
+            NPBinding.CloudServices.SetLong(SettingManager.PLAYERPREFS_KEY_CLOUD_SAVE_ENABLE, 0);
             dialog.loadFromCloudButton.onClick.Invoke();
+            Assert.True(SettingManager.Instance.CloudSaveEnabled);
             Assert.False(dialog.gameObject.activeSelf);
             Assert.True(LoadScenePreloaderController.Instance.gameObject.activeSelf);
             Assert.Equal(3, Singleton.Instance.gameDataManager.playerState.Lvl);
